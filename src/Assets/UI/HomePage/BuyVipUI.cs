@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class BuyVipUI : MonoBehaviour {
+
+		// Use this for initialization
+		void Start ()
+		{
+
+		}
+	
+		// Update is called once per frame
+		void Update ()
+		{
+	
+		}
+	
+		public void OnActive (GameObject obj)
+		{
+				switch (obj.name) {
+				case "Back_Button":
+						GameFactory.GetInstance ().homePageUI.SetActive (true);
+						gameObject.SetActive (false);
+						break;
+				case "Buy_Button":
+						GameFactory.GetInstance ().homePageUI.transform.FindChild ("HomePageOnClick").GetComponent <HomePageOnClick> ().buyVIPToAPP ();
+						break;
+				default:
+						break;
+				}
+		}
+}
