@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Net.Sockets;
-using AssemblyCSharp;
-using Assets.Script.DataHelper;
 
 public class GameSound : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 
     /// <summary>
@@ -22,6 +21,7 @@ using UnityEngine.UI;
         //该手势子对象集
         List<GameObject> gestureList = new List<GameObject>();
         float ballDistance;
+        public enum StateGesture { Underway, End, Javelin }//手势状态
         public StateGesture stateGesture;
 
         GameObject billiardTable;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using AssemblyCSharp;
-using Assets.Script.DataHelper;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;

@@ -114,7 +114,7 @@ public class Ball : MonoBehaviour
                         {
                             if (!GameFactory.GetInstance().xuanDingObj.activeSelf)
                             {
-                                if (InitGame.instance.tableDir == TableDir.Down)
+                                if (InitGame.instance.tableDir == BallTableDirection.ZhengMian)
                                 {
                                     GameFactory.GetInstance().xuanDingObj.transform.eulerAngles = Vector3.zero;
                                 }
@@ -532,7 +532,7 @@ public class Ball : MonoBehaviour
         Vector3 screen = new Vector3(Input.mousePosition.x, Input.mousePosition.y, vector3.z);
         Vector3 vector32 = Camera.main.ScreenToWorldPoint(screen);
         Vector3 vector33;
-        if (InitGame.instance.tableDir == TableDir.Down)
+        if (InitGame.instance.tableDir == BallTableDirection.ZhengMian)
         {
             vector33 = new Vector3(vector32.x + 0.15f, vector32.y + 0.1f, vector32.z);
         }
@@ -567,7 +567,7 @@ public class Ball : MonoBehaviour
         Vector3 screen = new Vector3(Input.mousePosition.x, Input.mousePosition.y, vector3.z);
         Vector3 vector32 = Camera.main.ScreenToWorldPoint(screen);
         Vector3 vector33;
-        if(InitGame.instance.tableDir == TableDir.Down)
+        if(InitGame.instance.tableDir == BallTableDirection.ZhengMian)
         {
             vector33 = new Vector3(vector32.x + 0.15f, vector32.y + 0.1f, vector32.z);
         }

@@ -121,4 +121,25 @@ public class StringConfig
     // 拒绝及被拒绝
     public static string my_refuse = "你拒绝了挑战";
     public static string other_refuse = "房主拒绝了你的挑战,\n试试其他房间吧!";
+
+    // 按钮对象名（switch 的 case 标签，必须是常量）
+    public const string BACK_BUTTON = "Back_Button";
+    public const string AGAINGAME_BUTTON = "AgainGame_Button";
+    public const string FLAUNT_BUTTON = "Flaunt_Button";
+    public const string FOLLOW_BUTTON = "Follow_Button";
+    public const string SENDTOAPP_BUTTON = "SendToApp_Button";
+    public const string WEIXINSHARE_BUTTON = "WeiXinShare_Button";
+    public const string WEIXIN_BUTTON = "WeiXin_Button";
+    public const string PENGYOUQUAN_BUTTON = "PengYouQuan_Button";
+    public const string Rotate_Button = "Rotate_Button";
+
+    // 关注列表
+    public static string Follow = "Follow";
+    public static string Grid = "Grid";
+    public static string Head = "Head";
+    public static string Name_Label = "Name_Label";
+    public static string Group_Label = "Group_Label";
+    public static string Group_Post_Label = "Group_Post_Label";
+    public static string Cancel_Button = "Cancel_Button";
+    public static string my_tracking_list = "my_tracking_list";
 }
