@@ -1,7 +1,8 @@
 // Stand-in for the app's SmartFox Java plugin (com.example.smart_android.GameSmartFoxAndroid): one method per
 // SmartFox.cs wrapper. smartConnect opens a TCP connection to the game server; every call goes to the server as
 // one JSON line {"call":name,"args":[...]}; every line the server sends, {"callback":method,"message":text},
-// reaches SmartFoxCallBack through UnitySendMessage. A dropped connection answers CONNECTION_LOST.
+// reaches SmartFoxCallBack through UnitySendMessage, and {"ack":name} closes the answers to one call (the frames
+// wait for it, as for a quick network). A dropped connection answers CONNECTION_LOST.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -18,6 +19,7 @@ namespace com.example.smart_android
         readonly object gate = new object();
         TcpClient client;
         StreamWriter writer;
+        int outstanding;
 
         public static GameSmartFoxAndroid getInstance()
         {
@@ -44,6 +46,7 @@ namespace com.example.smart_android
             Close();
             TcpClient c = new TcpClient();
             lock (gate) client = c;
+            UnityEngine.Player.Pending(1);
             new Thread(() =>
             {
                 try
@@ -53,14 +56,18 @@ namespace com.example.smart_android
                 catch (Exception)
                 {
                     Answer("smartCallbackConnection", "false");
+                    UnityEngine.Player.Pending(-1);
                     return;
                 }
+                bool mine;
                 lock (gate)
                 {
-                    if (client != c) { c.Close(); return; }
-                    writer = new StreamWriter(c.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
+                    mine = client == c;
+                    if (mine) writer = new StreamWriter(c.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
                 }
-                Answer("smartCallbackConnection", "true");
+                if (mine) Answer("smartCallbackConnection", "true");
+                UnityEngine.Player.Pending(-1);
+                if (!mine) { c.Close(); return; }
                 Read(c);
             }) { IsBackground = true }.Start();
         }
@@ -74,7 +81,11 @@ namespace com.example.smart_android
                 while ((line = reader.ReadLine()) != null)
                 {
                     using (JsonDocument doc = JsonDocument.Parse(line))
-                        Answer(doc.RootElement.GetProperty("callback").GetString(), doc.RootElement.GetProperty("message").GetString());
+                    {
+                        JsonElement ack;
+                        if (doc.RootElement.TryGetProperty("ack", out ack)) Settle(1);
+                        else Answer(doc.RootElement.GetProperty("callback").GetString(), doc.RootElement.GetProperty("message").GetString());
+                    }
                 }
             }
             catch (Exception) { }
@@ -86,6 +97,18 @@ namespace com.example.smart_android
             }
             c.Close();
             Answer("smartCallbackReconnection", "CONNECTION_LOST");
+            Settle(int.MaxValue);
+        }
+
+        // answers that will not come any more, or have come, stop holding the frames
+        void Settle(int count)
+        {
+            lock (gate)
+            {
+                count = Math.Min(count, outstanding);
+                outstanding -= count;
+            }
+            UnityEngine.Player.Pending(-count);
         }
 
         void Close()
@@ -98,6 +121,7 @@ namespace com.example.smart_android
                 writer = null;
             }
             if (c != null) c.Close();
+            Settle(int.MaxValue);
         }
 
         void Send(string call, params object[] args)
@@ -106,6 +130,8 @@ namespace com.example.smart_android
             lock (gate)
             {
                 if (writer == null) return;
+                outstanding++;
+                UnityEngine.Player.Pending(1);
                 try { writer.WriteLine(line); }
                 catch (IOException) { }
             }

@@ -74,6 +74,17 @@ namespace UnityEngine
         internal static bool CreatingAssets;
         internal static int SceneHandle;
 
+        static int pending;
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        static double nextFrameAt;
+
+        // Wall-clock seconds a frame lasts at least (the phone runs in real time; tests may run faster).
+        public static double RealTimeScale = 1.0;
+
+        // The outside world (the device's plugins) announces an answer it is waiting for; a frame does not start
+        // while one is outstanding, so an answer lands in the frame after its request, as on a quick network.
+        public static void Pending(int delta) { System.Threading.Interlocked.Add(ref pending, delta); }
+
         public static bool QuitRequested { get; internal set; }
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -85,7 +96,7 @@ namespace UnityEngine
             lock (messages) messages.Clear();
             sceneBuilders.Clear();
             Time.time = 0; Time.frameCount = 0; Time.frameDelta = 1f / 30f; Time.fixedDeltaTime = 0.02f;
-            fixedAccumulator = 0; pendingScene = -1; loading = 0; CreatingAssets = false; SceneHandle = 0;
+            fixedAccumulator = 0; pendingScene = -1; pending = 0; nextFrameAt = clock.Elapsed.TotalSeconds; loading = 0; CreatingAssets = false; SceneHandle = 0;
             QuitRequested = false; Exceptions.Clear();
             Application.targetFrameRate = -1;
             Input.Reset(); Resources.Reset(); PlayerPrefs.Reset(); Physics.Reset(); AndroidJavaObject.Reset();
@@ -113,6 +124,12 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.frameDelta = FrameTime();
+            nextFrameAt = Math.Max(nextFrameAt + Time.frameDelta * RealTimeScale, clock.Elapsed.TotalSeconds - 0.5);
+            double waitUntil = clock.Elapsed.TotalSeconds + 5;
+            while (System.Threading.Volatile.Read(ref pending) > 0 && clock.Elapsed.TotalSeconds < waitUntil)
+                System.Threading.Thread.Sleep(1);
+            double rest = nextFrameAt - clock.Elapsed.TotalSeconds;
+            if (rest > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(rest));
             Time.frameCount++;
             DeliverMessages();
             Time.time += Time.frameDelta;

@@ -40,6 +40,7 @@ namespace BestHTTP
             if (Interlocked.Exchange(ref sent, 1) == 1)
                 return this;
             HttpClient client = UseAlternateSSL ? AcceptingClient : StrictClient;
+            UnityEngine.Player.Pending(1);
             Task.Run(async () =>
             {
                 try
@@ -58,6 +59,7 @@ namespace BestHTTP
                 finally
                 {
                     finished = true;
+                    UnityEngine.Player.Pending(-1);
                 }
             });
             return this;
