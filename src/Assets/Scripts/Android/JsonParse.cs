@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+
 /// <summary>
 /// 解析 SmartFox 回调（SmartFoxCallBack）收到的 json
 /// </summary>
@@ -5,50 +9,161 @@ public class JsonParse
 {
     //登录与用户数据
 
+    /// <summary>
+    /// 是否为登录用户自己的完整信息（uid 即登录名）
+    /// </summary>
     public static bool userAttributeFirst(PlayerModel playerModel, string attribute)
     {
-        //issue "Login: ..." delivers this
-        return false;
+        JsonData json = JsonMapper.ToObject(attribute);
+        return playerModel.gameUserName.Equals((string)json["uid"]);
     }
 
     public static void userAttribute(PlayerModel playerModel, string attribute)
     {
-        //issue "Login: ..." delivers this
+        player(playerModel, JsonMapper.ToObject(attribute));
     }
 
     public static void userAttributeUpdate(PlayerModel playerModel, string attribute)
     {
-        //issue "Login: ..." delivers this
+        userAttribute(playerModel, attribute);
+        refreshRoom();
     }
 
+    /// <summary>
+    /// "1" token 有效；否则同登录失败
+    /// </summary>
     public static void validation_token(string message)
     {
-        //issue "Login: ..." delivers this
+        if (!message.Equals("1"))
+        {
+            GameFactory.GetInstance().gamePlayModel.loginNetWork = false;
+            GameFactory.GetInstance().gamePlayModel.callbackLoginBool = true;
+        }
     }
 
+    /// <summary>
+    /// 游戏模式 "1" "3" "5" 的消耗、奖励与名字
+    /// </summary>
     public static void configValue(string message)
     {
-        //issue "Login: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        foreach (string mode in json.Keys)
+        {
+            JsonData item = json[mode];
+            GameTypeModel gameTypeModel = new GameTypeModel();
+            gameTypeModel.gameMode = (string)item["gameMode"];
+            gameTypeModel.awardGold = (string)item["awardGold"];
+            gameTypeModel.expendGold = (string)item["expendGold"];
+            gameTypeModel.awardSilver = (string)item["awardSilver"];
+            gameTypeModel.expendSilver = (string)item["expendSilver"];
+            gameTypeModel.yb_title = (string)item["yb_title"];
+            gameTypeModel.gold_title = (string)item["gold_title"];
+            gameTypeModel.award_RMB_hb = (string)item["award_RMB_hb"];
+            gameTypeModel.expend_gold_hb = (string)item["expend_gold_hb"];
+            gameTypeModel.expend_silver_pk = (string)item["expend_silver_pk"];
+            gameTypeModel.pk_title = (string)item["pk_title"];
+            gameTypeModel.timing_vip = (string)item["timing_vip"];
+            gameTypeModel.share_award_yb = (string)item["share_award_yb"];
+            gameTypeModel.emo_buy_value = (string)item["emo_buy_value"];
+            gameTypeModel.emo_limit_time = (string)item["emo_limit_time"];
+            GameFactory.GetInstance().gameTypeModelDic[mode] = gameTypeModel;
+        }
     }
 
+    /// <summary>
+    /// 金币、银币；按 gameNeedCoin 继续
+    /// </summary>
     public static void coinValue(string message)
     {
-        //issue "Login: ..." delivers this (its other routes: "Matching: ...", "Around the game: ...", "Rooms: ...")
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().playerModel.gold = (int)json["gold"];
+        GameFactory.GetInstance().playerModel.silver = (int)json["silver"];
+        switch (GameFactory.GetInstance().gamePlayModel.gameNeedCoin)
+        {
+            case GameNeedCoin.LoginMode:
+            case GameNeedCoin.ResumeMode:
+            case GameNeedCoin.Null:
+                refreshRoom();
+                break;
+        }
+        GameFactory.GetInstance().gamePlayModel.gameNeedCoin = GameNeedCoin.Null;
     }
 
+    /// <summary>
+    /// 大厅房间列表，lobby_type "1" 金币房 "2" 红包房 "3" 全部
+    /// </summary>
     public static void roomList(string message)
     {
-        //issue "Login: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        List<RoomModel> list = GameFactory.GetInstance().allRoomList;
+        switch ((string)json["lobby_type"])
+        {
+            case "1":
+                list = GameFactory.GetInstance().goldRoomList;
+                break;
+            case "2":
+                list = GameFactory.GetInstance().hongBaoRoomList;
+                break;
+        }
+        list.Clear();
+        JsonData rooms = json["roomList"];
+        for (int i = 0; i < rooms.Count; i++)
+        {
+            list.Add(room(rooms[i]));
+        }
+        GameFactory.GetInstance().gamePlayModel.homePageRoomList = true;
     }
 
+    /// <summary>
+    /// 自己创建的缓存房间
+    /// </summary>
     public static void hasMemoryRoom(string message)
     {
-        //issue "Login: ..." delivers this
+        RoomModel memoryRoom = room(JsonMapper.ToObject(message));
+        GameFactory.GetInstance().roomModel.roomNumber = memoryRoom.roomNumber;
+        GameFactory.GetInstance().roomModel.roomType = memoryRoom.roomType;
+        GameFactory.GetInstance().roomModel.roomName = memoryRoom.roomName;
+        GameFactory.GetInstance().homePageUI.transform.FindChild("Room").GetComponent<RoomList>().showMyMemoryRoom();
     }
 
+    /// <summary>
+    /// 上一盘的结果（SocketRespond 解析）："json@赢家uid@炸清@接清@三连胜"
+    /// </summary>
     public static void lastHistory(string message)
     {
-        //issue "Login: ..." delivers this
+        GameFactory.GetInstance().gamePlayModel.lastHistoryString = message;
+        GameFactory.GetInstance().gamePlayModel.canShowlastHistory = true;
+    }
+
+    private static void player(PlayerModel playerModel, JsonData json)
+    {
+        playerModel.uid = (string)json["uid"];
+        playerModel.userCode = (string)json["userCode"];
+        playerModel.playerCode = (int)json["playerCode"];
+        playerModel.playerName = (string)json["playerName"];
+        playerModel.playerSex = (int)json["playerSex"];
+        playerModel.playerPhoto = (string)json["playerPhoto"];
+        playerModel.gold = (int)json["gold"];
+        playerModel.silver = (int)json["silver"];
+        playerModel.if_vip = (string)json["if_vip"];
+        playerModel.leizhu = (string)json["leizhu"];
+        playerModel.download = true;
+    }
+
+    private static RoomModel room(JsonData json)
+    {
+        RoomModel roomModel = new RoomModel();
+        roomModel.roomNumber = (string)json["roomNumber"];
+        roomModel.roomName = (string)json["roomName"];
+        roomModel.roomType = (MatchType)Enum.Parse(typeof(MatchType), (string)json["roomType"]);
+        player(roomModel.createPlayer, json["createPlayer"]);
+        return roomModel;
+    }
+
+    //大厅金币、银币、VIP
+    private static void refreshRoom()
+    {
+        GameFactory.GetInstance().homePageUI.transform.FindChild("Room").GetComponent<RoomList>().refresh();
     }
 
     //匹配
