@@ -167,15 +167,6 @@ public class GameFactory
 
     private GameFactory()
     {
-        playerModel = new PlayerModel();
-        playerModelAnother = new PlayerModel();
-        gamePlayModel = new GamePlayModel();
-        gamePlayModel.gamePlayModel();
-        roomModel = new RoomModel();
-        strikeModel = new StrikeModel();
-        tipsModel = new TipsModel();
-        gameTypeModelDic = new Dictionary<string, GameTypeModel>();
-
         ballDic = new Dictionary<int, GameObject>();
         ballDicRemove = new Dictionary<int, GameObject>();
         ballShadowList = new List<GameObject>();
@@ -206,7 +197,81 @@ public class GameFactory
     /// </summary>
     public void initGame()
     {
-        //issue "Start: the host program ..." delivers this
+        //没有经过 Android 启动时的玩家
+        if (playerModel == null)
+        {
+            playerModel = new PlayerModel();
+            playerModel.gameUserName = string.Empty;
+        }
+        if (playerModelAnother == null)
+        {
+            playerModelAnother = new PlayerModel();
+        }
+        if (gamePlayModel == null)
+        {
+            gamePlayModel = new GamePlayModel();
+            gamePlayModel.gamePlayModel();
+        }
+        if (roomModel == null)
+        {
+            roomModel = new RoomModel();
+        }
+        if (strikeModel == null)
+        {
+            strikeModel = new StrikeModel();
+        }
+        if (tipsModel == null)
+        {
+            tipsModel = new TipsModel();
+        }
+        if (gameTypeModelDic == null)
+        {
+            gameTypeModelDic = new Dictionary<string, GameTypeModel>();
+        }
+        //MainGame 已断开连接，重新登录
+        gamePlayModel.loginNetWork = false;
+
+        //上一个场景的对象
+        ballDic.Clear();
+        ballDicRemove.Clear();
+        ballShadowList.Clear();
+        myBallList.Clear();
+        roomObjList.Clear();
+        historyObjList.Clear();
+        rankingObjList.Clear();
+        followObjList.Clear();
+        toastString.Clear();
+        pot = new Pot();
+        cueInitBool = false;
+        cueBallHole = false;
+        ballLight = null;
+        selectBallNum = -1;
+        directionBenchmark = -1000;
+        queueExecutable = true;
+        playerType = PlayerType.Batter;
+        playMode = PlayMode.Null;
+        change = Change.Null;
+
+        //场景中的对象，隐藏的对象从父对象中找
+        initGameObj = GameObject.Find("InitGame");
+        blueTouthLEObj = GameObject.Find("BluetoothLE");
+        table = GameObject.FindGameObjectWithTag("PoolEightTable");
+        xuanDingObj = table.transform.Find("XuanDing").gameObject;
+        UICameraobj = GameObject.Find("UI Root").transform.Find("Camera").gameObject;
+        Transform ui = UICameraobj.transform;
+        onClickObj = ui.Find("OnClick").gameObject;
+        gameUI = ui.Find("GameUI").gameObject;
+        homePageUI = ui.Find("homePageUI").gameObject;
+        otherUI = ui.Find("otherUI").gameObject;
+        scrollView = ui.Find("scrollView").gameObject;
+        gameoverUI = ui.Find("gameoverUI").gameObject;
+        buyToApp = ui.Find("buyToApp").gameObject;
+        noticeObj = ui.Find("noticeObj").gameObject;
+        joinMemoryRoomUI = noticeObj.transform.Find("JoinMemoryRoom").gameObject;
+        toastUI = ui.Find("toastUI").gameObject;
+        waitSmartCallBack = ui.Find("waitSmartCallBack").gameObject;
+        disConnectLogo = ui.Find("disConnectLogo").gameObject;
+        noviceCourse = ui.Find("noviceCourse").gameObject;
     }
 
     /// <summary>

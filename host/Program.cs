@@ -1,0 +1,154 @@
+// The start: stands in for the phone. It sets the settings, registers the Android side and the scenes, loads scene 0,
+// hands the user to MainGame.getUserCode as the Android app does, then runs frames and the commands it reads.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using com.example.smart_android;
+using com.unity3d.player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    const string Usage = "usage: host --user NAME@TOKEN[@CUEMAC[@TEAM]] [--server 127.0.0.1] [--data DIR] [--script FILE]";
+
+    public static int Main(string[] args)
+    {
+        string user = null, server = "127.0.0.1", data = null, script = null;
+        for (int i = 0; i < args.Length; i += 2)
+        {
+            string value = i + 1 < args.Length ? args[i + 1] : null;
+            switch (args[i])
+            {
+                case "--user": user = value; break;
+                case "--server": server = value; break;
+                case "--data": data = value; break;
+                case "--script": script = value; break;
+                default: user = null; i = args.Length; break;
+            }
+        }
+        if (user == null || server == null)
+        {
+            Console.Error.WriteLine(Usage);
+            return 2;
+        }
+        Phone phone = new Phone(user, server, data);
+        TextReader input = script != null ? new StreamReader(script) : Console.In;
+        string line;
+        while (!phone.Ended && (line = input.ReadLine()) != null)
+            Console.Write(phone.Execute(line));
+        return 0;
+    }
+}
+
+public class Phone
+{
+    public Phone(string user, string server, string dataDir)
+    {
+        Player.Reset();
+        Config.remoteHost = server;
+        if (dataDir != null) Application.persistentDataPath = dataDir;
+        Screen.width = 750;
+        Screen.height = 1334;
+        Time.fixedDeltaTime = Config.fixTime;
+        UnityPlayer.currentActivity = new Activity();
+        GameSmartFoxAndroid.Reset();
+        AndroidJavaObject.Register("com.unity3d.player.UnityPlayer", typeof(UnityPlayer));
+        AndroidJavaObject.Register("com.example.smart_android.GameSmartFoxAndroid", typeof(GameSmartFoxAndroid));
+        Scenes.Register();
+        SceneManager.LoadScene(0);
+        Player.Frame();
+        UnityPlayer.UnitySendMessage("MainGame", "getUserCode", user);
+        Player.Frame();
+    }
+
+    public bool Ended { get { return Player.QuitRequested; } }
+
+    // Runs one command line; returns what it prints.
+    public string Execute(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return "";
+        try
+        {
+            switch (w[0])
+            {
+                case "wait": Player.Run(Number(w[1])); return "";
+                case "click": return Click(w[1], w[2]);
+                case "touch":
+                    Input.SetTouch(new Vector3(Number(w[2]), Number(w[3]), 0), w[1] != "up");
+                    Player.Frame();
+                    return "";
+                case "send":
+                    string arg = w.Length > 3 ? w[3] : "";
+                    if ((w[1] == "PhoneStrike" || w[1] == "MoveCue") && !UnityPlayer.currentActivity.Sensor(w[1], w[2], arg))
+                        return "sensors are off\n";
+                    if (w[1] != "PhoneStrike" && w[1] != "MoveCue") UnityPlayer.UnitySendMessage(w[1], w[2], arg);
+                    Player.Frame();
+                    return "";
+                case "cue":
+                    BluetoothLEHardwareInterface.FeedAccelerometer(Number(w[1]), Number(w[2]), Number(w[3]));
+                    Player.Frame();
+                    return "";
+                case "screen": return ScreenText();
+                case "quit": Application.Quit(); return "";
+                default: return "unknown command: " + w[0] + "\n";
+            }
+        }
+        catch (IndexOutOfRangeException)
+        {
+            return "missing argument: " + line + "\n";
+        }
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    // Presses BUTTON under PATH: its UIButton / UIEventListener handlers, else the scene's message to PATH's scripts.
+    static string Click(string path, string buttonName)
+    {
+        GameObject target = GameObject.Find(path);
+        if (target == null) return "no active object " + path + "\n";
+        Transform button = Descendant(target.transform, buttonName) ?? target.transform.Find(buttonName);
+        UIButton[] buttons = button.gameObject.GetComponents<UIButton>();
+        UIEventListener[] listeners = button.gameObject.GetComponents<UIEventListener>();
+        if (buttons.Length > 0 && buttons[0].onClick.Count > 0) EventDelegate.Execute(buttons[0].onClick);
+        else if (listeners.Length > 0 && listeners[0].onClick != null) listeners[0].onClick(button.gameObject);
+        else
+            foreach (string handler in new[] { "UIActive", "OnActive", "ExpressiOnClick", "OnChickEvent" })
+                target.SendMessage(handler, button.gameObject);
+        Player.Frame();
+        return "";
+    }
+
+    static Transform Descendant(Transform t, string name)
+    {
+        foreach (Transform c in t)
+        {
+            if (c.name == name) return c;
+            Transform d = Descendant(c, name);
+            if (d != null) return d;
+        }
+        return null;
+    }
+
+    public static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    // What the screen shows: every active label and every ball on the table.
+    public static string ScreenText()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+            if (!string.IsNullOrEmpty(label.text))
+                sb.Append(PathOf(label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+        foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
+        {
+            Vector3 p = ball.transform.position;
+            sb.Append(PathOf(ball.transform)).Append(string.Format(CultureInfo.InvariantCulture, " at {0:F3} {1:F3} {2:F3}\n", p.x, p.y, p.z));
+        }
+        return sb.ToString();
+    }
+}

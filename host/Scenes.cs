@@ -1,0 +1,258 @@
+// The scenes and prefabs of the Unity project, which are not in the repository: only the objects the scripts look up
+// by name, tag, GetComponent or inspector reference, with the project scripts they carry. No art.
+using System;
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        // the project's layers and collision matrix: a ball's tap collider touches nothing
+        LayerMask.SetLayerName(8, "Ball");
+        LayerMask.SetLayerName(9, "BallTrigger");
+        LayerMask.SetLayerName(10, "PocketTrigger");
+        foreach (int layer in new[] { 0, 8, 9, 10 }) Physics.IgnoreLayerCollision(9, layer);
+
+        for (int i = 0; i < 16; i++)
+        {
+            int n = i;
+            Resources.Register("Prefabs/Ball/PoolEight/Ball" + n, () => Ball(n));
+        }
+        Resources.Register("Prefabs/QiuGan", Cue);
+        foreach (string path in new[] { "Prefabs/Ball/Shadow", "Prefabs/Ball/PoolEight/BallEmpty", "Prefabs/UI/Room_List",
+                     "Prefabs/UI/History_List", "Prefabs/UI/Rank_List", "Prefabs/UI/Follow_List" })
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            Resources.Register(path, () => new GameObject(name));
+        }
+        Player.RegisterScene(0, LoadingScene);
+        Player.RegisterScene(1, GameScene);
+    }
+
+    static GameObject Obj(string name, Transform parent = null, bool active = true)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        if (!active) go.SetActive(false);
+        return go;
+    }
+
+    static GameObject Obj<T>(string name, Transform parent = null, bool active = true) where T : Component
+    {
+        GameObject go = Obj(name, parent, active);
+        go.AddComponent<T>();
+        return go;
+    }
+
+    static GameObject Ball(int n)
+    {
+        float radius = Config.ballDiameter / 2;
+        GameObject ball = Obj("Ball" + n);
+        ball.tag = "Ball";
+        ball.layer = LayerMask.NameToLayer("Ball");
+        ball.AddComponent<Ball>().flag = 1;
+        ball.AddComponent<BallTrigger>();
+        ball.AddComponent<Rigidbody>();
+        ball.AddComponent<SphereCollider>().radius = radius;
+        if (n == 0) ball.AddComponent<Line>();
+        GameObject sound = Obj<GameSound>("Sound", ball.transform);
+        sound.AddComponent<AudioSource>();
+        Obj("Halo", ball.transform);
+        GameObject trigger = Obj("Trigger", ball.transform);
+        trigger.tag = "BallTrigger";
+        trigger.layer = LayerMask.NameToLayer("BallTrigger");
+        trigger.AddComponent<SphereCollider>().radius = radius * 2;
+        return ball;
+    }
+
+    // the cue: its local +x points from the cue ball to the aim, the stick and its camera lie behind
+    static GameObject Cue()
+    {
+        GameObject cue = Obj<CueControl>("QiuGan");
+        Obj("Cue", cue.transform).transform.localPosition = new Vector3(0.1f, 0, 0);
+        Obj("Camera", cue.transform).transform.localPosition = new Vector3(-1.75f, 1.45f - Config.ballHigh, 0);
+        Obj("Model", Obj("QiuGan", Obj("QiuGan", cue.transform).transform).transform);
+        return cue;
+    }
+
+    static void LoadingScene()
+    {
+        Obj<MainGame>("MainGame");
+        Obj<LoadingUI>("LoadingUI");
+    }
+
+    static void GameScene()
+    {
+        // InitGame first: its Awake binds the roots for the others' Awake and OnEnable
+        GameObject init = Obj("InitGame");
+        InitGame initGame = init.AddComponent<InitGame>();
+        Transform uiRoot = Obj("UI Root").transform;
+        GameObject uiCamera = Obj<Camera>("Camera", uiRoot);
+        uiCamera.layer = 5;
+        initGame.textMessage = Obj<UILabel>("Message_Label", uiCamera.transform).GetComponent<UILabel>();
+        Transform ui = uiCamera.transform;
+
+        Obj<SmartFoxCallBack>("SmartFoxCallBack");
+        Obj<Encryption>("Encryption");
+        Obj<PhoneStrike>("PhoneStrike");
+        Obj<MoveCue>("MoveCue");
+        Obj<BluetoothLE>("BluetoothLE");
+        Obj<Queue>("Queue");
+        Obj<SocketRespond>("SocketRespond");
+
+        GameObject main = Obj<Camera>("Main Camera");
+        main.tag = "MainCamera";
+        main.transform.position = new Vector3(Config.startNewLayPosX, Config.startNewLayPosY, Config.startNewLayPosZ);
+        main.transform.rotation = Quaternion.Euler(Config.startNewLayRotX, Config.startNewLayRotY, Config.startNewLayRotZ);
+        main.GetComponent<Camera>().fieldOfView = Config.fieldView;
+        main.AddComponent<FollowTarget>();
+        main.AddComponent<CameraMove>();
+        main.AddComponent<CameraScale>();
+
+        GameObject xuanDing = Obj("XuanDing", Table(), false);
+        xuanDing.tag = "XuanDingObj";
+        Obj("shou", xuanDing.transform);
+        Obj("shou_L", xuanDing.transform);
+        Transform gesture = Obj("Gesture").transform;
+        Obj("DetectionPoint", gesture);
+        GameObject hands = Obj<GestureController>("GestureController", gesture);
+        for (int i = 0; i < 4; i++) Obj("Hand" + i, hands.transform);
+
+        OnClick(ui);
+        GameUI(ui);
+        HomePage(ui);
+        OtherUI(ui);
+        ScrollViews(ui);
+        GameOver(ui);
+        BuyToApp(ui);
+        Obj<JoinMemoryRoomUI>("JoinMemoryRoom", Obj("noticeObj", ui).transform, false);
+        Obj<Toast>("toastUI", ui, false).AddComponent<UILabel>();
+        Obj<WaitSmartCallBackUI>("waitSmartCallBack", ui, false);
+        Obj<DisConnectLogoUI>("disConnectLogo", ui, false);
+        NoviceCourse(ui);
+    }
+
+    // the table's geometry as Config implies: the balls rest at ballHigh, the pockets at x ±1.3 / 0, z ±0.66
+    static Transform Table()
+    {
+        GameObject table = Obj("PoolEightTable");
+        table.tag = "PoolEightTable";
+        Obj("CenterPoint", table.transform).transform.localPosition = new Vector3(0, Config.ballHigh, 0);
+        Transform edges = Obj("BilliardEdge", Obj("SceneModel").transform).transform;
+        float y = Config.ballHigh;
+        Obj("Edge_Left", edges).transform.position = new Vector3(0, y, Config.leftTopHoleZ);
+        Obj("Edge_Right", edges).transform.position = new Vector3(0, y, Config.RightTopHoleZ);
+        Obj("Edge_Top", edges).transform.position = new Vector3(Config.leftTopHoleX, y, 0);
+        Obj("Edge_Bottom", edges).transform.position = new Vector3(Config.leftBottomHoleX, y, 0);
+        foreach (Transform edge in edges) edge.gameObject.tag = "TableEdge";
+        return table.transform;
+    }
+
+    static void OnClick(Transform ui)
+    {
+        OnClick onClick = Obj<OnClick>("OnClick", ui).GetComponent<OnClick>();
+        Transform game = ui.Find("GameUI/GameUI");
+        onClick.setting = Obj<Setting>("Setting", game, false);
+        onClick.black = Obj("Black", game, false);
+        Setting setting = onClick.setting.GetComponent<Setting>();
+        setting.blackBottom = onClick.black;
+        setting.soundBtn = game.Find("Setting/Sound").gameObject;
+        setting.lineBtn = game.Find("Setting/Line").gameObject;
+        onClick.strikeBall_Button = game.Find("Strike_Button").gameObject;
+        onClick.backHomePage_Button = game.Find("BackHomePage_Button").gameObject;
+        onClick.lookDownUp_Button = game.Find("LookDownUp_Button").gameObject;
+        onClick.zhaGan_Button = game.Find("ZhaGan_Button").gameObject;
+        onClick.readHit_Button = game.Find("ReadHit_Button").gameObject;
+        onClick.rotate_Button = game.Find("Rotate_Button").gameObject;
+        onClick.Expression_Button = game.Find("Expression_Button").gameObject;
+        onClick.menu_Button = game.Find("Menu_Button").gameObject;
+        onClick.free_Button = game.Find("Free_Button").gameObject;
+        game.Find("Free_Button/Free_Button_Sprite").gameObject.AddComponent<AnimationSprite>();
+    }
+
+    static void GameUI(Transform ui)
+    {
+        GameObject gameUI = ui.Find("GameUI").gameObject;
+        gameUI.SetActive(false);
+        gameUI.AddComponent<GameUI>();
+        RotateBall(gameUI, gameUI.transform.Find("GameUI"));
+    }
+
+    static void RotateBall(GameObject owner, Transform panel)
+    {
+        RotateBall rotate = owner.AddComponent<RotateBall>();
+        rotate.rotateObj = panel.Find("Rotate_Sprite").gameObject;
+        rotate.smallRotateObj = panel.Find("Rotate_Button").gameObject;
+        rotate.blackBottom = panel.Find("Black").gameObject;
+    }
+
+    static void HomePage(Transform ui)
+    {
+        Transform home = Obj<HomePageUI>("homePageUI", ui).transform;
+        Obj<RoomList>("Room", home);
+        Obj<HomePageOnClick>("HomePageOnClick", home);
+        Obj<MessageUI>("Message", home);
+        Obj<FriendPKUI>("FriendPK", home, false);
+        Obj<NewCreateRoomUI>("CreateRoom", home, false);
+        Obj<SearchRoomUI>("SeachRoom", home, false);
+        Obj<ChooseMode>("SelectMode", home, false);
+        Obj<WaitPlayerSelectUI>("WaitPlayerSelect", home, false);
+        Obj<GameModeShow>("GameModeShow", home, false);
+        Obj<MatchingUI>("Matching", home, false);
+    }
+
+    static void OtherUI(Transform ui)
+    {
+        Transform other = Obj("otherUI", ui, false).transform;
+        PlayerInfoUI info = Obj<PlayerInfoUI>("PlayerInfo", other, false).GetComponent<PlayerInfoUI>();
+        Obj<BattleinfoUI>("Battleinfo", info.transform, false).GetComponent<BattleinfoUI>().playerInfo = info.gameObject;
+        info.history_view = Obj("History", info.transform, false);
+        info.follow_view = Obj("Follow", info.transform, false);
+        Obj("Ranking", other, false);
+        Obj<BreakUI>("Break", other, false);
+        Obj<GameGiveUpUI>("GameGiveUp", other, false);
+    }
+
+    static void ScrollViews(Transform ui)
+    {
+        Transform views = Obj("scrollView", ui).transform;
+        Obj<UIScrollView>("Room", views);
+        History_ScrollView history = Obj<History_ScrollView>("Grid", Obj<UIScrollView>("History", views, false).transform).GetComponent<History_ScrollView>();
+        history.history_view = history.transform.parent.GetComponent<UIScrollView>();
+        Follow_ScrollView follow = Obj<Follow_ScrollView>("Grid", Obj<UIScrollView>("Follow", views, false).transform).GetComponent<Follow_ScrollView>();
+        follow.follow_view = follow.transform.parent.GetComponent<UIScrollView>();
+        Ranking_ScrollView ranking = Obj<Ranking_ScrollView>("Grid", Obj<UIScrollView>("Ranking", views, false).transform).GetComponent<Ranking_ScrollView>();
+        ranking.ranking_view = ranking.transform.parent.GetComponent<UIScrollView>();
+        ranking.rankRule = Obj("RankRule", ui.Find("otherUI/Ranking"), false);
+    }
+
+    static void GameOver(Transform ui)
+    {
+        Transform over = Obj<GameOverUI>("gameoverUI", ui, false).transform;
+        Obj<SuccessUI>("Success", over, false);
+        Obj("Fail", over, false);
+        Obj<HBSucessUI>("HBSuccess", over, false);
+        Obj<OhterExitAgainGame>("OhterExitAgainGame", over, false);
+        Obj<WaitPlayerSelectAgainGame>("WaitPlayerSelectAgainGame", over, false);
+        Obj<ShareMatchUI>("ShareMatch", over, false);
+        Obj("GameoverBg", over, false);
+    }
+
+    static void BuyToApp(Transform ui)
+    {
+        Transform buy = Obj("buyToApp", ui).transform;
+        Obj<NeedMoreSilverUI>("NeedMoreSilver", buy, false);
+        Obj<BuyExpressionUI>("BuyExpression", buy, false);
+        Obj<BuyGoldUI>("BuyGold", buy, false);
+        Obj<BuyVipUI>("BuyVip", buy, false);
+        Obj<BuyVipSilverUI>("BuyVipSilver", buy, false);
+        Obj<BuyCueUI>("BuyCue", buy, false);
+    }
+
+    static void NoviceCourse(Transform ui)
+    {
+        Transform course = Obj<NoviceCourse>("noviceCourse", ui, false).transform;
+        for (int i = 0; i < 9; i++) Obj("Plan" + i, course);
+        RotateBall(course.GetChild(0).gameObject, course.GetChild(0));
+    }
+}
