@@ -9,6 +9,8 @@ public class HomePageOnClick : MonoBehaviour
     GameObject matching;
 
     void Start () {
+        message = transform.parent.Find("Message").gameObject;
+        matching = transform.parent.Find("Matching").gameObject;
 }
     public void UIActive(GameObject obj)
     {
