@@ -1,7 +1,7 @@
 using Xunit;
 
 // JsonParse's login-burst readers where a branch can go wrong (the whole burst runs in LoginTests).
-[Collection("Game")]
+[Collection(Boot.Collection)]
 public class JsonParseTests
 {
     const string Bob = "{\"uid\":\"bob\",\"userCode\":\"100002\",\"playerCode\":2,\"playerName\":\"Bob\",\"playerSex\":1,\"playerPhoto\":\"\",\"gold\":10,\"silver\":20,\"if_vip\":\"0\",\"leizhu\":\"1\"}";
