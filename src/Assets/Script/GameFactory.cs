@@ -319,6 +319,6 @@ public class GameFactory
     /// </summary>
     public void login()
     {
-        //issue "SocketClient: ..." delivers this
+        new SocketClient().ClientSendMessage(SendSocket.sendMessage((int)Message.login));
     }
 }

@@ -7,6 +7,7 @@ using System.Text;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
+using System.Linq;
 
 
 public class SocketClient {
@@ -20,6 +21,8 @@ public class SocketClient {
 	private List<string> listRequest=new List<string>();
 	private byte[] bufferNext;
 	private byte[] buffer;
+	//未收全的包头
+	private byte[] head=new byte[0];
 	private int lengthMax;
 	private int lengthNow;
 	private int index=0;
@@ -72,6 +75,7 @@ public class SocketClient {
 				Debug.Log("e="+e);
 			}
 		}
+		if (length == 0) return; //连接已断开，重连后再接收
 		clientReceiveBuffer=new byte[byteSize];
 		GameFactory.GetInstance().clientSocket.BeginReceive(clientReceiveBuffer, 0, clientReceiveBuffer.Length, SocketFlags.None, new AsyncCallback(clientReceive), GameFactory.GetInstance().clientSocket);
 	}
@@ -90,6 +94,9 @@ public class SocketClient {
 	{
 		if(complete)
 		{
+			byteBuffer=head.Concat(byteBuffer).ToArray();
+			if(byteBuffer.Length < 4) { head=byteBuffer; return; }
+			head=new byte[0];
 			byte[] byteLength=new byte[4];
 			Buffer.BlockCopy(byteBuffer,0,byteLength,0,4);
 			lengthMax=BitConverter.ToInt32(byteLength,0);
@@ -98,6 +105,7 @@ public class SocketClient {
 				throw new InvalidDataException("length=" + lengthMax);
 			}
 			index=0;
+			complete=false;
 			buffer=new byte[Math.Min(lengthMax, byteBuffer.Length-4)];
 			for(int i=4;i < byteBuffer.Length;i++)
 			{
@@ -216,6 +224,7 @@ public class SocketClient {
 		//创建线程
 		Thread thread = new Thread(new ThreadStart(delaySend));
 		thread.Start(); 
+		delegateSendMyPulse();
 	}
 	
 	//发送心跳包
@@ -308,6 +317,7 @@ public class SocketClient {
 				bool isConnect = connect();
 				if(isConnect)
 				{
+					GameFactory.GetInstance().clientSocket.BeginReceive(clientReceiveBuffer, 0, clientReceiveBuffer.Length, SocketFlags.None, new AsyncCallback(clientReceive), GameFactory.GetInstance().clientSocket);
 					GameFactory.GetInstance().login();
 				}
 			}

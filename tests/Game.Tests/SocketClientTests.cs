@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+// SocketClient against a loopback listener: frames of a 4-byte little-endian length plus UTF-8 JSON.
+// It uses GameFactory's models (made by initGame in the game scene): each test gets fresh ones and puts the
+// phone's back; the collection keeps the phone tests from running meanwhile.
+[Collection(Boot.Collection)]
+public class SocketClientTests : IDisposable
+{
+    TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+    readonly BlockingCollection<string> got = new BlockingCollection<string>();
+    readonly SocketClient client = new SocketClient();
+    readonly GameFactory gf = GameFactory.GetInstance();
+    readonly (PlayerModel, PlayerModel, GamePlayModel, TipsModel) phone;
+    readonly string login;
+    Socket server;
+
+    public SocketClientTests()
+    {
+        phone = (gf.playerModel, gf.playerModelAnother, gf.gamePlayModel, gf.tipsModel);
+        gf.playerModel = new PlayerModel();
+        gf.playerModelAnother = new PlayerModel();
+        gf.gamePlayModel = new GamePlayModel();
+        gf.gamePlayModel.gamePlayModel();
+        gf.tipsModel = new TipsModel();
+        login = SendSocket.sendMessage((int)Message.login);
+        listener.Start();
+    }
+
+    public void Dispose()
+    {
+        gf.t?.Dispose();
+        server?.Close(); // the client's receive loop ends on the closed connection
+        listener.Stop();
+        (gf.playerModel, gf.playerModelAnother, gf.gamePlayModel, gf.tipsModel) = phone;
+    }
+
+    // InitClient to the listener; `server` is the listener's end, past the login frame InitClient sends
+    void Connect()
+    {
+        client.InitClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port,
+            (data, error, message, length) => { if (!error) got.Add(Encoding.UTF8.GetString(data, 0, length)); });
+        Accept();
+        Assert.Equal(login, ReadFrame(server));
+    }
+
+    void Accept()
+    {
+        var accept = listener.AcceptSocketAsync();
+        Assert.True(accept.Wait(10000), "no connection");
+        server = accept.Result;
+    }
+
+    static byte[] Frame(string json)
+    {
+        byte[] body = Encoding.UTF8.GetBytes(json);
+        return [.. BitConverter.GetBytes(body.Length), .. body];
+    }
+
+    static string ReadFrame(Socket s) => Encoding.UTF8.GetString(Read(s, BitConverter.ToInt32(Read(s, 4), 0)));
+
+    static byte[] Read(Socket s, int n)
+    {
+        s.ReceiveTimeout = 5000;
+        byte[] b = new byte[n];
+        for (int at = 0, r; at < n; at += r)
+            if ((r = s.Receive(b, at, n - at, SocketFlags.None)) == 0) throw new EndOfStreamException();
+        return b;
+    }
+
+    string Next()
+    {
+        Assert.True(got.TryTake(out string s, 5000), "no message");
+        return s;
+    }
+
+    [Fact]
+    public void JoinedAndSplitFramesReachTheCallbackWholeAndReceiveSocketReadsThem()
+    {
+        Connect();
+        string heart = "{\"msgType\":1000,\"json_object\":\"{\\\"success\\\":\\\"success\\\",\\\"countDown\\\":17}\"}";
+        string timeChange = "{\"msgType\":10,\"date\":{\"userCode\":\"u2\"}}";
+        string gameOver = "{\"msgType\":6,\"date\":{\"userCode\":\"u1\"}}";
+        server.Send([.. Frame(heart), .. Frame(timeChange)]);
+        byte[] last = Frame(gameOver);
+        server.Send(last[..12]);
+        Thread.Sleep(200);
+        server.Send(last[12..]);
+
+        string[] messages = { Next(), Next(), Next() };
+        Assert.Equal(new[] { heart, timeChange, gameOver }, messages);
+        foreach (string m in messages) ReceiveSocket.receiveMessage(m, false);
+        Assert.Equal(17, gf.playerModel.roundTime);
+        Assert.True(gf.gamePlayModel.strike_player);
+        Assert.Equal("u2", gf.gamePlayModel.changeUserCode);
+        Assert.True(gf.gamePlayModel.gameover);
+        Assert.Equal("u1", gf.gamePlayModel.winnerUsercode);
+
+        string strike = "{\"msgType\":2,\"json_object\":\"母球\"}";
+        client.ClientSendMessage(strike);
+        Assert.Equal(strike, ReadFrame(server));
+    }
+
+    [Fact]
+    public void ALengthHeaderSplitAcrossReadsIsJoined()
+    {
+        Connect();
+        byte[] a = Frame("{\"a\":1}"), stream = [.. a, .. Frame("{\"b\":2}")];
+        // reads: half a header; the rest of it alone; its body and 3 bytes of the next header; the rest
+        int[] cuts = { 0, 2, 4, a.Length + 3, stream.Length };
+        for (int i = 0; i + 1 < cuts.Length; i++) client.subpackage(stream[cuts[i]..cuts[i + 1]]);
+        Assert.Equal("{\"a\":1}", Next());
+        Assert.Equal("{\"b\":2}", Next());
+    }
+
+    [Fact]
+    public void TheHeartbeatReconnectsAndLogsInAfterTheListenerCloses()
+    {
+        Connect();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        client.BeginTheTimer();
+        server.Close();
+        listener.Stop();
+        listener = new TcpListener(IPAddress.Loopback, port);
+        listener.Start();
+
+        Accept();
+        Assert.Equal(login, ReadFrame(server));
+        server.Send(Frame("{\"msgType\":1000}"));
+        Assert.Equal("{\"msgType\":1000}", Next());
+    }
+}
