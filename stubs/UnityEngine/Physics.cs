@@ -179,7 +179,7 @@ namespace UnityEngine
                     if (ra != null && ReferenceEquals(ra, rb)) continue;
                     float r = a.WorldRadius + b.WorldRadius;
                     if ((a.WorldCenter - b.WorldCenter).sqrMagnitude < r * r)
-                        now.Add(a.GetHashCode() < b.GetHashCode() ? new Pair { a = a, b = b } : new Pair { a = b, b = a });
+                        now.Add(new Pair { a = a, b = b }); // scene order, so that a run repeats exactly
                 }
             List<Pair> gone = new List<Pair>();
             foreach (Pair p in contacts.Keys)
@@ -189,11 +189,14 @@ namespace UnityEngine
                 contacts.Remove(p);
                 Send(p, "OnTriggerExit");
             }
+            // as Unity: the enter and exit events of the step first, then the stays
+            List<Pair> stay = new List<Pair>();
             foreach (Pair p in now)
             {
-                if (contacts.ContainsKey(p)) Send(p, "OnTriggerStay");
+                if (contacts.ContainsKey(p)) stay.Add(p);
                 else { contacts[p] = true; Send(p, "OnTriggerEnter"); }
             }
+            foreach (Pair p in stay) Send(p, "OnTriggerStay");
         }
 
         static void Send(Pair p, string message)
