@@ -110,6 +110,7 @@ public class Phone
         GameObject target = GameObject.Find(path);
         if (target == null) return "no active object " + path + "\n";
         Transform button = Descendant(target.transform, buttonName) ?? target.transform.Find(buttonName);
+        button.gameObject.SendMessage("OnClick", null); // NGUI's press message: a toggle flips
         UIButton[] buttons = button.gameObject.GetComponents<UIButton>();
         UIEventListener[] listeners = button.gameObject.GetComponents<UIEventListener>();
         if (buttons.Length > 0 && buttons[0].onClick.Count > 0) EventDelegate.Execute(buttons[0].onClick);

@@ -62,6 +62,7 @@ public static class Scenes
         trigger.tag = "BallTrigger";
         trigger.layer = LayerMask.NameToLayer("BallTrigger");
         trigger.AddComponent<SphereCollider>().radius = radius * 2;
+        trigger.AddComponent<Rigidbody>().isKinematic = true; // its own body: a tap's hit names the Trigger (Watch)
         return ball;
     }
 
@@ -138,6 +139,15 @@ public static class Scenes
         GameObject table = Obj("PoolEightTable");
         table.tag = "PoolEightTable";
         Obj("CenterPoint", table.transform).transform.localPosition = new Vector3(0, Config.ballHigh, 0);
+        // the table top: a trigger the balls on the table stay in (the cue ball's OnTriggerStay handles the step's
+        // contacts); leaving it is falling off the table. Spanning the table area, kept out of raycasts.
+        GameObject top = Obj("TableTop", table.transform);
+        top.tag = "TableTop";
+        top.layer = LayerMask.NameToLayer("Ignore Raycast");
+        top.transform.localPosition = new Vector3(0, Config.ballHigh, 0);
+        SphereCollider surface = top.AddComponent<SphereCollider>();
+        surface.isTrigger = true;
+        surface.radius = 1.65f;
         Transform edges = Obj("BilliardEdge", Obj("SceneModel").transform).transform;
         float y = Config.ballHigh;
         Obj("Edge_Left", edges).transform.position = new Vector3(0, y, Config.leftTopHoleZ);
@@ -158,7 +168,7 @@ public static class Scenes
         setting.blackBottom = onClick.black;
         setting.soundBtn = game.Find("Setting/Sound").gameObject;
         setting.lineBtn = game.Find("Setting/Line").gameObject;
-        onClick.strikeBall_Button = game.Find("Strike_Button").gameObject;
+        onClick.strikeBall_Button = game.Find("LookDown_Button").gameObject; // the button that enters StrikeBall
         onClick.backHomePage_Button = game.Find("BackHomePage_Button").gameObject;
         onClick.lookDownUp_Button = game.Find("LookDownUp_Button").gameObject;
         onClick.zhaGan_Button = game.Find("ZhaGan_Button").gameObject;
@@ -168,6 +178,15 @@ public static class Scenes
         onClick.menu_Button = game.Find("Menu_Button").gameObject;
         onClick.free_Button = game.Find("Free_Button").gameObject;
         game.Find("Free_Button/Free_Button_Sprite").gameObject.AddComponent<AnimationSprite>();
+        // the menu's SetUp toggles: radio pairs that report to OnClick
+        string[] toggles = { "Toggle_1/Toggle_Left", "Toggle_1/Toggle_Right", "Toggle_2/Toggle_Nine", "Toggle_2/Toggle_Snooker",
+            "Toggle_3/Toggle_Amateur", "Toggle_3/Toggle_Major" };
+        for (int i = 0; i < toggles.Length; i++)
+        {
+            GameObject toggle = game.Find("BombBox/SetUp_Sprite/" + toggles[i]).gameObject;
+            toggle.GetComponent<UIToggle>().group = i / 2 + 1;
+            UIEventListener.Get(toggle).onClick = onClick.UIActive;
+        }
     }
 
     static void GameUI(Transform ui)

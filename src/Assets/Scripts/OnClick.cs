@@ -207,6 +207,8 @@ public class OnClick : MonoBehaviour
             case "Search_Button":
                 break;
             case "FreeGame_Button":
+                GameFactory.GetInstance().playerType = PlayerType.Free;
+                GameFactory.GetInstance().gamePlayModel.gameMode = "0";
                 GameFactory.GetInstance().homePageUI.SetActive(false);
                 GameFactory.GetInstance().scrollView.transform.FindChild("Room").gameObject.SetActive(false);
                 GameFactory.GetInstance().gameUI.SetActive(true);

@@ -22,6 +22,19 @@ public class UIToggle : MonoBehaviour
         mWasSet = true;
     }
 
+    // The radio group the scene gives it (0: none): turning one on turns the others of its group off.
+    public int group;
+
+    // A press (NGUI sends OnClick): the value flips; a toggle of a group that is on stays on.
+    private void OnClick()
+    {
+        if (group != 0 && mValue) return;
+        Set(!mValue);
+        if (group != 0)
+            foreach (UIToggle other in FindObjectsOfType<UIToggle>())
+                if (other != this && other.group == group) other.Set(false);
+    }
+
     private void Start()
     {
         if (!mWasSet)

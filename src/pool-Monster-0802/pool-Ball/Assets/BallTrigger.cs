@@ -67,7 +67,7 @@ public class BallTrigger : MonoBehaviour
                     #endregion
                     foreach (GameObject otherGameobj in GameFactory.GetInstance().ballDic.Values)
                     {
-                        float otherSpeed = Formula.lineSpeed(thisBallModel.lineDirection);
+                        float otherSpeed = Formula.lineSpeed(otherGameobj.transform.GetComponent<Ball>().ballModel.lineDirection);
                         if (item.GetComponent<BallTrigger>().ballTigger.Contains(otherGameobj))
                         {
                             stayBallTrigger(item, otherGameobj, "e");
