@@ -201,6 +201,11 @@ public static class Scenes
     {
         RotateBall rotate = owner.AddComponent<RotateBall>();
         rotate.rotateObj = panel.Find("Rotate_Sprite").gameObject;
+        // the spin panel's highlights, off until a touch picks one
+        Obj("Choose_Centeer", rotate.rotateObj.transform, false);
+        foreach (string part in new[] { "Up", "Down", "Left", "Right", "LeftUp", "LeftDown", "RightUp", "RightDown" })
+            foreach (string ring in new[] { "_Down", "_Up" })
+                Obj("Choose_" + part + ring, rotate.rotateObj.transform, false);
         rotate.smallRotateObj = panel.Find("Rotate_Button").gameObject;
         rotate.blackBottom = panel.Find("Black").gameObject;
     }
