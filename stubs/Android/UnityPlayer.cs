@@ -2,8 +2,12 @@
 // finishing, the phone's sensors, the rank request's encoding and the app store, which always answers unpaid.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
+
+// only the tests may set what the store answers
+[assembly: InternalsVisibleTo("Game.Tests")]
 
 namespace com.unity3d.player
 {
@@ -21,8 +25,9 @@ namespace com.unity3d.player
     {
         public readonly List<string> log = new List<string>();
         public bool sensorsOn;
-        // what the store answers: unpaid unless a test's own call says otherwise
-        public Func<string, bool> storePays = item => false;
+        // what the store answers: unpaid, unless a test sets its own answer (which credits the user on its
+        // in-process server, as the store's backend would, and returns true); nothing else can reach it
+        internal Func<string, bool> storePays = item => false;
 
         void Log(string line)
         {
