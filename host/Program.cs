@@ -46,6 +46,7 @@ public class Phone
 {
     public Phone(string user, string server, string dataDir)
     {
+        GameSmartFoxAndroid.Reset();
         Player.Reset();
         Config.remoteHost = server;
         if (dataDir != null) Application.persistentDataPath = dataDir;
@@ -53,7 +54,6 @@ public class Phone
         Screen.height = 1334;
         Time.fixedDeltaTime = Config.fixTime;
         UnityPlayer.currentActivity = new Activity();
-        GameSmartFoxAndroid.Reset();
         AndroidJavaObject.Register("com.unity3d.player.UnityPlayer", typeof(UnityPlayer));
         AndroidJavaObject.Register("com.example.smart_android.GameSmartFoxAndroid", typeof(GameSmartFoxAndroid));
         Scenes.Register();

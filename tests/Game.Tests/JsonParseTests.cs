@@ -4,6 +4,9 @@ using Xunit;
 [Collection(Boot.Collection)]
 public class JsonParseTests
 {
+    // the parsers fill the models of a running game
+    public JsonParseTests() { Boot.Phone("alice@t1"); }
+
     const string Bob = "{\"uid\":\"bob\",\"userCode\":\"100002\",\"playerCode\":2,\"playerName\":\"Bob\",\"playerSex\":1,\"playerPhoto\":\"\",\"gold\":10,\"silver\":20,\"if_vip\":\"0\",\"leizhu\":\"1\"}";
 
     [Fact]
