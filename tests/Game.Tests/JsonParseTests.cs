@@ -5,7 +5,7 @@ using Xunit;
 public class JsonParseTests
 {
     // the parsers fill the models of a running game
-    public JsonParseTests() { Boot.Phone("alice@t1"); }
+    public JsonParseTests() { Boot.Phone("alice@t1").Execute("wait 3"); }
 
     const string Bob = "{\"uid\":\"bob\",\"userCode\":\"100002\",\"playerCode\":2,\"playerName\":\"Bob\",\"playerSex\":1,\"playerPhoto\":\"\",\"gold\":10,\"silver\":20,\"if_vip\":\"0\",\"leizhu\":\"1\"}";
 
