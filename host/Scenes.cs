@@ -203,11 +203,12 @@ public static class Scenes
 
     static void OtherUI(Transform ui)
     {
-        Transform other = Obj("otherUI", ui, false).transform;
+        // always on: the code shows and hides its panels (GameGiveUp, Ranking) without it
+        Transform other = Obj("otherUI", ui).transform;
         PlayerInfoUI info = Obj<PlayerInfoUI>("PlayerInfo", other, false).GetComponent<PlayerInfoUI>();
         Obj<BattleinfoUI>("Battleinfo", info.transform, false).GetComponent<BattleinfoUI>().playerInfo = info.gameObject;
-        info.history_view = Obj("History", info.transform, false);
-        info.follow_view = Obj("Follow", info.transform, false);
+        Obj("History", info.transform, false);
+        Obj("Follow", info.transform, false);
         Obj("Ranking", other, false);
         Obj<BreakUI>("Break", other, false);
         Obj<GameGiveUpUI>("GameGiveUp", other, false);
@@ -221,6 +222,9 @@ public static class Scenes
         history.history_view = history.transform.parent.GetComponent<UIScrollView>();
         Follow_ScrollView follow = Obj<Follow_ScrollView>("Grid", Obj<UIScrollView>("Follow", views, false).transform).GetComponent<Follow_ScrollView>();
         follow.follow_view = follow.transform.parent.GetComponent<UIScrollView>();
+        PlayerInfoUI info = ui.Find("otherUI/PlayerInfo").GetComponent<PlayerInfoUI>();
+        info.history_view = history.history_view.gameObject;
+        info.follow_view = follow.follow_view.gameObject;
         Ranking_ScrollView ranking = Obj<Ranking_ScrollView>("Grid", Obj<UIScrollView>("Ranking", views, false).transform).GetComponent<Ranking_ScrollView>();
         ranking.ranking_view = ranking.transform.parent.GetComponent<UIScrollView>();
         ranking.rankRule = Obj("RankRule", ui.Find("otherUI/Ranking"), false);

@@ -112,21 +112,9 @@ public partial class GameServer
     {
         History h = s.user == null ? null : s.user.history.LastOrDefault();
         if (h == null || (h.winner == s.user ? h.winner_result : h.loser_result) != 0) return;
-        JsonObject json = new JsonObject
-        {
-            ["type"] = h.type,
-            ["mateType"] = h.mateType,
-            ["winner_ucode"] = h.winner.userCode,
-            ["winner_uname"] = h.winner.playerName,
-            ["winner_icon_url"] = h.winner.photo,
-            ["winner_sex"] = h.winner.sex,
-            ["loser_ucode"] = h.loser.userCode,
-            ["loser_uname"] = h.loser.playerName,
-            ["loser_icon_url"] = h.loser.photo,
-            ["loser_sex"] = h.loser.sex,
-            ["winner_result"] = h.winner_result,
-            ["loser_result"] = h.loser_result,
-        };
+        JsonObject json = HistoryJson(h);
+        json["winner_result"] = h.winner_result;
+        json["loser_result"] = h.loser_result;
         Answer(s, "smartCallbackLastHistory", string.Join("@", Text(json), h.winner.name, h.zhaqing, h.jieqing, h.three_win_streak));
     }
 }

@@ -1,11 +1,11 @@
-// The game server stand-in as a console program: 127.0.0.1:9933 until Ctrl-C or until standard input closes.
+// The game server stand-in as a console program: 127.0.0.1:9933 and the rank service on :5025 until Ctrl-C or until standard input closes.
 using System;
 using System.Threading;
 
 ManualResetEvent done = new ManualResetEvent(false);
 GameServer server = new GameServer { Log = Console.Error };
 server.Start();
-Console.Error.WriteLine("GameServer: listening on 127.0.0.1:" + GameServer.GamePort + " (Ctrl-C or end of input stops it)");
+Console.Error.WriteLine("GameServer: listening on 127.0.0.1:" + GameServer.GamePort + " and (rank service, HTTPS) :" + GameServer.RankPort + " (Ctrl-C or end of input stops it)");
 Console.CancelKeyPress += (sender, e) => { e.Cancel = true; done.Set(); };
 new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
 done.WaitOne();

@@ -50,35 +50,45 @@ public partial class GameServer
 
     public void Start()
     {
-        listener = new TcpListener(IPAddress.Loopback, port);
-        listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-        listener.Start();
-        TcpListener l = listener;
-        new Thread(() => Accept(l)) { IsBackground = true }.Start();
+        listener = Listen(port, c =>
+        {
+            Session s = new Session { client = c };
+            s.writer = new StreamWriter(c.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
+            lock (this) sessions.Add(s);
+            Serve(s);
+        });
+        rankListener = Listen(RankPort, ServeRank);
     }
 
     public void Stop()
     {
         listener.Stop();
+        rankListener.Stop();
         Session[] open;
         lock (this) open = sessions.ToArray();
         foreach (Session s in open) s.client.Close();
     }
 
-    void Accept(TcpListener l)
+    // a listener on 127.0.0.1 that serves each connection on its own thread
+    static TcpListener Listen(int port, Action<TcpClient> serve)
     {
-        try
+        TcpListener l = new TcpListener(IPAddress.Loopback, port);
+        l.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+        l.Start();
+        new Thread(() =>
         {
-            while (true)
+            try
             {
-                Session s = new Session { client = l.AcceptTcpClient() };
-                s.writer = new StreamWriter(s.client.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
-                lock (this) sessions.Add(s);
-                new Thread(() => Serve(s)) { IsBackground = true }.Start();
+                while (true)
+                {
+                    TcpClient c = l.AcceptTcpClient();
+                    new Thread(() => serve(c)) { IsBackground = true }.Start();
+                }
             }
-        }
-        catch (SocketException) { }
-        catch (ObjectDisposedException) { }
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+        }) { IsBackground = true }.Start();
+        return l;
     }
 
     void Serve(Session s)

@@ -20,6 +20,11 @@ public class User
     // "1" = ring champion (擂主)
     public string leizhu = "0";
     public bool novicePassed;
+    // the team ("" = none) and whether the user leads it
+    public string circleName = "";
+    public int if_captain;
+    // the MAC address of the cue the user has bound ("" = none)
+    public string cueMac = "";
     public readonly List<History> history = new List<History>();
     public readonly List<string> follows = new List<string>();
     public GameServer.Session session;
@@ -32,10 +37,16 @@ public class User
 // One finished game, as the history list and the last-result screen show it.
 public class History
 {
+    public long id;
+    public string createDate = "";
     public int type;      // 1 gold, 2 silver, 3 red packet, 4 friend PK
     public int mateType;  // 1, 3, 5
     public User winner;
     public User loser;
+    public int winner_award_value;
+    public int loser_expend_value;
+    // the loser gave up or left the game
+    public bool runAway;
     // 0 = that side has not seen the result yet
     public int winner_result;
     public int loser_result;
@@ -65,6 +76,9 @@ public partial class GameServer
             silver = (int)get("silver"),
             vip = (string)get("if_vip"),
             novicePassed = (bool)get("novicePassed"),
+            circleName = (string)get("circleName"),
+            if_captain = (int)get("if_captain"),
+            cueMac = (string)get("cueMac"),
         };
         u.userCode = (100000 + u.playerCode).ToString();
         users[u.name] = u;

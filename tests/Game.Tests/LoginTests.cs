@@ -12,7 +12,7 @@ public class LoginTests : IDisposable
 
     public void Dispose() { server.Stop(); }
 
-    static Phone LoggedIn(string user)
+    internal static Phone LoggedIn(string user)
     {
         Phone phone = Boot.Phone(user);
         phone.Execute("wait 5");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 
 /// <summary>
@@ -212,9 +213,30 @@ public class JsonParse
         //issue "Around the game: ..." delivers this
     }
 
+    /// <summary>
+    /// 关注：gz_type "0" 查询是否已关注 "1" 关注 "2" 取消关注；result "1" 是/成功
+    /// </summary>
     public static void follow(string message)
     {
-        //issue "Around the game: ..." delivers this (the unfollow of the follow list: "Player info ...")
+        JsonData json = JsonMapper.ToObject(message);
+        if (!((string)json["result"]).Equals("1"))
+        {
+            return;
+        }
+        switch ((string)json["gz_type"])
+        {
+            case "0":
+                GameFactory.GetInstance().gamePlayModel.followSuccess = true;
+                break;
+            case "1":
+                GameFactory.GetInstance().gamePlayModel.followSuccess = true;
+                GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(StringConfig.followSuccess);
+                break;
+            case "2":
+                GameFactory.GetInstance().gamePlayModel.cancelFollowSuccess = true;
+                GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(StringConfig.dontFollowSuccess);
+                break;
+        }
     }
 
     //房间
@@ -251,19 +273,88 @@ public class JsonParse
 
     //玩家信息
 
+    /// <summary>
+    /// 战绩（填 playerModelInfo）；没有战队时不带 circleName、if_captain；胜率、逃跑率为字符串
+    /// </summary>
     public static void battleinfo(string message)
     {
-        //issue "Player info ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        PlayerModel playerModel = GameFactory.GetInstance().playerModelInfo;
+        playerModel.comprehensive = (int)json["comprehensive"];
+        playerModel.win_rate = double.Parse((string)json["win_rate"], CultureInfo.InvariantCulture);
+        playerModel.run_away_rate = double.Parse((string)json["run_away_rate"], CultureInfo.InvariantCulture);
+        playerModel.total_number = (int)json["total_number"];
+        playerModel.circleName = optional(json, "circleName");
+        playerModel.if_captain = optionalInt(json, "if_captain");
+        playerModel.zhaqing = (string)json["zhaqing"];
+        playerModel.jieqing = (string)json["jieqing"];
+        playerModel.three_win_streak = (string)json["three_win_streak"];
+        GameFactory.GetInstance().gamePlayModel.battleinfoBool = true;
     }
 
+    /// <summary>
+    /// 历史战绩的一页（替换 historyList）；头像地址、头像类型可缺
+    /// </summary>
     public static void historyInfo(string message)
     {
-        //issue "Player info ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().historyList.Clear();
+        for (int i = 0; i < json.Count; i++)
+        {
+            JsonData item = json[i];
+            HistoryModel historyModel = new HistoryModel();
+            historyModel.id = (int)item["id"];
+            historyModel.type = (int)item["type"];
+            historyModel.mateType = (int)item["mateType"];
+            historyModel.createDate = (string)item["createDate"];
+            historyModel.winner_ucode = (string)item["winner_ucode"];
+            historyModel.winner_uname = (string)item["winner_uname"];
+            historyModel.winner_icon_url = optional(item, "winner_icon_url");
+            historyModel.winner_icon_type = optionalInt(item, "winner_icon_type");
+            historyModel.winner_sex = (int)item["winner_sex"];
+            historyModel.winner_award_value = (int)item["winner_award_value"];
+            historyModel.loser_ucode = (string)item["loser_ucode"];
+            historyModel.loser_uname = (string)item["loser_uname"];
+            historyModel.loser_icon_url = optional(item, "loser_icon_url");
+            historyModel.loser_icon_type = optionalInt(item, "loser_icon_type");
+            historyModel.loser_sex = (int)item["loser_sex"];
+            historyModel.loser_expend_value = (int)item["loser_expend_value"];
+            GameFactory.GetInstance().historyList.Add(historyModel);
+        }
+        GameFactory.GetInstance().gamePlayModel.historyInfoBool = true;
     }
 
+    /// <summary>
+    /// 关注列表的一页（替换 followList）；phone 即对方 uid；头像、战队可缺
+    /// </summary>
     public static void followList(string message)
     {
-        //issue "Player info ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().followList.Clear();
+        for (int i = 0; i < json.Count; i++)
+        {
+            JsonData item = json[i];
+            FollowModel followModel = new FollowModel();
+            followModel.phone = (string)item["phone"];
+            followModel.user_name = (string)item["user_name"];
+            followModel.sex = (int)item["sex"];
+            followModel.icon = optional(item, "icon");
+            followModel.iconType = optionalInt(item, "iconType");
+            followModel.circleName = optional(item, "circleName");
+            followModel.if_captain = optionalInt(item, "if_captain");
+            GameFactory.GetInstance().followList.Add(followModel);
+        }
+        GameFactory.GetInstance().gamePlayModel.followBool = true;
+    }
+
+    private static string optional(JsonData json, string key)
+    {
+        return json.Keys.Contains(key) ? (string)json[key] : string.Empty;
+    }
+
+    private static int optionalInt(JsonData json, string key)
+    {
+        return json.Keys.Contains(key) ? (int)json[key] : 0;
     }
 
     //断线重连
