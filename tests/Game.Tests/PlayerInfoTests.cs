@@ -75,6 +75,27 @@ public class PlayerInfoTests : IDisposable
     }
 
     [Fact]
+    public void FromThePracticeTableHerInfoOpensAndBackLeadsToTheTable()
+    {
+        lock (server) server.rooms[alice.userCode] = new Room { name = alice.userCode, roomName = "A", roomType = "hb_room", owner = alice, memory = true };
+        Phone phone = LoginTests.LoggedIn("alice@t1");
+        phone.Execute("click scrollView/Room/Grid/alice JoinRoom_Button");
+        phone.Execute("wait 1");
+        phone.Execute("click GameUI MyHeadFree_Button");
+        phone.Execute("wait 0.2");
+        GameFactory gf = GameFactory.GetInstance();
+        GameObject table = gf.gameUI.transform.Find("GameUI").gameObject;
+        Assert.False(table.activeSelf);
+        Assert.Contains("PlayerInfo/Title/PlayerData/UserName: Alice\n", Phone.ScreenText());
+        Assert.Contains("PlayerInfo/Battleinfo/ScenePro/Num_Label: 0\n", Phone.ScreenText());
+        phone.Execute("click otherUI/PlayerInfo InfoBack_Button");
+        phone.Execute("wait 0.2");
+        Assert.True(table.activeSelf);
+        Assert.False(gf.otherUI.transform.Find("PlayerInfo").gameObject.activeSelf);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void TheRankingListsBothByCapacityOverHttpsAndAlicesRowIsMyRank()
     {
         Played(bob, alice, 1, 1, 180, 100);
