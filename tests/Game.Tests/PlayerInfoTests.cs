@@ -114,6 +114,24 @@ public class PlayerInfoTests : IDisposable
     }
 
     [Fact]
+    public void ScrolledToTheEndTheRankingAppendsItsNextPage()
+    {
+        lock (server)
+            for (int i = 3; i <= 12; i++)
+                server.users["u" + i] = new User { name = "u" + i, userCode = (100000 + i).ToString(), playerCode = i, playerName = "U" + i, photo = "" };
+        Phone phone = LoginTests.LoggedIn("alice@t1");
+        phone.Execute("click homePageUI/Room Ranking");
+        phone.Execute("wait 0.5");
+        Transform view = GameFactory.GetInstance().scrollView.transform.Find("Ranking");
+        Assert.Equal(10, view.Find("Grid").childCount);
+        view.localPosition = new Vector3(0, 1000, 0);
+        phone.Execute("wait 0.5");
+        Assert.Equal(12, view.Find("Grid").childCount);
+        Assert.Contains("Grid/Rank_List(Clone)/Label: 12\n", Phone.ScreenText());
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void TheCueAddressComesFromTheServersRecordOfTheBoundCue()
     {
         Phone phone = LoginTests.LoggedIn("alice@t1");
