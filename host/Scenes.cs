@@ -282,5 +282,8 @@ public static class Scenes
         Transform course = Obj<NoviceCourse>("noviceCourse", ui, false).transform;
         for (int i = 0; i < 9; i++) Obj("Plan" + i, course);
         RotateBall(course.GetChild(0).gameObject, course.GetChild(0));
+        // the game panel's buttons whose presses go to NoviceCourse.OnChickEvent
+        foreach (string button in new[] { "LookDown_Button", "BackHomePage_Button", "ReadHit_Button", "Strike_Button" })
+            Obj(button, course.GetChild(0));
     }
 }

@@ -213,7 +213,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] points = new Vector3[0];
+        Vector3[] points = { Vector3.zero, new Vector3(0, 0, 1) }; // Unity's new LineRenderer has two positions
         public int positionCount { get { return points.Length; } }
         public void SetVertexCount(int count) { Array.Resize(ref points, count); }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }

@@ -288,6 +288,7 @@ public class NoviceCourse : MonoBehaviour
         planList[0].SetActive(true);
         planList[8].SetActive(false);
         GameFactory.GetInstance().playerType = PlayerType.Free;
+        GameFactory.GetInstance().playMode = PlayMode.ChooseBall;
         GameFactory.GetInstance().gamePlayModel.jiasaiBool = false;
         OperationCourse();
     }
