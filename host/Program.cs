@@ -113,9 +113,20 @@ public class Phone
         button.gameObject.SendMessage("OnClick", null); // NGUI's press message: a toggle flips
         UIButton[] buttons = button.gameObject.GetComponents<UIButton>();
         UIEventListener[] listeners = button.gameObject.GetComponents<UIEventListener>();
-        if (buttons.Length > 0 && buttons[0].onClick.Count > 0) EventDelegate.Execute(buttons[0].onClick);
-        else if (listeners.Length > 0 && listeners[0].onClick != null) listeners[0].onClick(button.gameObject);
-        else
+        bool pressed = buttons.Length > 0 && buttons[0].onClick.Count > 0;
+        bool listened = !pressed && listeners.Length > 0 && listeners[0].onClick != null;
+        try
+        {
+            if (pressed) EventDelegate.Execute(buttons[0].onClick);
+            else if (listened) listeners[0].onClick(button.gameObject);
+        }
+        catch (Exception e)
+        {
+            // as the engine does with a script's exception: logged, and the game goes on
+            Player.Exceptions.Add(e);
+            Debug.LogException(e);
+        }
+        if (!pressed && !listened)
             foreach (string handler in new[] { "UIActive", "OnActive", "ExpressiOnClick", "OnChickEvent" })
                 target.SendMessage(handler, button.gameObject);
         Player.Frame();
