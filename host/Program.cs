@@ -137,13 +137,16 @@ public class Phone
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    // What the screen shows: every active label and every ball on the table.
+    // What the screen shows: every active label, every picture (a head: its texture's name) and every ball on the table.
     public static string ScreenText()
     {
         StringBuilder sb = new StringBuilder();
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
             if (!string.IsNullOrEmpty(label.text))
                 sb.Append(PathOf(label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+        foreach (UITexture picture in UnityEngine.Object.FindObjectsOfType<UITexture>())
+            if (picture.mainTexture != null)
+                sb.Append(PathOf(picture.transform)).Append(": [").Append(picture.mainTexture.name).Append("]\n");
         foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
         {
             Vector3 p = ball.transform.position;

@@ -22,11 +22,13 @@ public partial class GameServer
 
     void Leave(User u)
     {
+        Unwait(u);
         if (u.room != null) u.room.members.Remove(u);
         u.room = null;
     }
 
     [Call("smartJoinReconnectRoom")]
+    [Call("smartJoinRoom")]
     void JoinReconnect(Session s, string[] a)
     {
         Room r;

@@ -45,6 +45,7 @@ public partial class GameServer
             foreach (CallAttribute c in m.GetCustomAttributes<CallAttribute>())
                 handlers[c.Key] = m;
         rooms["lobby"] = new Room { name = "lobby" };
+        foreach (string m in MatchRooms) rooms[m] = new Room { name = m };
         foreach (JsonNode u in Config["users"].AsArray()) AddUser(u.AsObject());
     }
 

@@ -85,8 +85,45 @@ public class JsonParse
             case GameNeedCoin.Null:
                 refreshRoom();
                 break;
+            case GameNeedCoin.GoldMode1:
+                if (GameFactory.GetInstance().gamePlayModel.useCoinButton == UseCoinButton.GoldGame_Button &&
+                    enough(GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expendGold, StringConfig.needMoveGoldMatching))
+                {
+                    homePageOnClick().matchGold();
+                }
+                break;
+            case GameNeedCoin.SilverMode1:
+                if (GameFactory.GetInstance().gamePlayModel.useCoinButton == UseCoinButton.SilverGame_Button &&
+                    enough(GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic["1"].expendSilver, StringConfig.needMoveSilverMatching))
+                {
+                    homePageOnClick().matchSilver();
+                }
+                break;
+            case GameNeedCoin.HongBaoMode:
+                if (GameFactory.GetInstance().gamePlayModel.useCoinButton == UseCoinButton.HongBaoGame_Button &&
+                    enough(GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching))
+                {
+                    homePageOnClick().matchHongBao();
+                }
+                break;
         }
         GameFactory.GetInstance().gamePlayModel.gameNeedCoin = GameNeedCoin.Null;
+    }
+
+    //钱够返回 true，不够提示
+    private static bool enough(int coin, string need, string toast)
+    {
+        if (coin >= int.Parse(need))
+        {
+            return true;
+        }
+        GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(toast);
+        return false;
+    }
+
+    private static HomePageOnClick homePageOnClick()
+    {
+        return GameFactory.GetInstance().homePageUI.transform.FindChild("HomePageOnClick").GetComponent<HomePageOnClick>();
     }
 
     /// <summary>
@@ -168,19 +205,41 @@ public class JsonParse
 
     //匹配
 
+    /// <summary>
+    /// 匹配结果：房间类型（"Null" 失败）、游戏房间、先开球的人、模式；MatchingUI 看 roomType
+    /// </summary>
     public static void matchRequest(string message)
     {
-        //issue "Matching: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        MatchType roomType = (MatchType)Enum.Parse(typeof(MatchType), (string)json["roomType"]);
+        if (roomType != MatchType.Null)
+        {
+            GameFactory.GetInstance().roomModel.roomNumber = (string)json["roomNumber"];
+            GameFactory.GetInstance().playerModel.roomName = (string)json["roomNumber"];
+            GameFactory.GetInstance().gamePlayModel.changeUserCode = (string)json["changeUserCode"];
+            GameFactory.GetInstance().gamePlayModel.gameMode = (string)json["gameMode"];
+            GameFactory.GetInstance().gameoverBool = false;
+        }
+        GameFactory.GetInstance().roomModel.roomType = roomType;
     }
 
+    /// <summary>
+    /// 双方选择后服务器定的模式 "1" "3" "5"
+    /// </summary>
     public static void returnMode(string message)
     {
-        //issue "Matching: ..." delivers this
+        GameFactory.GetInstance().gamePlayModel.gameMode = message;
+        GameFactory.GetInstance().gamePlayModel.returnMode = true;
     }
 
+    /// <summary>
+    /// 出杆倒计时剩下的秒数
+    /// </summary>
     public static void countTimeJson(string message)
     {
-        //issue "Matching: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().playerModel.roundTime = (int)json["countDown"];
+        GameFactory.GetInstance().playerModelAnother.roundTime = (int)json["countDown"];
     }
 
     //游戏中
