@@ -162,16 +162,15 @@ namespace UnityEngine
             }
         }
 
+        // Only what had come when the frame began: the answers to a call made while delivering land in the next frame.
         static void DeliverMessages()
         {
-            while (true)
+            int count;
+            lock (messages) count = messages.Count;
+            for (; count > 0; count--)
             {
                 string[] m;
-                lock (messages)
-                {
-                    if (messages.Count == 0) return;
-                    m = messages.Dequeue();
-                }
+                lock (messages) m = messages.Dequeue();
                 GameObject target = GameObject.Find(m[0]);
                 if (target == null) Debug.Log("SendMessage: no object " + m[0] + " for " + m[1]);
                 else target.SendMessage(m[1], m[2]);

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Builds the phone exactly as the host does, in a fresh data folder, with frames as fast as they go.
+// Builds the phone exactly as the host does, in a fresh data folder, with frames as fast as they go; like a new
+// process, it starts with a new GameFactory (a team code of an earlier phone must not make this one an activity user).
 // Tests that drive the player (one static engine) or the ports share one collection and run one after another.
 public static class Boot
 {
@@ -14,6 +16,7 @@ public static class Boot
         string data = Path.Combine(Path.GetTempPath(), "billiards-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Player.RealTimeScale = 0;
+        typeof(GameFactory).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         return new Phone(user, "127.0.0.1", data);
     }
 }

@@ -86,39 +86,33 @@ public class JsonParse
                 refreshRoom();
                 break;
             case GameNeedCoin.GoldMode1:
-                if (GameFactory.GetInstance().gamePlayModel.useCoinButton == UseCoinButton.GoldGame_Button &&
-                    enough(GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expendGold, StringConfig.needMoveGoldMatching))
-                {
-                    homePageOnClick().matchGold();
-                }
+                match(UseCoinButton.GoldGame_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expendGold, StringConfig.needMoveGoldMatching, homePageOnClick().matchGold);
                 break;
             case GameNeedCoin.SilverMode1:
-                if (GameFactory.GetInstance().gamePlayModel.useCoinButton == UseCoinButton.SilverGame_Button &&
-                    enough(GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic["1"].expendSilver, StringConfig.needMoveSilverMatching))
-                {
-                    homePageOnClick().matchSilver();
-                }
+                match(UseCoinButton.SilverGame_Button, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic["1"].expendSilver, StringConfig.needMoveSilverMatching, homePageOnClick().matchSilver);
                 break;
             case GameNeedCoin.HongBaoMode:
-                if (GameFactory.GetInstance().gamePlayModel.useCoinButton == UseCoinButton.HongBaoGame_Button &&
-                    enough(GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching))
-                {
-                    homePageOnClick().matchHongBao();
-                }
+                match(UseCoinButton.HongBaoGame_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching, homePageOnClick().matchHongBao);
                 break;
         }
         GameFactory.GetInstance().gamePlayModel.gameNeedCoin = GameNeedCoin.Null;
     }
 
-    //钱够返回 true，不够提示
-    private static bool enough(int coin, string need, string toast)
+    //是这个按钮的请求时：钱够就匹配，不够提示
+    private static void match(UseCoinButton button, int coin, string need, string toast, Action matchRoom)
     {
+        if (GameFactory.GetInstance().gamePlayModel.useCoinButton != button)
+        {
+            return;
+        }
         if (coin >= int.Parse(need))
         {
-            return true;
+            matchRoom();
         }
-        GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(toast);
-        return false;
+        else
+        {
+            GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(toast);
+        }
     }
 
     private static HomePageOnClick homePageOnClick()
