@@ -19,6 +19,14 @@ public static class Boot
         typeof(GameFactory).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         return new Phone(user, "127.0.0.1", data);
     }
+
+    // the phone after the login burst against the game server
+    public static Phone LoggedIn(string user)
+    {
+        Phone phone = Phone(user);
+        phone.Execute("wait 5");
+        return phone;
+    }
 }
 
 [CollectionDefinition(Boot.Collection, DisableParallelization = true)]

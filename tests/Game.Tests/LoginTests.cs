@@ -12,17 +12,10 @@ public class LoginTests : IDisposable
 
     public void Dispose() { server.Stop(); }
 
-    static Phone LoggedIn(string user)
-    {
-        Phone phone = Boot.Phone(user);
-        phone.Execute("wait 5");
-        return phone;
-    }
-
     [Fact]
     public void AliceLogsInAndTheHomePageShowsHerNameCoinsPricesAndAnEmptyRoomList()
     {
-        LoggedIn("alice@t1");
+        Boot.LoggedIn("alice@t1");
         string screen = Phone.ScreenText();
         Assert.Contains("homePageUI/Room/Title_Bg/UserName: Alice\n", screen);
         Assert.Contains("homePageUI/Room/Title_Bg/Gold/Label: 5000\n", screen);
@@ -43,7 +36,7 @@ public class LoginTests : IDisposable
     [Fact]
     public void ANewUserGetsTheNoviceCourseInsteadOfTheHomePage()
     {
-        LoggedIn("carol@t3");
+        Boot.LoggedIn("carol@t3");
         GameFactory gf = GameFactory.GetInstance();
         Assert.True(gf.noviceCourse.activeSelf);
         Assert.False(gf.homePageUI.activeSelf);
@@ -65,7 +58,7 @@ public class LoginTests : IDisposable
     [Fact]
     public void BackInTheForegroundTheCoinsAreAskedAgainAndTheTitleShowsThem()
     {
-        Phone phone = LoggedIn("alice@t1");
+        Phone phone = Boot.LoggedIn("alice@t1");
         lock (server) server.users["alice"].gold = 777;
         phone.Execute("send SmartFoxCallBack onResume");
         phone.Execute("wait 0.2");
@@ -82,7 +75,7 @@ public class LoginTests : IDisposable
             User alice = server.users["alice"];
             server.rooms[alice.userCode] = new Room { name = alice.userCode, roomName = "A", roomType = "hb_room", owner = alice, memory = true };
         }
-        LoggedIn("alice@t1");
+        Boot.LoggedIn("alice@t1");
         GameFactory gf = GameFactory.GetInstance();
         Assert.Equal(MatchType.hb_room, gf.roomModel.roomType);
         Assert.Equal(gf.playerModel.userCode, gf.roomModel.roomNumber);
@@ -102,7 +95,7 @@ public class LoginTests : IDisposable
             User dave = new User { name = "dave", userCode = "100009", playerName = "Dave", sex = 1, photo = "" };
             alice.history.Add(new History { type = 1, mateType = 3, winner = dave, loser = alice, winner_result = 1 });
         }
-        LoggedIn("alice@t1");
+        Boot.LoggedIn("alice@t1");
         GameFactory gf = GameFactory.GetInstance();
         Assert.True(gf.gameoverUI.activeSelf);
         Assert.False(gf.homePageUI.activeSelf);

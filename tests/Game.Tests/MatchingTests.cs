@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J4-J6: gold, red-packet and activity matches against the in-process game server. Bob is the second player
+// J4-J6: gold, silver, red-packet and activity matches against the in-process game server. Bob is the second player
 // (a second connection); he waits in the match room first, so he breaks.
 [Collection(Boot.Collection)]
 public class MatchingTests : IDisposable
@@ -14,10 +14,12 @@ public class MatchingTests : IDisposable
 
     public void Dispose() { server.Stop(); }
 
-    static Phone LoggedIn(string user)
+    // alice logs in, presses a button of the Message panel and the phone runs on for a while
+    static Phone AlicePresses(string button, string seconds)
     {
-        Phone phone = Boot.Phone(user);
-        phone.Execute("wait 5");
+        Phone phone = Boot.LoggedIn("alice@t1");
+        phone.Execute("click homePageUI/HomePageOnClick " + button);
+        phone.Execute("wait " + seconds);
         return phone;
     }
 
@@ -44,9 +46,7 @@ public class MatchingTests : IDisposable
     {
         using (SecondPlayer bob = BobWaitsIn("gold_room"))
         {
-            Phone phone = LoggedIn("alice@t1");
-            phone.Execute("click homePageUI/HomePageOnClick GoldGame_Button");
-            phone.Execute("wait 0.1");
+            Phone phone = AlicePresses("GoldGame_Button", "0.1");
             string screen = Phone.ScreenText();
             Assert.Contains("homePageUI/Matching/HeadRound/OtherHead: [man]\n", screen);
             Assert.DoesNotContain("homePageUI/Message/", screen);
@@ -71,21 +71,12 @@ public class MatchingTests : IDisposable
         }
     }
 
-    // alice matched with bob in a silver match, at the mode choice
-    static Phone AliceInTheSilverModeChoice()
-    {
-        Phone phone = LoggedIn("alice@t1");
-        phone.Execute("click homePageUI/HomePageOnClick SilverGame_Button");
-        phone.Execute("wait 1.1");
-        return phone;
-    }
-
     [Fact]
     public void WhenBothChooseTheSameModeTheGameIsPlayedInIt()
     {
         using (SecondPlayer bob = BobWaitsIn("yb_room"))
         {
-            Phone phone = AliceInTheSilverModeChoice();
+            Phone phone = AlicePresses("SilverGame_Button", "1.1");
             bob.Call("addUserVariable", "mode_value", "5");
             phone.Execute("click homePageUI/SelectMode Mode3");
             Assert.Equal("5", bob.Take("smartCallbackMode"));
@@ -102,7 +93,7 @@ public class MatchingTests : IDisposable
         server.Config["modeChoiceSeconds"] = 1.0;
         using (SecondPlayer bob = BobWaitsIn("yb_room"))
         {
-            Phone phone = AliceInTheSilverModeChoice();
+            Phone phone = AlicePresses("SilverGame_Button", "1.1");
             phone.Execute("click homePageUI/SelectMode Mode3");
             Assert.Equal("1", bob.Take("smartCallbackMode"));
             phone.Execute("wait 0.1");
@@ -117,9 +108,7 @@ public class MatchingTests : IDisposable
     {
         using (SecondPlayer bob = BobWaitsIn("hb_room"))
         {
-            Phone phone = LoggedIn("alice@t1");
-            phone.Execute("click homePageUI/HomePageOnClick HBGame_Button");
-            phone.Execute("wait 1.2");
+            Phone phone = AlicePresses("HBGame_Button", "1.2");
             AssertTableWithBob(Phone.ScreenText());
             GameFactory gf = GameFactory.GetInstance();
             Assert.Equal("1", gf.gamePlayModel.gameMode);
@@ -139,7 +128,7 @@ public class MatchingTests : IDisposable
     {
         using (SecondPlayer bob = BobWaitsIn("activity_room"))
         {
-            LoggedIn("alice@t1@@team7");
+            Boot.LoggedIn("alice@t1@@team7");
             AssertTableWithBob(Phone.ScreenText());
             Assert.Equal(MatchType.activity_room, GameFactory.GetInstance().gamePlayModel.matchType);
             Assert.Empty(Player.Exceptions);
@@ -149,9 +138,7 @@ public class MatchingTests : IDisposable
     [Fact]
     public void ExitMatchWhileWaitingReturnsToTheMessagePanelAndBobFindsNobody()
     {
-        Phone phone = LoggedIn("alice@t1");
-        phone.Execute("click homePageUI/HomePageOnClick GoldGame_Button");
-        phone.Execute("wait 0.1");
+        Phone phone = AlicePresses("GoldGame_Button", "0.1");
         GameFactory gf = GameFactory.GetInstance();
         Assert.True(gf.homePageUI.transform.Find("Matching").gameObject.activeSelf);
         phone.Execute("click homePageUI/HomePageOnClick ExitMatch_Button");
@@ -167,7 +154,7 @@ public class MatchingTests : IDisposable
     [Fact]
     public void TooFewCoinsRefuseTheMatchWithTheToastOfItsCoinAndAnotherButtonsAnswerStartsNone()
     {
-        Phone phone = LoggedIn("dave@t4");
+        Phone phone = Boot.LoggedIn("dave@t4");
         phone.Execute("click homePageUI/HomePageOnClick GoldGame_Button");
         Assert.Contains("toastUI: " + StringConfig.needMoveGoldMatching + "\n", Phone.ScreenText());
         GameFactory gf = GameFactory.GetInstance();
