@@ -1,11 +1,12 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Builds the phone exactly as the host does (a new app, as a new process of the host would be), in a fresh data folder (or a given one, for a restart), with frames
-// as fast as they go. Tests that drive the player (one static engine) or the ports share one collection and run one
-// after another.
+// Builds the phone exactly as the host does, in a fresh data folder, with frames as fast as they go; like a new
+// process, it starts with a new GameFactory (a team code of an earlier phone must not make this one an activity user).
+// Tests that drive the player (one static engine) or the ports share one collection and run one after another.
 public static class Boot
 {
     public const string Collection = "Phone";
@@ -15,9 +16,16 @@ public static class Boot
         data = data ?? Path.Combine(Path.GetTempPath(), "billiards-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Player.RealTimeScale = 0;
-        // a new app: nothing of the last one's GameFactory stays
-        typeof(GameFactory).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameFactory).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         return new Phone(user, "127.0.0.1", data);
+    }
+
+    // the phone after the login burst against the game server
+    public static Phone LoggedIn(string user)
+    {
+        Phone phone = Phone(user);
+        phone.Execute("wait 5");
+        return phone;
     }
 }
 

@@ -47,7 +47,7 @@ public class NoviceTests : IDisposable
     [Fact]
     public void ANewUserWalksTheTwelveStepsToTheHomePageAndTheNextLoginSkipsTheCourse()
     {
-        Phone phone = LoginTests.LoggedIn("newbie@t3");
+        Phone phone = Boot.LoggedIn("newbie@t3");
         Assert.Contains("noviceCourse/Plan1/bombbox_Sprite/Label: [fffc00]newbie[-]，终于把您盼来了", Phone.ScreenText());
         WalkToTheEnd(phone);
         GameFactory gf = GameFactory.GetInstance();
@@ -62,7 +62,7 @@ public class NoviceTests : IDisposable
         Assert.Equal("1", PlayerPrefs.GetString("noviceCourse"));
         Assert.Empty(Player.Exceptions);
 
-        LoginTests.LoggedIn("newbie@t3");
+        Boot.LoggedIn("newbie@t3");
         Assert.True(GameFactory.GetInstance().homePageUI.activeSelf);
         Assert.False(GameFactory.GetInstance().noviceCourse.activeSelf);
         Assert.Empty(Player.Exceptions);
@@ -71,7 +71,7 @@ public class NoviceTests : IDisposable
     [Fact]
     public void RestButtonRepeatsTheCourseFromItsFirstStep()
     {
-        Phone phone = LoginTests.LoggedIn("newbie@t3");
+        Phone phone = Boot.LoggedIn("newbie@t3");
         WalkToTheEnd(phone);
         phone.Execute("click noviceCourse/Plan7 RestButton");
         phone.Execute("wait 0.5");

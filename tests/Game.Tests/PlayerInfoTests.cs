@@ -39,7 +39,7 @@ public class PlayerInfoTests : IDisposable
         Played(alice, bob, 1, 3, 540, 300, "1");
         Played(bob, alice, 2, 1, 180, 100);
         alice.follows.Add("bob");
-        Phone phone = LoginTests.LoggedIn("alice@t1");
+        Phone phone = Boot.LoggedIn("alice@t1");
         phone.Execute("click homePageUI/HomePageOnClick Head_Button");
         phone.Execute("wait 0.2");
         string screen = Phone.ScreenText();
@@ -78,7 +78,7 @@ public class PlayerInfoTests : IDisposable
     public void FromThePracticeTableHerInfoOpensAndBackLeadsToTheTable()
     {
         lock (server) server.rooms[alice.userCode] = new Room { name = alice.userCode, roomName = "A", roomType = "hb_room", owner = alice, memory = true };
-        Phone phone = LoginTests.LoggedIn("alice@t1");
+        Phone phone = Boot.LoggedIn("alice@t1");
         phone.Execute("click scrollView/Room/Grid/alice JoinRoom_Button");
         phone.Execute("wait 1");
         phone.Execute("click GameUI MyHeadFree_Button");
@@ -100,7 +100,7 @@ public class PlayerInfoTests : IDisposable
     {
         Played(bob, alice, 1, 1, 180, 100);
         Played(bob, alice, 1, 1, 180, 100);
-        Phone phone = LoginTests.LoggedIn("alice@t1");
+        Phone phone = Boot.LoggedIn("alice@t1");
         phone.Execute("click homePageUI/Room Ranking");
         phone.Execute("wait 0.5");
         string screen = Phone.ScreenText();
@@ -109,7 +109,7 @@ public class PlayerInfoTests : IDisposable
         Assert.Equal("rank_2_bg", GameFactory.GetInstance().otherUI.transform.Find("Ranking/My_Rank/Rank_Num").GetComponent<UISprite>().spriteName);
         int first = screen.IndexOf("Grid/Rank_List(Clone)/Player_Name: Bob\nUI Root/Camera/scrollView/Ranking/Grid/Rank_List(Clone)/PlayerNum_Label: 6\n");
         Assert.True(first >= 0 && screen.IndexOf("Grid/Rank_List(Clone)/Player_Name: Alice\n") > first, screen);
-        Assert.Equal(2, GameFactory.GetInstance().scrollView.transform.Find("Ranking/Grid").childCount);
+        Assert.Equal(server.users.Count, GameFactory.GetInstance().scrollView.transform.Find("Ranking/Grid").childCount);
         Assert.Empty(Player.Exceptions);
     }
 
@@ -119,22 +119,22 @@ public class PlayerInfoTests : IDisposable
         lock (server)
             for (int i = 3; i <= 12; i++)
                 server.users["u" + i] = new User { name = "u" + i, userCode = (100000 + i).ToString(), playerCode = i, playerName = "U" + i, photo = "" };
-        Phone phone = LoginTests.LoggedIn("alice@t1");
+        Phone phone = Boot.LoggedIn("alice@t1");
         phone.Execute("click homePageUI/Room Ranking");
         phone.Execute("wait 0.5");
         Transform view = GameFactory.GetInstance().scrollView.transform.Find("Ranking");
         Assert.Equal(10, view.Find("Grid").childCount);
         view.localPosition = new Vector3(0, 1000, 0);
         phone.Execute("wait 0.5");
-        Assert.Equal(12, view.Find("Grid").childCount);
-        Assert.Contains("Grid/Rank_List(Clone)/Label: 12\n", Phone.ScreenText());
+        Assert.Equal(server.users.Count, view.Find("Grid").childCount);
+        Assert.Contains("Grid/Rank_List(Clone)/Label: " + server.users.Count + "\n", Phone.ScreenText());
         Assert.Empty(Player.Exceptions);
     }
 
     [Fact]
     public void TheCueAddressComesFromTheServersRecordOfTheBoundCue()
     {
-        Phone phone = LoginTests.LoggedIn("alice@t1");
+        Phone phone = Boot.LoggedIn("alice@t1");
         phone.Execute("send Encryption encryptionCallBack DownloadMac@" + Activity.Encode("{}"));
         phone.Execute("wait 0.5");
         Assert.Equal("A4C138000001", GameFactory.GetInstance().playerModel.bleAddress);
