@@ -174,6 +174,10 @@ public class GameFactory
         pot = new Pot();
         selectBallNum = -1;
         directionBenchmark = -1000;
+        strikeTemp_0 = Config.strikeTemp_0;
+        strikeValue_0 = Config.strikeValue_0;
+        strikeTemp_1 = Config.strikeTemp_1;
+        strikeValue_1 = Config.strikeValue_1;
 
         OnGUI = string.Empty;
         queueExecutable = true;

@@ -40,7 +40,7 @@ public class MoveCue:MonoBehaviour{
 			if (time >= 0.05f) {
 				time = 0.0f;
 				Transform cueTransform = factory.cueObj.transform;
-				iTween.RotateUpdate (factory.cueObj, new Vector3 (cueTransform.rotation.x, cueTransform.rotation.y + direction / 2f, cueTransform.rotation.z), 0.5f);
+				iTween.RotateUpdate (factory.cueObj, new Vector3 (cueTransform.eulerAngles.x, cueTransform.eulerAngles.y + direction / 2f, cueTransform.eulerAngles.z), 0.5f);
 				GameObject cueBall = factory.ballDic[0];
 				cueBall.GetComponent<Line> ().direction = cueTransform.FindChild ("Cue").position - cueBall.transform.position;
 			} else {

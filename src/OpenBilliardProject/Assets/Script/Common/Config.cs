@@ -141,6 +141,11 @@ public class Config
     public static float radius = 24f;
     // 击球距离大于 radiusMultiple * radius 就取蓝牙最大值
     public static float radiusMultiple = 6.5f;
+    // 挥杆阈值与力度修正（0 九球杆 / 1 斯诺克杆）：峰值过阈值才出杆，力度 cueMaxForce * (峰值 - 修正)
+    public static float strikeTemp_0 = 2f;
+    public static float strikeValue_0 = 1f;
+    public static float strikeTemp_1 = 3f;
+    public static float strikeValue_1 = 2f;
 
     // 投影公式的系数
     public static float calculation = 10000f;
