@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    const string Usage = "usage: host --user NAME@TOKEN[@CUEMAC[@TEAM]] [--server 127.0.0.1] [--data DIR] [--script FILE]";
+    const string Usage = "usage: host --user NAME@TOKEN[@CUEMAC[@TEAM]] [--server 127.0.0.1] [--data DIR] [--script FILE] [--cue MAC]";
 
     public static int Main(string[] args)
     {
@@ -25,6 +25,7 @@ public static class Program
                 case "--server": server = value; break;
                 case "--data": data = value; break;
                 case "--script": script = value; break;
+                case "--cue": BluetoothLEHardwareInterface.cueAddress = value; break; // the electronic cue in range
                 default: user = null; i = args.Length; break;
             }
         }
@@ -47,6 +48,7 @@ public class Phone
     public Phone(string user, string server, string dataDir)
     {
         GameSmartFoxAndroid.Reset();
+        BluetoothLEHardwareInterface.FinishDeInitialize(); // a new app: the plugin starts uninitialised
         Player.Reset();
         Config.remoteHost = server;
         if (dataDir != null) Application.persistentDataPath = dataDir;
@@ -138,7 +140,7 @@ public class Phone
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    // What the screen shows: every active label and every ball on the table.
+    // What the screen shows: every active label, every ball on the table and the bridge-hand guide.
     public static string ScreenText()
     {
         StringBuilder sb = new StringBuilder();
@@ -146,10 +148,19 @@ public class Phone
             if (!string.IsNullOrEmpty(label.text))
                 sb.Append(PathOf(label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
         foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
-        {
-            Vector3 p = ball.transform.position;
-            sb.Append(PathOf(ball.transform)).Append(string.Format(CultureInfo.InvariantCulture, " at {0:F3} {1:F3} {2:F3}\n", p.x, p.y, p.z));
-        }
+            At(sb, ball.transform);
+        GameObject cue = GameFactory.GetInstance().cueObj;
+        if (cue != null && cue.activeInHierarchy)
+            sb.Append(PathOf(cue.transform)).Append(string.Format(CultureInfo.InvariantCulture, " aims at {0:F1} degrees\n", cue.transform.eulerAngles.y));
+        if (GestureController.instance != null)
+            foreach (Transform hand in GestureController.instance.transform)
+                if (hand.gameObject.activeInHierarchy) At(sb, hand);
         return sb.ToString();
+    }
+
+    static void At(StringBuilder sb, Transform t)
+    {
+        Vector3 p = t.position;
+        sb.Append(PathOf(t)).Append(string.Format(CultureInfo.InvariantCulture, " at {0:F3} {1:F3} {2:F3}\n", p.x, p.y, p.z));
     }
 }

@@ -73,6 +73,10 @@ public static class Scenes
         Obj("Cue", cue.transform).transform.localPosition = new Vector3(0.1f, 0, 0);
         Obj("Camera", cue.transform).transform.localPosition = new Vector3(-1.75f, 1.45f - Config.ballHigh, 0);
         Obj("Model", Obj("QiuGan", Obj("QiuGan", cue.transform).transform).transform);
+        // the bridge-hand guide rides on the cue: the hands wait behind the cue ball and settle 0.3 behind it
+        Obj("DetectionPoint", cue.transform).transform.localPosition = new Vector3(-0.3f, 0, 0);
+        GameObject hands = Obj<GestureController>("GestureController", cue.transform);
+        for (int i = 0; i < 4; i++) Obj("Hand" + i, hands.transform, false);
         return cue;
     }
 
@@ -114,10 +118,6 @@ public static class Scenes
         xuanDing.tag = "XuanDingObj";
         Obj("shou", xuanDing.transform);
         Obj("shou_L", xuanDing.transform);
-        Transform gesture = Obj("Gesture").transform;
-        Obj("DetectionPoint", gesture);
-        GameObject hands = Obj<GestureController>("GestureController", gesture);
-        for (int i = 0; i < 4; i++) Obj("Hand" + i, hands.transform);
 
         OnClick(ui);
         GameUI(ui);
@@ -148,14 +148,36 @@ public static class Scenes
         SphereCollider surface = top.AddComponent<SphereCollider>();
         surface.isTrigger = true;
         surface.radius = 1.65f;
+        // the rails as GestureController reads them (in this order, each facing +x): the end rails' bands reach 0.15
+        // into the table, the side rails' bands run 2.8 along the table from the bottom end
         Transform edges = Obj("BilliardEdge", Obj("SceneModel").transform).transform;
         float y = Config.ballHigh;
-        Obj("Edge_Left", edges).transform.position = new Vector3(0, y, Config.leftTopHoleZ);
-        Obj("Edge_Right", edges).transform.position = new Vector3(0, y, Config.RightTopHoleZ);
-        Obj("Edge_Top", edges).transform.position = new Vector3(Config.leftTopHoleX, y, 0);
         Obj("Edge_Bottom", edges).transform.position = new Vector3(Config.leftBottomHoleX, y, 0);
-        foreach (Transform edge in edges) edge.gameObject.tag = "TableEdge";
+        Obj("Edge_Top", edges).transform.position = new Vector3(Config.leftTopHoleX, y, 0);
+        Obj("Edge_Left", edges).transform.position = new Vector3(Config.leftBottomHoleX - 0.1f, y, Config.leftTopHoleZ);
+        Obj("Edge_Right", edges).transform.position = new Vector3(Config.leftBottomHoleX - 0.1f, y, Config.RightTopHoleZ);
+        foreach (Transform edge in edges)
+        {
+            edge.gameObject.tag = "TableEdge";
+            edge.rotation = Quaternion.Euler(0, 90, 0);
+        }
+        // the cushions as the gesture's ray meets them: spheres only, so each is a sphere far outside whose surface
+        // runs along the rail (within 0.02 over the rail's length). Untagged: the balls do not rebound on them.
+        Transform cushions = Obj("EdgeTrigger", table.transform).transform;
+        const float far = 50f;
+        Cushion(cushions, "Left", new Vector3(0, y, Config.leftTopHoleZ + far), far);
+        Cushion(cushions, "Right", new Vector3(0, y, Config.RightTopHoleZ - far), far);
+        Cushion(cushions, "Top", new Vector3(Config.leftTopHoleX + far, y, 0), far);
+        Cushion(cushions, "Bottom", new Vector3(Config.leftBottomHoleX - far, y, 0), far);
         return table.transform;
+    }
+
+    static void Cushion(Transform parent, string name, Vector3 center, float radius)
+    {
+        GameObject cushion = Obj(name, parent);
+        cushion.layer = LayerMask.NameToLayer("PocketTrigger");
+        cushion.transform.position = center;
+        cushion.AddComponent<SphereCollider>().radius = radius;
     }
 
     static void OnClick(Transform ui)
