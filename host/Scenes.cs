@@ -239,7 +239,12 @@ public static class Scenes
         Obj<HomePageOnClick>("HomePageOnClick", home);
         Obj<MessageUI>("Message", home);
         Obj<FriendPKUI>("FriendPK", home, false);
-        Obj<NewCreateRoomUI>("CreateRoom", home, false);
+        // the create-room panel: the new one (HongBao / Gold / FriendPK toggles) and the old friend-PK one (Mode1-3) that
+        // FriendPK's CreateRoom_Button opens by the same name; each create button reports to its own panel's script
+        GameObject create = Obj<NewCreateRoomUI>("CreateRoom", home, false);
+        CreateRoomUI old = create.AddComponent<CreateRoomUI>();
+        UIEventListener.Get(create.transform.Find("CreateRoom_Button").gameObject).onClick = create.GetComponent<NewCreateRoomUI>().OnActive;
+        UIEventListener.Get(create.transform.Find("FriendPK_Mode/CreateRoom_Button").gameObject).onClick = old.OnActive;
         Obj<SearchRoomUI>("SeachRoom", home, false);
         Obj<ChooseMode>("SelectMode", home, false);
         Obj<WaitPlayerSelectUI>("WaitPlayerSelect", home, false);

@@ -13,6 +13,8 @@ public class Room
     public string roomType = "";
     public User owner;
     public bool memory;
+    // a memory room: who challenges its owner, waiting for the answer
+    public User challenger;
     public readonly List<User> members = new List<User>();
 }
 
@@ -24,6 +26,9 @@ public partial class GameServer
     {
         Unwait(u);
         if (u.room != null) u.room.members.Remove(u);
+        // the owner leaving a friend room nobody has joined removes it
+        GameRoom g = u.room as GameRoom;
+        if (g != null && g.owner == u && g.mode == null) rooms.Remove(g.name);
         u.room = null;
     }
 

@@ -21,6 +21,8 @@ public class GameRoom : Room
     public readonly Dictionary<User, string> modes = new Dictionary<User, string>();
     public int countDown;
     public Timer timer;
+    // a friend room: the mode its owner chose
+    public string pkMode;
 }
 
 public partial class GameServer
@@ -56,8 +58,19 @@ public partial class GameServer
 
     void Pair(User first, User second, string matchType)
     {
-        GameRoom g = new GameRoom { name = matchType + "_" + ++games, matchType = matchType, striker = first };
-        rooms[g.name] = g;
+        GameRoom g = new GameRoom { name = matchType + "_" + ++games, matchType = matchType };
+        Seat(g, first, second, "smartCallbackMatchResponse", "1");
+        if (matchType == "gold_room" || matchType == "yb_room")
+            g.timer = new Timer(_ => { lock (this) if (g.mode == null) ChooseMode(g); }, null, (int)((double)Config["modeChoiceSeconds"] * 1000), Timeout.Infinite);
+        else
+            StartGame(g, "1");
+    }
+
+    // puts both players in the game room (the first breaks); each gets the other's record and then the game (roomType,
+    // roomNumber, changeUserCode, gameMode) by the callback: a match's, a friend room's or a memory room's
+    void Seat(GameRoom g, User first, User second, string callback, string mode)
+    {
+        g.striker = first;
         foreach (User u in new[] { first, second })
         {
             Leave(u);
@@ -65,16 +78,13 @@ public partial class GameServer
             u.room = g;
             u.game = g;
         }
-        string result = Text(new JsonObject { ["roomType"] = matchType, ["roomNumber"] = g.name, ["changeUserCode"] = first.name, ["gameMode"] = "1" });
+        rooms[g.name] = g;
+        string result = Text(new JsonObject { ["roomType"] = g.matchType, ["roomNumber"] = g.name, ["changeUserCode"] = first.name, ["gameMode"] = mode });
         foreach (User u in g.members)
         {
             Answer(u.session, "smartCallbackOtherUserAttribute", Text(Record(g.members.First(m => m != u))));
-            Answer(u.session, "smartCallbackMatchResponse", result);
+            Answer(u.session, callback, result);
         }
-        if (matchType == "gold_room" || matchType == "yb_room")
-            g.timer = new Timer(_ => { lock (this) if (g.mode == null) ChooseMode(g); }, null, (int)((double)Config["modeChoiceSeconds"] * 1000), Timeout.Infinite);
-        else
-            StartGame(g, "1");
     }
 
     [Call("addUserVariable", "mode_value")]

@@ -88,16 +88,32 @@ public class JsonParse
                 break;
             case GameNeedCoin.GoldMode1:
                 match(UseCoinButton.GoldGame_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expendGold, StringConfig.needMoveGoldMatching, homePageOnClick().matchGold);
+                //金币房间：界面标的是银币
+                match(UseCoinButton.CreateRoom_Button, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic["1"].expendGold, StringConfig.needMoveSilverCreateRoom, () => SmartFox.smartCreateMemoryRoom("1", GameFactory.GetInstance().roomModel.roomName));
+                match(UseCoinButton.JoinRoom_Botton, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic["1"].expendGold, StringConfig.needMoveSilverMatching, () => SmartFox.smartJoinOrDelMemoryRoom(joinMemoryRoomCmd, GameFactory.GetInstance().roomModel.roomNumber, "1"));
                 break;
             case GameNeedCoin.SilverMode1:
                 match(UseCoinButton.SilverGame_Button, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic["1"].expendSilver, StringConfig.needMoveSilverMatching, homePageOnClick().matchSilver);
                 break;
             case GameNeedCoin.HongBaoMode:
                 match(UseCoinButton.HongBaoGame_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching, homePageOnClick().matchHongBao);
+                match(UseCoinButton.CreateRoom_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveGoldCreateRoom, () => SmartFox.smartCreateMemoryRoom("2", GameFactory.GetInstance().roomModel.roomName));
+                match(UseCoinButton.JoinRoom_Botton, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching, () => SmartFox.smartJoinOrDelMemoryRoom(joinMemoryRoomCmd, GameFactory.GetInstance().roomModel.roomNumber, "2"));
+                break;
+            case GameNeedCoin.PK_1:
+            case GameNeedCoin.PK_3:
+            case GameNeedCoin.PK_5:
+                //好友房：PK_1 / PK_3 / PK_5 即模式 "1" "3" "5"
+                string mode = GameFactory.GetInstance().gamePlayModel.gameNeedCoin.ToString().Substring(3);
+                match(UseCoinButton.CreateRoom_Button, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic[mode].expend_silver_pk, StringConfig.needMoveSilverCreateRoom, () => GameFactory.GetInstance().homePageUI.transform.FindChild("CreateRoom").GetComponent<CreateRoomUI>().createRoom(mode));
+                match(UseCoinButton.JoinRoom_Botton, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic[mode].expend_silver_pk, StringConfig.needMoveSilverMatching, () => SmartFox.smartJoinPrivateRoom(GameFactory.GetInstance().roomModel.roomNumber));
                 break;
         }
         GameFactory.GetInstance().gamePlayModel.gameNeedCoin = GameNeedCoin.Null;
     }
+
+    //挑战他人的缓存房间（del_cache_room_events 的对应）
+    public const string joinMemoryRoomCmd = "join_cache_room_events";
 
     //是这个按钮的请求时：钱够就匹配，不够提示
     private static void match(UseCoinButton button, int coin, string need, string toast, Action matchRoom)
@@ -209,13 +225,19 @@ public class JsonParse
         MatchType roomType = (MatchType)Enum.Parse(typeof(MatchType), (string)json["roomType"]);
         if (roomType != MatchType.Null)
         {
-            GameFactory.GetInstance().roomModel.roomNumber = (string)json["roomNumber"];
-            GameFactory.GetInstance().playerModel.roomName = (string)json["roomNumber"];
-            GameFactory.GetInstance().gamePlayModel.changeUserCode = (string)json["changeUserCode"];
-            GameFactory.GetInstance().gamePlayModel.gameMode = (string)json["gameMode"];
-            GameFactory.GetInstance().gameoverBool = false;
+            game(json);
         }
         GameFactory.GetInstance().roomModel.roomType = roomType;
+    }
+
+    //对局开始：游戏房间、先开球的人、模式
+    private static void game(JsonData json)
+    {
+        GameFactory.GetInstance().roomModel.roomNumber = (string)json["roomNumber"];
+        GameFactory.GetInstance().playerModel.roomName = (string)json["roomNumber"];
+        GameFactory.GetInstance().gamePlayModel.changeUserCode = (string)json["changeUserCode"];
+        GameFactory.GetInstance().gamePlayModel.gameMode = (string)json["gameMode"];
+        GameFactory.GetInstance().gameoverBool = false;
     }
 
     /// <summary>
@@ -294,34 +316,82 @@ public class JsonParse
 
     //房间
 
+    /// <summary>
+    /// 好友房创建成功：房主在 "CreateRoom" 模式练习，等好友加入（房间号即 userCode）
+    /// </summary>
     public static void createRoom(string message)
     {
-        //issue "Rooms: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().roomModel.roomNumber = (string)json["roomNumber"];
+        GameFactory.GetInstance().playerModel.roomName = (string)json["roomNumber"];
+        GameFactory.GetInstance().gamePlayModel.matchType = MatchType.friend_pk;
+        GameFactory.GetInstance().gamePlayModel.changeUserCode = string.Empty;
+        openPrivateRoom("CreateRoom");
+        GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(StringConfig.joinCreateRoom);
     }
 
+    /// <summary>
+    /// 进入好友房（房间号已在 roomModel.roomNumber），等房主开局
+    /// </summary>
     public static void joinPrivateRoom(string message)
     {
-        //issue "Rooms: ..." delivers this
+        GameFactory.GetInstance().playerModel.roomName = GameFactory.GetInstance().roomModel.roomNumber;
+        GameFactory.GetInstance().gamePlayModel.matchType = MatchType.friend_pk;
+        GameFactory.GetInstance().gamePlayModel.changeUserCode = string.Empty;
+        openPrivateRoom("JoinRoom");
     }
 
+    private static void openPrivateRoom(string gameMode)
+    {
+        GameFactory.GetInstance().gamePlayModel.gameMode = gameMode;
+        GameFactory.GetInstance().homePageUI.SetActive(false);
+        GameFactory.GetInstance().scrollView.transform.FindChild("Room").gameObject.SetActive(false);
+        GameFactory.GetInstance().gameUI.SetActive(true);
+    }
+
+    /// <summary>
+    /// 缓存房间（金币 / 红包）创建成功
+    /// </summary>
     public static void createMemoryRoom(string message)
     {
-        //issue "Rooms: ..." delivers this
+        RoomModel memoryRoom = room(JsonMapper.ToObject(message));
+        GameFactory.GetInstance().roomModel.roomNumber = memoryRoom.roomNumber;
+        GameFactory.GetInstance().roomModel.roomType = memoryRoom.roomType;
+        GameFactory.GetInstance().roomModel.roomName = memoryRoom.roomName;
+        GameFactory.GetInstance().homePageUI.transform.FindChild("CreateRoom").GetComponent<NewCreateRoomUI>().createRoomSuccess();
     }
 
     public static void delMemoryRoom(string message)
     {
-        //issue "Rooms: ..." delivers this
+        GameFactory.GetInstance().roomModel.roomType = MatchType.Null;
+        GameFactory.GetInstance().homePageUI.transform.FindChild("Room").GetComponent<RoomList>().delMemory();
     }
 
+    /// <summary>
+    /// 挑战缓存房间：双方都收到对方的信息与 ownerBool（房主 true）
+    /// </summary>
     public static void joinMemoryRoom(string message)
     {
-        //issue "Rooms: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        player(GameFactory.GetInstance().playerModelAnother, json["other"]);
+        GameFactory.GetInstance().playerModelAnother.onLine_status = (string)json["onLine_status"];
+        GameFactory.GetInstance().playerModel.ownerBool = (bool)json["ownerBool"];
+        GameFactory.GetInstance().gamePlayModel.joinMemoryRoom = true;
     }
 
+    /// <summary>
+    /// 房主同意：缓存房间的对局开始（同 matchRequest 的结果）
+    /// </summary>
     public static void joinGame(string message)
     {
-        //issue "Rooms: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        game(json);
+        GameFactory.GetInstance().gamePlayModel.matchType = (MatchType)Enum.Parse(typeof(MatchType), (string)json["roomType"]);
+        GameFactory.GetInstance().joinMemoryRoomUI.SetActive(false);
+        GameFactory.GetInstance().homePageUI.SetActive(false);
+        GameFactory.GetInstance().scrollView.transform.FindChild("Room").gameObject.SetActive(false);
+        GameFactory.GetInstance().gameUI.SetActive(true);
+        GameFactory.GetInstance().queueExecutable = true;
     }
 
     //玩家信息

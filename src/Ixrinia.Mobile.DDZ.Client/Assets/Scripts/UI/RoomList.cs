@@ -51,6 +51,7 @@ public class RoomList : MonoBehaviour {
 			for(int i=0;i<GameFactory.GetInstance().roomObjList.Count;i++){
 				Destroy(GameFactory.GetInstance().roomObjList[i]);
 			}
+			GameFactory.GetInstance().roomObjList.Clear();
 			GameFactory.GetInstance().scrollView.transform.FindChild("Room").FindChild("Grid").GetComponent<UIGrid>().keepWithinPanel=false;
 			GameFactory.GetInstance().scrollView.transform.FindChild("Room").FindChild("Grid").GetComponent<UIGrid>().repositionNow=true;
 			GameFactory.GetInstance().scrollView.transform.FindChild("Room").GetComponent<UIScrollView>().ResetPosition();
