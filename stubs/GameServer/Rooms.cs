@@ -8,7 +8,9 @@
 // owner's userCode, listed by lobby_events. smartJoinOrDelMemoryRoom("join_cache_room_events", number, type) tells both
 // the challenger and the owner (smartCallbackJoinMemoryRoom {"other": record, "onLine_status", "ownerBool"}); the owner
 // answers with the user variable "operation": "1" seats both in a new game room (smartCallbackJoinGame, the owner
-// breaks, mode "1"), "0" closes the room and tells both SmartFoxCallBackReceiveAndRefuse "0@<owner>".
+// breaks, mode "1"), "0" closes the room and tells both SmartFoxCallBackReceiveAndRefuse "0@<owner>" (the owner's
+// game drops its room then). The owner's popup asks get_whether_online_events for the challenger, who is told the owner
+// is online (SmartFoxCallBackWhetherOnlineStatus "1": "waiting for the owner").
 // del_cache_room_events removes the caller's room (smartCallbackDelMemoryRoom "1").
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -107,11 +109,12 @@ public partial class GameServer
         foreach (User u in new[] { r.owner, challenger }) Answer(u.session, "SmartFoxCallBackReceiveAndRefuse", "0@" + r.owner.name);
     }
 
-    // get_whether_online_events by_user_name uid: "1" = online
+    // get_whether_online_events by_user_name uid: the owner's challenge popup is open; the challenger named learns that
+    // the owner is online ("1")
     [Call("smartExtension", "get_whether_online_events")]
     void Online(Session s, string[] a)
     {
         User u;
-        Answer(s, "SmartFoxCallBackWhetherOnlineStatus", users.TryGetValue(a[2], out u) && u.session != null ? "1" : "0");
+        if (s.user != null && users.TryGetValue(a[2], out u)) Answer(u.session, "SmartFoxCallBackWhetherOnlineStatus", "1");
     }
 }
