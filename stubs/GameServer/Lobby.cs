@@ -66,7 +66,7 @@ public partial class GameServer
         User u;
         users.TryGetValue(a[0], out u);
         Answer(s, "smartCallbackHasRoomName", u != null && u.game != null ? u.game.name : "");
-        Room mine = rooms.Values.FirstOrDefault(r => r.memory && r.owner == u);
+        Room mine = MemoryRoomOf(u);
         Answer(s, "smartCallbackHasMemoryRoom", mine == null ? "" : Text(RoomJson(mine)));
     }
 
