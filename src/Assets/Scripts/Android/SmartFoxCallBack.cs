@@ -338,6 +338,11 @@ public class SmartFoxCallBack : MonoBehaviour
             //判断服务器游戏有没有结束
             SmartFox.smartExtension("reconnect_on_loss", string.Empty, string.Empty);
         }
+        else
+        {
+            GameFactory.GetInstance().playerModel.roomName = roomName;
+            GameFactory.GetInstance().otherUI.transform.FindChild("Break").gameObject.SetActive(true);
+        }
     }
     public void smartCallbackLastHistory(string message)
     {
