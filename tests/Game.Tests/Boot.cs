@@ -29,5 +29,16 @@ public static class Boot
     }
 }
 
+// A test class against the in-process game server: a fresh one for each test.
+[Collection(Boot.Collection)]
+public abstract class ServerTest : IDisposable
+{
+    protected readonly GameServer server = new GameServer();
+
+    protected ServerTest() { server.Start(); }
+
+    public void Dispose() { server.Stop(); }
+}
+
 [CollectionDefinition(Boot.Collection, DisableParallelization = true)]
 public class PhoneCollection { }

@@ -4,14 +4,8 @@ using Xunit;
 
 // J1: log in and reach the home page, against the in-process game server; the answers of the login burst.
 [Collection(Boot.Collection)]
-public class LoginTests : IDisposable
+public class LoginTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public LoginTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     [Fact]
     public void AliceLogsInAndTheHomePageShowsHerNameCoinsPricesAndAnEmptyRoomList()
     {

@@ -6,14 +6,8 @@ using Xunit;
 // J4-J6: gold, silver, red-packet and activity matches against the in-process game server. Bob is the second player
 // (a second connection); he waits in the match room first, so he breaks.
 [Collection(Boot.Collection)]
-public class MatchingTests : IDisposable
+public class MatchingTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public MatchingTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     // alice logs in, presses a button of the Message panel and the phone runs on for a while
     static Phone AlicePresses(string button, string seconds)
     {

@@ -5,14 +5,8 @@ using Xunit;
 
 // J2: a new user walks the novice course after login; its end is kept by the server, so the next login goes home.
 [Collection(Boot.Collection)]
-public class NoviceTests : IDisposable
+public class NoviceTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public NoviceTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     const string Plan3 = "noviceCourse/Plan3/bombbox/Label: ", Plan4 = "noviceCourse/Plan4/bombbox/Label: ";
     static readonly string[] SwipeLeft = { "touch down 700 1000", "touch move 400 1000", "touch move 100 1000", "touch up 100 1000" };
     static readonly string[] SwipeRight = { "touch down 100 1000", "touch move 400 1000", "touch move 700 1000", "touch up 700 1000" };

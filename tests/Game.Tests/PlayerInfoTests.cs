@@ -6,19 +6,15 @@ using Xunit;
 // J12 player info (battle figures, history, follow list), J13 ranking over HTTPS and the cue address, against the
 // in-process game server; the games alice and bob played are put into the server's history.
 [Collection(Boot.Collection)]
-public class PlayerInfoTests : IDisposable
+public class PlayerInfoTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
     readonly User alice, bob;
 
     public PlayerInfoTests()
     {
-        server.Start();
         alice = server.users["alice"];
         bob = server.users["bob"] = new User { name = "bob", userCode = "100002", playerCode = 2, playerName = "Bob", sex = 1, photo = "" };
     }
-
-    public void Dispose() { server.Stop(); }
 
     void Played(User winner, User loser, int type, int mateType, int award, int expend, string zhaqing = "0")
     {

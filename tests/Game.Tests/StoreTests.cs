@@ -5,14 +5,8 @@ using Xunit;
 
 // J15: Gold_Add hands over to the app's store; when the store closes the app resumes and the coins are asked again.
 [Collection(Boot.Collection)]
-public class StoreTests : IDisposable
+public class StoreTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public StoreTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     string BuyGold(Phone phone)
     {
         phone.Execute("click homePageUI/HomePageOnClick Gold_Add");
