@@ -4,15 +4,8 @@ using Xunit;
 
 // J18/J19: the server lost and back, a game still running at login, the app resumed by another user, a request
 // that is never answered, the exits.
-[Collection(Boot.Collection)]
-public class ReconnectTests : IDisposable
+public class ReconnectTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public ReconnectTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     // runs frames until the condition holds, at most that long
     static bool Until(Phone phone, Func<bool> condition, float seconds)
     {
