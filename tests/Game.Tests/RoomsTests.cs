@@ -5,14 +5,8 @@ using Xunit;
 
 // J10-J11: friend PK rooms and the lobby's memory rooms against the in-process game server; bob is the second player.
 [Collection(Boot.Collection)]
-public class RoomsTests : IDisposable
+public class RoomsTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public RoomsTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     static void AssertTableWith(string other, string toast, PlayerType me)
     {
         string screen = Phone.ScreenText();
