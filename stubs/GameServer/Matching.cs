@@ -21,6 +21,9 @@ public class GameRoom : Room
     public readonly Dictionary<User, string> modes = new Dictionary<User, string>();
     public int countDown;
     public Timer timer;
+    public bool over;
+    // racks won, by player (Game.cs)
+    public readonly Dictionary<User, int> wins = new Dictionary<User, int>();
 }
 
 public partial class GameServer
@@ -99,17 +102,19 @@ public partial class GameServer
     {
         g.mode = mode;
         g.countDown = (int)Config["turnSeconds"];
+        Charge(g);
         g.timer = new Timer(_ => { lock (this) Tick(g); }, null, 0, 1000);
     }
 
-    // the striker's turn timer; it stops at zero or when a player has left
+    // the striker's turn timer; at zero the turn passes (Game.cs); it stops when a player has left or the game is over
     void Tick(GameRoom g)
     {
-        if (g.countDown < 0 || g.members.Count < 2)
+        if (g.members.Count < 2 || g.over)
         {
             g.timer.Dispose();
             return;
         }
+        if (g.countDown < 0) TimeOut(g);
         foreach (User u in g.members) Answer(u.session, "smartCallbackCountTimeResponse", Text(new JsonObject { ["countDown"] = g.countDown }));
         g.countDown--;
     }

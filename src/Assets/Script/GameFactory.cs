@@ -283,7 +283,7 @@ public class GameFactory
     /// </summary>
     public void strikeWithServer()
     {
-        //issue "Online game: ..." delivers this
+        SmartFox.smartServer("server_message", roomModel.roomNumber, "message", SendSocket.sendMessage((int)Message.strike));
     }
 
     /// <summary>
@@ -291,7 +291,13 @@ public class GameFactory
     /// </summary>
     public void changeDroit()
     {
-        //issue "Online game: ..." delivers this
+        if (change == Change.GoOn)
+        {
+            change = Change.Null;
+        }
+        isMoveClub = false;
+        string message = SendSocket.sendMessage((int)Message.change);
+        SmartFox.smartChange("change", roomModel.roomNumber, "message", message, gamePlayModel.changeUserCode);
     }
 
     /// <summary>
@@ -299,7 +305,7 @@ public class GameFactory
     /// </summary>
     public void chooseColor()
     {
-        //issue "Online game: ..." delivers this
+        SmartFox.smartServer("server_message", roomModel.roomNumber, "message", SendSocket.sendMessage((int)Message.chooseColor));
     }
 
     /// <summary>
@@ -307,7 +313,7 @@ public class GameFactory
     /// </summary>
     public void roundOver()
     {
-        //issue "Online game: ..." delivers this
+        SmartFox.smartRoundOver(roomModel.roomNumber, gamePlayModel.winnerUsercode);
     }
 
     /// <summary>
@@ -315,7 +321,7 @@ public class GameFactory
     /// </summary>
     public void moveCueBall()
     {
-        //issue "Online game: ..." delivers this
+        SmartFox.smartServer("server_message", roomModel.roomNumber, "message", SendSocket.sendMessage((int)Message.moveCueBall));
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class SocketRespond : MonoBehaviour {
 				GameFactory.GetInstance().ballDic[0].transform.GetComponent<Rigidbody>().isKinematic = true;
 				GameFactory.GetInstance().ballDic[0].transform.GetComponent<SphereCollider>().isTrigger = true;
 				
-				if(GameFactory.GetInstance().change != Change.Common){
+				if(GameFactory.GetInstance().change != Change.Null){
 					if(GameFactory.GetInstance().change == Change.FreeBall){
 						GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().showToast(StringConfig.jiQiuFoulOther);
 					}else if(GameFactory.GetInstance().change == Change.LineFreeBall){
@@ -148,8 +148,10 @@ public class SocketRespond : MonoBehaviour {
 		//回合开始
 		if(GameFactory.GetInstance().gamePlayModel.roundOverBool){
 			GameFactory.GetInstance().gamePlayModel.roundOverBool = false;
-			//重新开始
+			//重新开始（保留比分）
+			int my_win = GameFactory.GetInstance().gamePlayModel.my_win, other_win = GameFactory.GetInstance().gamePlayModel.other_win;
 			GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().reStart();
+			GameFactory.GetInstance().gamePlayModel.my_win = my_win; GameFactory.GetInstance().gamePlayModel.other_win = other_win;
 			GameFactory.GetInstance().gamePlayModel.changeUserCode = GameFactory.GetInstance().gamePlayModel.roundUserCode;
 			// 清空数据
 			GameFactory.GetInstance().gameUI.GetComponent<GameUI>().initMyDataBool = false;

@@ -239,24 +239,54 @@ public class JsonParse
 
     //游戏中
 
+    /// <summary>
+    /// 对手的消息（击球、换人、选花色、移动母球），由 ReceiveSocket 解析
+    /// </summary>
     public static void serverMessage(string message)
     {
-        //issue "Online game: ..." delivers this
+        ReceiveSocket.receiveMessage(message, false);
     }
 
+    /// <summary>
+    /// 出杆超时，服务器换人：{"msgType":10,"date":{"userCode":新的击球者}}
+    /// </summary>
     public static void changeStrikeUser(string message)
     {
-        //issue "Online game: ..." delivers this
+        ReceiveSocket.timeChange(message);
     }
 
+    /// <summary>
+    /// 一盘结束：下一盘开球的人与比分 {"roundUserCode":uid,"wins":{uid:盘数}}
+    /// </summary>
     public static void returnRoundOver(string message)
     {
-        //issue "Online game: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().gamePlayModel.roundUserCode = (string)json["roundUserCode"];
+        GameFactory.GetInstance().gamePlayModel.my_win = (int)json["wins"][GameFactory.GetInstance().playerModel.uid];
+        GameFactory.GetInstance().gamePlayModel.other_win = (int)json["wins"][GameFactory.GetInstance().playerModelAnother.uid];
+        GameFactory.GetInstance().gamePlayModel.roundOverBool = true;
     }
 
+    /// <summary>
+    /// 整局结束：赢家、炸清/接清/三连胜、擂主、对手断线、消耗与奖励、自己的金币银币
+    /// </summary>
     public static void returnGameOver(string message)
     {
-        //issue "Online game: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        PlayerModel playerModel = GameFactory.GetInstance().playerModel;
+        GameFactory.GetInstance().gamePlayModel.winnerUsercode = (string)json["winner"];
+        playerModel.zhaqing_GameOver = (string)json["zhaqing"];
+        playerModel.jieqing_GameOver = (string)json["jieqing"];
+        playerModel.three_win_streak_GameOver = (string)json["three_win_streak"];
+        playerModel.champion_user = (string)json["champion_user"];
+        playerModel.champion_jc_value = ((int)json["champion_value"]).ToString();
+        playerModel.whether_online_status = (string)json["whether_online_status"];
+        GameFactory.GetInstance().gamePlayModel.addGold = (int)json["addGold"];
+        GameFactory.GetInstance().gamePlayModel.subGold = (int)json["subGold"];
+        playerModel.gold = (int)json["gold"];
+        playerModel.silver = (int)json["silver"];
+        GameFactory.GetInstance().gameoverBool = true;
+        GameFactory.GetInstance().gamePlayModel.gameOverBool = true;
     }
 
     //再来一局、关注

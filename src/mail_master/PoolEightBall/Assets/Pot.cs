@@ -495,7 +495,7 @@ public class Pot
                 }
             }
         }
-        if (!blackBallPut)
+        //开球进黑八同样交换球权
         {
             //换取球权
             if (changeAfter)

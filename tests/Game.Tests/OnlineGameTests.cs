@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// J7-J8: an online game against the in-process game server. The phone's player waits in the match room first, so
+// it breaks, or the second player does; the other side is a SecondPlayer.
+[Collection(Boot.Collection)]
+public class OnlineGameTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+
+    public OnlineGameTests() { server.Start(); }
+
+    public void Dispose() { server.Stop(); }
+
+    static void Run(Phone phone, params string[] lines)
+    {
+        foreach (string line in lines) phone.Execute(line);
+    }
+
+    // the phone's user (alice) at the table against bob; with phoneBreaks she waited first and breaks
+    static Phone AtTheTable(string user, string other, bool phoneBreaks, out SecondPlayer second, string room = "hb_room")
+    {
+        second = null;
+        Phone phone = Boot.LoggedIn(user);
+        string button = room == "hb_room" ? "HBGame_Button" : "GoldGame_Button";
+        if (phoneBreaks) Run(phone, "click homePageUI/HomePageOnClick " + button, "wait 0.1");
+        second = new SecondPlayer(other, "t9");
+        second.Call("smartJoinRoom", room);
+        second.Call("smartExtension", "match", "gameType", room);
+        if (!phoneBreaks) Run(phone, "click homePageUI/HomePageOnClick " + button);
+        Run(phone, "wait 1.2");
+        return phone;
+    }
+
+    // runs frames until the screen shows the toast (at most 8 s)
+    static bool Toasts(Phone phone, string toast)
+    {
+        for (int i = 0; i < 80; i++, phone.Execute("wait 0.1"))
+            if (Phone.ScreenText().Contains("toastUI: " + toast.Replace("\n", "\\n") + "\n")) return true;
+        return false;
+    }
+
+    static string Strike = "click OnClick Strike_Button";
+    static readonly string[] Aim = { "click OnClick LookDown_Button", "click OnClick ReadHit_Button" };
+
+    static JsonObject Body(string message) { return JsonNode.Parse((string)JsonNode.Parse(message)["json_object"]).AsObject(); }
+
+    [Fact]
+    public void AlicesShotsReplayOnBobsTableTheTurnStaysAfterAPotAndAFoulPassesItWithTheCueBallInHand()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        GameFactory f = GameFactory.GetInstance();
+        List<string> sent = new List<string>();
+        Dictionary<int, Vector3> alicesTable;
+        using (bob)
+        {
+            Assert.Equal(PlayerType.Batter, f.playerType);
+            // the break from the kitchen: the cue ball's place, the strike, then the turn kept (balls potted)
+            Run(phone, "touch down 375 534", "touch move 380 540", "touch up 380 540");
+            Run(phone, Aim); Run(phone, Strike, "wait 8");
+            for (int i = 0; i < 3; i++) sent.Add(bob.Take("smartCallbackServer"));
+            Assert.Equal(new[] { 8, 2, 3 }, sent.Select(m => (int)JsonNode.Parse(m)["msgType"]));
+            Assert.Equal("Null", (string)Body(sent[2])["change"]);
+            Assert.Equal("alice", (string)Body(sent[2])["userCode"]);
+            Assert.Equal(PlayerType.Batter, f.playerType);
+            Assert.NotEmpty(f.ballDicRemove);
+
+            // the second shot hits nothing: a foul, the cue ball in hand for bob
+            Run(phone, Aim); Run(phone, Strike);
+            Assert.True(Toasts(phone, StringConfig.jiQiuFoul));
+            Run(phone, "wait 1");
+            for (int i = 0; i < 2; i++) sent.Add(bob.Take("smartCallbackServer"));
+            Assert.Equal("FreeBall", (string)Body(sent[4])["change"]);
+            Assert.Equal("bob", (string)Body(sent[4])["userCode"]);
+            Assert.Equal(PlayerType.Match, f.playerType);
+            Assert.Equal(new Vector3(-1.2f, Config.ballHigh, 0), f.ballDic[0].transform.position);
+            alicesTable = f.ballDic.ToDictionary(b => b.Key, b => b.Value.transform.position);
+            Assert.Empty(Player.Exceptions);
+        }
+
+        // bob's phone gets the same messages from alice: the same shots, the same table, the foul's toast, his turn
+        SecondPlayer alice;
+        phone = AtTheTable("bob@t2", "alice", false, out alice);
+        using (alice)
+        {
+            f = GameFactory.GetInstance();
+            Assert.Equal(PlayerType.Match, f.playerType);
+            string room = f.roomModel.roomNumber;
+            // each message as alice sent it: a change once her balls had stopped
+            Action<int> send = i => alice.Call("smartServer", "server_message", room, "message", sent[i]);
+            send(0); send(1); Run(phone, "wait 8"); send(2); Run(phone, "wait 0.1");
+            Assert.Equal(PlayerType.Match, f.playerType);
+            send(3); Run(phone, "wait 8"); send(4);
+            Assert.True(Toasts(phone, StringConfig.jiQiuFoulOther));
+            Run(phone, "wait 1");
+            Assert.Equal(PlayerType.Batter, f.playerType);
+            Assert.Equal(PlayMode.ChooseBall, f.playMode);
+            Assert.Equal(alicesTable.Keys.OrderBy(k => k), f.ballDic.Keys.OrderBy(k => k));
+            foreach (int b in alicesTable.Keys)
+                Assert.True((alicesTable[b] - f.ballDic[b].transform.position).magnitude < 0.002f, "ball " + b + " at " + f.ballDic[b].transform.position + ", alice's at " + alicesTable[b]);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    // Pot judges alice's shot from the balls it was given: broken = after the break, first = the ball hit first (-1 none)
+    static void Judge(Phone phone, bool broken, PoolEightBallSort sort, int first, int cushions, params int[] potted)
+    {
+        GameFactory f = GameFactory.GetInstance();
+        f.gamePlayModel.serveCueBall = broken;
+        f.playerModel.sort = sort;
+        if (sort == PoolEightBallSort.SolidBall)
+            for (int b = 1; b < 8; b++)
+            {
+                f.ballDicRemove[b] = f.ballDic[b];
+                f.ballDic.Remove(b);
+            }
+        f.gamePlayModel.collisionBall = first < 0 ? null : f.ballDic[first];
+        foreach (int b in potted) f.gamePlayModel.potBall.Add(f.ballDic[b]);
+        for (int b = 9; b < 9 + cushions; b++) f.gamePlayModel.edgeBallNum.Add(f.ballDic[b]);
+        f.pot.EndStrike();
+    }
+
+    // the change bob was sent ("Null": alice keeps the turn), alice's toast, the cue ball in hand after a foul
+    [Theory]
+    [InlineData(false, -1, 0, "", "LineFreeBall", "开球犯规，对方获得线后自由球")]
+    [InlineData(false, 1, 4, "", "Common", "常规击球，交换击球权")]
+    [InlineData(false, 1, 0, "9", "Null", "")]
+    [InlineData(false, 1, 0, "8", "Common", "常规击球，交换击球权")]
+    [InlineData(true, 1, 0, "1 0", "FreeBall", "击球犯规，\n对方获得自由球")]
+    public void PotsOutcomeReachesBobAndPassesOrKeepsTheTurn(bool broken, int first, int cushions, string potted, string change, string toast)
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        using (bob)
+        {
+            GameFactory f = GameFactory.GetInstance();
+            Judge(phone, broken, PoolEightBallSort.Null, first, cushions, potted.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray());
+            // a black 8 on the break goes back to the table
+            if (potted == "8") Assert.Equal(new Vector3(0.7f, Config.ballHigh, 0), f.ballDic[8].transform.position);
+            if (toast != "") Assert.True(Toasts(phone, toast));
+            JsonObject sent = Body(bob.Take("smartCallbackServer"));
+            Assert.Equal(change, (string)sent["change"]);
+            Assert.Equal(change == "Null" ? "alice" : "bob", (string)sent["userCode"]);
+            Assert.Equal(change == "Null" ? PlayerType.Batter : PlayerType.Match, f.playerType);
+            if (change.EndsWith("FreeBall")) Assert.Equal(new Vector3(-1.2f, Config.ballHigh, 0), f.ballDic[0].transform.position);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheFirstLegalPotChoosesTheColoursOnBothScreens()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        string chosen;
+        using (bob)
+        {
+            Judge(phone, true, PoolEightBallSort.Null, 1, 0, 1);
+            chosen = bob.Take("smartCallbackServer");
+            Assert.Equal("StripeBall", (string)Body(chosen)["chooseColor"]);
+            Assert.Equal("Null", (string)Body(bob.Take("smartCallbackServer"))["change"]);
+            Run(phone, "wait 0.1");
+            Assert.Equal(PlayerType.Batter, GameFactory.GetInstance().playerType);
+            Assert.Equal(new[] { "sort_quan", "sort_hua" }, BallSorts());
+        }
+        SecondPlayer alice;
+        phone = AtTheTable("bob@t2", "alice", false, out alice);
+        using (alice)
+        {
+            alice.Call("smartServer", "server_message", GameFactory.GetInstance().roomModel.roomNumber, "message", chosen);
+            Run(phone, "wait 0.1");
+            Assert.Equal(PoolEightBallSort.StripeBall, GameFactory.GetInstance().playerModel.sort);
+            Assert.Equal(new[] { "sort_hua", "sort_quan" }, BallSorts());
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    // the groups' sprites shown for me and for the other
+    static string[] BallSorts()
+    {
+        Transform title = GameFactory.GetInstance().gameUI.transform.Find("GameUI/Match_Title");
+        return new[] { "MyData", "OtherData" }.Select(d => title.Find(d + "/Ball_Sort")).Select(t => t.gameObject.activeSelf ? t.GetComponent<UISprite>().spriteName : "").ToArray();
+    }
+
+    [Fact]
+    public void ABestOfThreeEndsWithTheWinScreenForTheWinnerTheLoseScreenForTheLoserAndTheConfiguredCoins()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob, "gold_room");
+        GameFactory f = GameFactory.GetInstance();
+        using (bob)
+        {
+            bob.Call("addUserVariable", "mode_value", "3");
+            Run(phone, "click homePageUI/SelectMode Mode2", "wait 2.2");
+            Assert.Equal("3", bob.Take("smartCallbackMode"));
+            string room = f.roomModel.roomNumber;
+            // rack 1: alice pots the 8 after her group; rack 2 goes to bob; the score stays on the re-racked table
+            Judge(phone, true, PoolEightBallSort.SolidBall, 8, 0, 8);
+            JsonNode rack = JsonNode.Parse(bob.Take("smartCallbackRoundOver"));
+            Assert.Equal("alice", (string)rack["roundUserCode"]);
+            Run(phone, "wait 0.1");
+            Assert.Contains("Match_Title/Score: 1:0\n", Phone.ScreenText());
+            Assert.Equal(16, f.ballDic.Count);
+            bob.Call("smartRoundOver", room, "bob");
+            Assert.Equal(1, (int)JsonNode.Parse(bob.Take("smartCallbackRoundOver"))["wins"]["bob"]);
+            Run(phone, "wait 0.1");
+            Assert.Contains("Match_Title/Score: 1:1\n", Phone.ScreenText());
+            Assert.Equal(PlayerType.Match, f.playerType);
+            // rack 3 and the game: alice wins 540 gold after paying 300, bob paid 300
+            Judge(phone, true, PoolEightBallSort.SolidBall, 8, 0, 8);
+            Run(phone, "wait 0.5");
+            JsonNode over = JsonNode.Parse(bob.Take("smartCallbackGameOver"));
+            Assert.Equal("alice", (string)over["winner"]);
+            Assert.Equal(1700, (int)over["gold"]);
+            Assert.False(bob.Has("smartCallbackRoundOver"));
+            Assert.True(f.gameoverUI.transform.Find("Success").gameObject.activeSelf);
+            Assert.False(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
+            Assert.Contains("gameoverUI/Success/Gold_Bg/Add_Label: +540\n", Phone.ScreenText());
+            Assert.Equal(5240, f.playerModel.gold);
+            History h = server.users["bob"].history.Single();
+            Assert.Same(h, server.users["alice"].history.Single());
+            Assert.Equal(new object[] { "alice", "bob", 1, 3, 540, 300 }, new object[] { h.winner.name, h.loser.name, h.type, h.mateType, h.winner_award_value, h.loser_expend_value });
+            Assert.Empty(Player.Exceptions);
+        }
+        // bob's phone loses a red-packet game: the lose screen, the red packet's price paid
+        SecondPlayer alice;
+        phone = AtTheTable("bob@t2", "alice", false, out alice);
+        using (alice)
+        {
+            f = GameFactory.GetInstance();
+            alice.Call("smartRoundOver", f.roomModel.roomNumber, "alice");
+            Run(phone, "wait 0.5");
+            Assert.True(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
+            Assert.False(f.gameoverUI.transform.Find("HBSuccess").gameObject.activeSelf);
+            Assert.False(f.gameUI.activeSelf);
+            Assert.Equal(1200, f.playerModel.gold);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void WhoLetsTheTurnTimeRunOutLosesTheTurnOnBothSides()
+    {
+        server.Config["turnSeconds"] = 1;
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        using (bob)
+        {
+            Player.RealTimeScale = 1;
+            Assert.True(Toasts(phone, StringConfig.changeStrike_NotServeCueBall_ToPlayer));
+            Assert.Equal(PlayerType.Match, GameFactory.GetInstance().playerType);
+            Assert.Equal(Change.LineFreeBall, GameFactory.GetInstance().change);
+            Assert.Equal("bob", (string)JsonNode.Parse(bob.Take("smartCallbackChangeStrikeUser"))["date"]["userCode"]);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+}
