@@ -21,10 +21,9 @@ public class OnlineGameTests : IDisposable
         foreach (string line in lines) phone.Execute(line);
     }
 
-    // the phone's user (alice) at the table against bob; with phoneBreaks she waited first and breaks
+    // the phone's user at the table against the second player; with phoneBreaks the phone waited first and breaks
     static Phone AtTheTable(string user, string other, bool phoneBreaks, out SecondPlayer second, string room = "hb_room")
     {
-        second = null;
         Phone phone = Boot.LoggedIn(user);
         string button = room == "hb_room" ? "HBGame_Button" : "GoldGame_Button";
         if (phoneBreaks) Run(phone, "click homePageUI/HomePageOnClick " + button, "wait 0.1");
@@ -44,8 +43,7 @@ public class OnlineGameTests : IDisposable
         return false;
     }
 
-    static string Strike = "click OnClick Strike_Button";
-    static readonly string[] Aim = { "click OnClick LookDown_Button", "click OnClick ReadHit_Button" };
+    static readonly string[] Shot = { "click OnClick LookDown_Button", "click OnClick ReadHit_Button", "click OnClick Strike_Button" };
 
     static JsonObject Body(string message) { return JsonNode.Parse((string)JsonNode.Parse(message)["json_object"]).AsObject(); }
 
@@ -62,7 +60,7 @@ public class OnlineGameTests : IDisposable
             Assert.Equal(PlayerType.Batter, f.playerType);
             // the break from the kitchen: the cue ball's place, the strike, then the turn kept (balls potted)
             Run(phone, "touch down 375 534", "touch move 380 540", "touch up 380 540");
-            Run(phone, Aim); Run(phone, Strike, "wait 8");
+            Run(phone, Shot); Run(phone, "wait 8");
             for (int i = 0; i < 3; i++) sent.Add(bob.Take("smartCallbackServer"));
             Assert.Equal(new[] { 8, 2, 3 }, sent.Select(m => (int)JsonNode.Parse(m)["msgType"]));
             Assert.Equal("Null", (string)Body(sent[2])["change"]);
@@ -71,7 +69,7 @@ public class OnlineGameTests : IDisposable
             Assert.NotEmpty(f.ballDicRemove);
 
             // the second shot hits nothing: a foul, the cue ball in hand for bob
-            Run(phone, Aim); Run(phone, Strike);
+            Run(phone, Shot);
             Assert.True(Toasts(phone, StringConfig.jiQiuFoul));
             Run(phone, "wait 1");
             for (int i = 0; i < 2; i++) sent.Add(bob.Take("smartCallbackServer"));
@@ -125,15 +123,17 @@ public class OnlineGameTests : IDisposable
         f.pot.EndStrike();
     }
 
-    // the change bob was sent ("Null": alice keeps the turn), alice's toast, the cue ball in hand after a foul
+    // the change bob was sent ("Null": alice keeps the turn), the toasts on both phones, the cue ball in hand after a
+    // foul, the cue for bob after a plain miss; bob's phone gets the change alice's phone sent
     [Theory]
-    [InlineData(false, -1, 0, "", "LineFreeBall", "开球犯规，对方获得线后自由球")]
-    [InlineData(false, 1, 4, "", "Common", "常规击球，交换击球权")]
-    [InlineData(false, 1, 0, "9", "Null", "")]
-    [InlineData(false, 1, 0, "8", "Common", "常规击球，交换击球权")]
-    [InlineData(true, 1, 0, "1 0", "FreeBall", "击球犯规，\n对方获得自由球")]
-    public void PotsOutcomeReachesBobAndPassesOrKeepsTheTurn(bool broken, int first, int cushions, string potted, string change, string toast)
+    [InlineData(false, -1, 0, "", "LineFreeBall", "开球犯规，对方获得线后自由球", "对方开球犯规，\n您获得线后自由球")]
+    [InlineData(false, 1, 4, "", "Common", "常规击球，交换击球权", "该你击球了")]
+    [InlineData(false, 1, 0, "9", "Null", "", "")]
+    [InlineData(false, 1, 0, "8", "Common", "常规击球，交换击球权", "该你击球了")]
+    [InlineData(true, 1, 0, "1 0", "FreeBall", "击球犯规，\n对方获得自由球", "对方击球犯规，\n您获得自由球")]
+    public void PotsOutcomeReachesBobAndPassesOrKeepsTheTurn(bool broken, int first, int cushions, string potted, string change, string toast, string bobsToast)
     {
+        string message;
         SecondPlayer bob;
         Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
         using (bob)
@@ -143,10 +143,24 @@ public class OnlineGameTests : IDisposable
             // a black 8 on the break goes back to the table
             if (potted == "8") Assert.Equal(new Vector3(0.7f, Config.ballHigh, 0), f.ballDic[8].transform.position);
             if (toast != "") Assert.True(Toasts(phone, toast));
-            JsonObject sent = Body(bob.Take("smartCallbackServer"));
+            message = bob.Take("smartCallbackServer");
+            JsonObject sent = Body(message);
             Assert.Equal(change, (string)sent["change"]);
             Assert.Equal(change == "Null" ? "alice" : "bob", (string)sent["userCode"]);
             Assert.Equal(change == "Null" ? PlayerType.Batter : PlayerType.Match, f.playerType);
+            if (change.EndsWith("FreeBall")) Assert.Equal(new Vector3(-1.2f, Config.ballHigh, 0), f.ballDic[0].transform.position);
+            Assert.Empty(Player.Exceptions);
+        }
+        SecondPlayer alice;
+        phone = AtTheTable("bob@t2", "alice", false, out alice);
+        using (alice)
+        {
+            GameFactory f = GameFactory.GetInstance();
+            alice.Call("smartServer", "server_message", f.roomModel.roomNumber, "message", message);
+            if (bobsToast != "") Assert.True(Toasts(phone, bobsToast));
+            Run(phone, "wait 0.5");
+            Assert.Equal(change == "Null" ? PlayerType.Match : PlayerType.Batter, f.playerType);
+            Assert.Equal(change == "Common", f.cueObj.activeSelf);
             if (change.EndsWith("FreeBall")) Assert.Equal(new Vector3(-1.2f, Config.ballHigh, 0), f.ballDic[0].transform.position);
             Assert.Empty(Player.Exceptions);
         }
