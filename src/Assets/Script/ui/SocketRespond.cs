@@ -148,7 +148,7 @@ public class SocketRespond : MonoBehaviour {
 		//回合开始
 		if(GameFactory.GetInstance().gamePlayModel.roundOverBool){
 			GameFactory.GetInstance().gamePlayModel.roundOverBool = false;
-			//重新开始（保留比分）
+			//重新开始
 			int my_win = GameFactory.GetInstance().gamePlayModel.my_win, other_win = GameFactory.GetInstance().gamePlayModel.other_win;
 			GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().reStart();
 			GameFactory.GetInstance().gamePlayModel.my_win = my_win; GameFactory.GetInstance().gamePlayModel.other_win = other_win;
