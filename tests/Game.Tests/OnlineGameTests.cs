@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static Table;
 
 // J7-J8: an online game against the in-process game server. The phone's player waits in the match room first, so
 // it breaks, or the second player does; the other side is a SecondPlayer.
@@ -15,25 +16,6 @@ public class OnlineGameTests : IDisposable
     public OnlineGameTests() { server.Start(); }
 
     public void Dispose() { server.Stop(); }
-
-    static void Run(Phone phone, params string[] lines)
-    {
-        foreach (string line in lines) phone.Execute(line);
-    }
-
-    // the phone's user at the table against the second player; with phoneBreaks the phone waited first and breaks
-    static Phone AtTheTable(string user, string other, bool phoneBreaks, out SecondPlayer second, string room = "hb_room")
-    {
-        Phone phone = Boot.LoggedIn(user);
-        string button = room == "hb_room" ? "HBGame_Button" : "GoldGame_Button";
-        if (phoneBreaks) Run(phone, "click homePageUI/HomePageOnClick " + button, "wait 0.1");
-        second = new SecondPlayer(other, "t9");
-        second.Call("smartJoinRoom", room);
-        second.Call("smartExtension", "match", "gameType", room);
-        if (!phoneBreaks) Run(phone, "click homePageUI/HomePageOnClick " + button);
-        Run(phone, "wait 1.2");
-        return phone;
-    }
 
     // runs frames until the screen shows the toast (at most 8 s)
     static bool Toasts(Phone phone, string toast)
@@ -103,24 +85,6 @@ public class OnlineGameTests : IDisposable
                 Assert.True((alicesTable[b] - f.ballDic[b].transform.position).magnitude < 0.002f, "ball " + b + " at " + f.ballDic[b].transform.position + ", alice's at " + alicesTable[b]);
             Assert.Empty(Player.Exceptions);
         }
-    }
-
-    // Pot judges alice's shot from the balls it was given: broken = after the break, first = the ball hit first (-1 none)
-    static void Judge(Phone phone, bool broken, PoolEightBallSort sort, int first, int cushions, params int[] potted)
-    {
-        GameFactory f = GameFactory.GetInstance();
-        f.gamePlayModel.serveCueBall = broken;
-        f.playerModel.sort = sort;
-        if (sort == PoolEightBallSort.SolidBall)
-            for (int b = 1; b < 8; b++)
-            {
-                f.ballDicRemove[b] = f.ballDic[b];
-                f.ballDic.Remove(b);
-            }
-        f.gamePlayModel.collisionBall = first < 0 ? null : f.ballDic[first];
-        foreach (int b in potted) f.gamePlayModel.potBall.Add(f.ballDic[b]);
-        for (int b = 9; b < 9 + cushions; b++) f.gamePlayModel.edgeBallNum.Add(f.ballDic[b]);
-        f.pot.EndStrike();
     }
 
     // the change bob was sent ("Null": alice keeps the turn), the toasts on both phones, the cue ball in hand after a
@@ -226,8 +190,7 @@ public class OnlineGameTests : IDisposable
             Assert.Contains("Match_Title/Score: 1:1\n", Phone.ScreenText());
             Assert.Equal(PlayerType.Match, f.playerType);
             // rack 3 and the game: alice wins 540 gold after paying 300, bob paid 300
-            Judge(phone, true, PoolEightBallSort.SolidBall, 8, 0, 8);
-            Run(phone, "wait 0.5");
+            PlayToTheEnd(phone, bob, true);
             JsonNode over = JsonNode.Parse(bob.Take("smartCallbackGameOver"));
             Assert.Equal("alice", (string)over["winner"]);
             Assert.Equal(1700, (int)over["gold"]);
@@ -247,8 +210,7 @@ public class OnlineGameTests : IDisposable
         using (alice)
         {
             f = GameFactory.GetInstance();
-            alice.Call("smartRoundOver", f.roomModel.roomNumber, "alice");
-            Run(phone, "wait 0.5");
+            PlayToTheEnd(phone, alice, false);
             Assert.True(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
             Assert.False(f.gameoverUI.transform.Find("HBSuccess").gameObject.activeSelf);
             Assert.False(f.gameUI.activeSelf);

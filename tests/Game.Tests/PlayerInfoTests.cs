@@ -1,10 +1,11 @@
 using System;
+using System.Linq;
 using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
 // J12 player info (battle figures, history, follow list), J13 ranking over HTTPS and the cue address, against the
-// in-process game server; the games alice and bob played are put into the server's history.
+// in-process game server; J12's games are played at the table, the ranking's are put into the server's history.
 [Collection(Boot.Collection)]
 public class PlayerInfoTests : ServerTest
 {
@@ -30,28 +31,30 @@ public class PlayerInfoTests : ServerTest
     }
 
     [Fact]
-    public void AliceSeesHerFiguresHistoryAndFollowsAndUnfollowsBob()
+    public void AfterTwoGamesWithBobAliceSeesHerFiguresHistoryAndFollowsAndUnfollowsBob()
     {
-        Played(alice, bob, 1, 3, 540, 300, "1");
-        Played(bob, alice, 2, 1, 180, 100);
+        foreach (bool aliceWins in new[] { true, false })
+        {
+            SecondPlayer other;
+            Phone table = Table.AtTheTable("alice@t1", "bob", true, out other);
+            using (other) Table.PlayToTheEnd(table, other, aliceWins);
+        }
         alice.follows.Add("bob");
         Phone phone = Boot.LoggedIn("alice@t1");
         phone.Execute("click homePageUI/HomePageOnClick Head_Button");
         phone.Execute("wait 0.2");
         string screen = Phone.ScreenText();
         foreach (string line in new[] { "PlayerInfo/Title/PlayerData/UserName: Alice", "Title/Group_Name_Label: Blue", "Title/Group_Post_Label: 队长",
-                     "AllPro/Num_Label: 4", "WinPro/Num_Label: 50%", "EscapePro/Num_Label: 0%", "ScenePro/Num_Label: 2", "ZhaQing/Num_Label: X 1", "JieQing/Num_Label: X 0" })
+                     "AllPro/Num_Label: 4", "WinPro/Num_Label: 50%", "EscapePro/Num_Label: 0%", "ScenePro/Num_Label: 2", "ZhaQing/Num_Label: X 0" })
             Assert.Contains(line + "\n", screen);
 
         phone.Execute("click otherUI/PlayerInfo History_Toggle");
         phone.Execute("wait 0.2");
-        screen = Phone.ScreenText();
-        Assert.Equal(2, GameFactory.GetInstance().scrollView.transform.Find("History/Grid").childCount);
-        int lost = screen.IndexOf("History_List(Clone)/Result_Data/Result_Label: " + StringConfig.silver + "-100\n");
-        int won = screen.IndexOf("History_List(Clone)/Result_Data/Result_Label: " + StringConfig.gold + "+540\n");
-        Assert.True(lost >= 0 && won > lost, screen);
-        Assert.Contains("History_List(Clone)/Match_Mode: " + StringConfig.gameover_mode3 + "\n", screen);
-        Assert.Contains("History_List(Clone)/Player_Name: Bob\n", screen);
+        // the newest first: the red-packet game bob won, then the one alice won
+        Transform grid = GameFactory.GetInstance().scrollView.transform.Find("History/Grid");
+        Assert.Equal(new[] { "lose_label|history_fail_HB|Bob|" + StringConfig.HB_room, "win_label|history_success_HB|Bob|" + StringConfig.HB_room },
+            Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i)).Select(r => string.Join("|", r.Find("Result_Sprite").GetComponent<UISprite>().spriteName,
+                r.Find("Result_Data/Result_HB").GetComponent<UISprite>().spriteName, r.Find("Player_Name").GetComponent<UILabel>().text, r.Find("Match_Type").GetComponent<UILabel>().text)));
 
         phone.Execute("click otherUI/PlayerInfo Follow_Toggle");
         phone.Execute("wait 0.2");
@@ -68,6 +71,21 @@ public class PlayerInfoTests : ServerTest
         Assert.False(gf.otherUI.transform.Find("PlayerInfo").gameObject.activeSelf);
         Assert.False(gf.scrollView.transform.Find("Follow").gameObject.activeSelf);
         Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
+    public void AtTheMatchTableAliceOpensBobsInfo()
+    {
+        SecondPlayer other;
+        Phone phone = Table.AtTheTable("alice@t1", "bob", true, out other);
+        using (other)
+        {
+            phone.Execute("click GameUI OtherHead_Button");
+            phone.Execute("wait 0.2");
+            Assert.False(GameFactory.GetInstance().gameUI.transform.Find("GameUI").gameObject.activeSelf);
+            Assert.Contains("PlayerInfo/Title/PlayerData/UserName: Bob\n", Phone.ScreenText());
+            Assert.Empty(Player.Exceptions);
+        }
     }
 
     [Fact]

@@ -16,9 +16,11 @@ public class SecondPlayer : IDisposable
     readonly StreamWriter writer;
     readonly List<string[]> callbacks = new List<string[]>();
     int acks;
+    public readonly string user;
 
     public SecondPlayer(string user, string token)
     {
+        this.user = user;
         client.Connect("127.0.0.1", GameServer.GamePort);
         writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
         new Thread(Read) { IsBackground = true }.Start();
