@@ -9,14 +9,8 @@ using static Table;
 // J7-J8: an online game against the in-process game server. The phone's player waits in the match room first, so
 // it breaks, or the second player does; the other side is a SecondPlayer.
 [Collection(Boot.Collection)]
-public class OnlineGameTests : IDisposable
+public class OnlineGameTests : ServerTest
 {
-    readonly GameServer server = new GameServer();
-
-    public OnlineGameTests() { server.Start(); }
-
-    public void Dispose() { server.Stop(); }
-
     // runs frames until the screen shows the toast (at most 8 s)
     static bool Toasts(Phone phone, string toast)
     {
