@@ -6,7 +6,8 @@
 // "1", "3" or "5" wins the game (smartCallbackGameOver to both), else the next rack starts with the rack's winner
 // breaking (smartCallbackRoundOver with the score). Coins: the game's price ("modes" expendGold / expendSilver,
 // "allModes" expend_gold_hb for red-packet games) is charged to both when it starts, the winner is paid the award
-// (awardGold / awardSilver) at its end, which each player's history keeps.
+// (awardGold / awardSilver) at its end, which each player's history keeps. A player who gives up (give_up) loses the
+// game at once.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -91,7 +92,16 @@ public partial class GameServer
         foreach (User u in g.members) Pay(g, u, -Price(g)[0]);
     }
 
-    void GameOver(GameRoom g, User winner)
+    // smartServer("give_up", room, "loser_user_id", uid): the sender loses, the game is over for both and the
+    // history marks the loser as run away
+    [Call("smartServer", "give_up")]
+    void GiveUp(Session s, string[] a)
+    {
+        GameRoom g = GameOf(s, a[1]);
+        if (g != null) GameOver(g, Other(g, s.user)).runAway = true;
+    }
+
+    History GameOver(GameRoom g, User winner)
     {
         g.over = true;
         User loser = Other(g, winner);
@@ -125,5 +135,6 @@ public partial class GameServer
                 ["gold"] = u.gold,
                 ["silver"] = u.silver,
             }));
+        return h;
     }
 }

@@ -273,4 +273,31 @@ public class OnlineGameTests : IDisposable
             Assert.Empty(Player.Exceptions);
         }
     }
+
+    // J8 give up: the back button opens GameGiveUp, GoOnGame closes it; giving up ends the game for both: the lose
+    // screen on the phone, the win for bob, alice's history marks her run away
+    [Fact]
+    public void GivingUpLosesTheGameAndTheOpponentWins()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        GameFactory f = GameFactory.GetInstance();
+        using (bob)
+        {
+            GameObject giveUp = f.otherUI.transform.Find("GameGiveUp").gameObject;
+            Assert.Equal("", phone.Execute("click OnClick BackHomePage_Button"));
+            Assert.True(giveUp.activeSelf);
+            Run(phone, "click otherUI/GameGiveUp GoOnGame_Button", "wait 0.5");
+            Assert.False(giveUp.activeSelf);
+            Assert.True(f.gameUI.transform.Find("GameUI").gameObject.activeSelf);
+            Assert.Equal("", phone.Execute("click OnClick BackHomePage_Button"));
+            Assert.True(giveUp.activeSelf);
+            Run(phone, "click otherUI/GameGiveUp GiveUp_Button", "wait 0.5");
+            Assert.Equal("bob", (string)JsonNode.Parse(bob.Take("smartCallbackGameOver"))["winner"]);
+            Assert.True(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
+            Assert.False(giveUp.activeSelf);
+            Assert.True(server.users["alice"].history.Single().runAway);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
 }
