@@ -201,16 +201,23 @@ public class OnlineGameTests : IDisposable
         return new[] { "MyData", "OtherData" }.Select(d => title.Find(d + "/Ball_Sort")).Select(t => t.gameObject.activeSelf ? t.GetComponent<UISprite>().spriteName : "").ToArray();
     }
 
+    // alice at a gold-room table against bob, both chose the best of three
+    static Phone InABestOfThree(out SecondPlayer bob)
+    {
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob, "gold_room");
+        bob.Call("addUserVariable", "mode_value", "3");
+        Run(phone, "click homePageUI/SelectMode Mode2", "wait 2.2");
+        return phone;
+    }
+
     [Fact]
     public void ABestOfThreeEndsWithTheWinScreenForTheWinnerTheLoseScreenForTheLoserAndTheConfiguredCoins()
     {
         SecondPlayer bob;
-        Phone phone = AtTheTable("alice@t1", "bob", true, out bob, "gold_room");
+        Phone phone = InABestOfThree(out bob);
         GameFactory f = GameFactory.GetInstance();
         using (bob)
         {
-            bob.Call("addUserVariable", "mode_value", "3");
-            Run(phone, "click homePageUI/SelectMode Mode2", "wait 2.2");
             Assert.Equal("3", bob.Take("smartCallbackMode"));
             string room = f.roomModel.roomNumber;
             // rack 1: alice pots the 8 after her group; rack 2 goes to bob; the score stays on the re-racked table
@@ -297,6 +304,27 @@ public class OnlineGameTests : IDisposable
             Assert.True(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
             Assert.False(giveUp.activeSelf);
             Assert.True(server.users["alice"].history.Single().runAway);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    // J8 follow from the win screen: bob, not followed yet, keeps the button; Follow follows him and hides it
+    [Fact]
+    public void FollowingTheLoserFromTheWinScreenHidesTheButton()
+    {
+        SecondPlayer bob;
+        Phone phone = InABestOfThree(out bob);
+        GameFactory f = GameFactory.GetInstance();
+        using (bob)
+        {
+            bob.Call("smartServer", "give_up", f.roomModel.roomNumber, "loser_user_id", "bob");
+            Run(phone, "wait 0.5");
+            GameObject follow = f.gameoverUI.transform.Find("Success/Follow_Button").gameObject;
+            Assert.True(follow.activeSelf);
+            Run(phone, "click gameoverUI/Success Follow_Button");
+            Assert.True(Toasts(phone, StringConfig.followSuccess));
+            Assert.False(follow.activeSelf);
+            Assert.Equal(new[] { "bob" }, server.users["alice"].follows);
             Assert.Empty(Player.Exceptions);
         }
     }
