@@ -159,16 +159,23 @@ public class OnlineGameTests : ServerTest
         return new[] { "MyData", "OtherData" }.Select(d => title.Find(d + "/Ball_Sort")).Select(t => t.gameObject.activeSelf ? t.GetComponent<UISprite>().spriteName : "").ToArray();
     }
 
+    // alice at a gold-room table against bob, both chose the best of three
+    static Phone InABestOfThree(out SecondPlayer bob)
+    {
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob, "gold_room");
+        bob.Call("addUserVariable", "mode_value", "3");
+        Run(phone, "click homePageUI/SelectMode Mode2", "wait 2.2");
+        return phone;
+    }
+
     [Fact]
     public void ABestOfThreeEndsWithTheWinScreenForTheWinnerTheLoseScreenForTheLoserAndTheConfiguredCoins()
     {
         SecondPlayer bob;
-        Phone phone = AtTheTable("alice@t1", "bob", true, out bob, "gold_room");
+        Phone phone = InABestOfThree(out bob);
         GameFactory f = GameFactory.GetInstance();
         using (bob)
         {
-            bob.Call("addUserVariable", "mode_value", "3");
-            Run(phone, "click homePageUI/SelectMode Mode2", "wait 2.2");
             Assert.Equal("3", bob.Take("smartCallbackMode"));
             string room = f.roomModel.roomNumber;
             // rack 1: alice pots the 8 after her group; rack 2 goes to bob; the score stays on the re-racked table
@@ -226,6 +233,54 @@ public class OnlineGameTests : ServerTest
             Assert.Equal(PlayerType.Match, GameFactory.GetInstance().playerType);
             Assert.Equal(Change.LineFreeBall, GameFactory.GetInstance().change);
             Assert.Equal("bob", (string)JsonNode.Parse(bob.Take("smartCallbackChangeStrikeUser"))["date"]["userCode"]);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    // J8 give up: the back button opens GameGiveUp, GoOnGame closes it; giving up ends the game for both: the lose
+    // screen on the phone, the win for bob, alice's history marks her run away
+    [Fact]
+    public void GivingUpLosesTheGameAndTheOpponentWins()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        GameFactory f = GameFactory.GetInstance();
+        using (bob)
+        {
+            GameObject giveUp = f.otherUI.transform.Find("GameGiveUp").gameObject;
+            Assert.Equal("", phone.Execute("click OnClick BackHomePage_Button"));
+            Assert.True(giveUp.activeSelf);
+            Run(phone, "click otherUI/GameGiveUp GoOnGame_Button", "wait 0.5");
+            Assert.False(giveUp.activeSelf);
+            Assert.True(f.gameUI.transform.Find("GameUI").gameObject.activeSelf);
+            Assert.Equal("", phone.Execute("click OnClick BackHomePage_Button"));
+            Assert.True(giveUp.activeSelf);
+            Run(phone, "click otherUI/GameGiveUp GiveUp_Button", "wait 0.5");
+            Assert.Equal("bob", (string)JsonNode.Parse(bob.Take("smartCallbackGameOver"))["winner"]);
+            Assert.True(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
+            Assert.False(giveUp.activeSelf);
+            Assert.True(server.users["alice"].history.Single().runAway);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    // J8 follow from the win screen: bob, not followed yet, keeps the button; Follow follows him and hides it
+    [Fact]
+    public void FollowingTheLoserFromTheWinScreenHidesTheButton()
+    {
+        SecondPlayer bob;
+        Phone phone = InABestOfThree(out bob);
+        GameFactory f = GameFactory.GetInstance();
+        using (bob)
+        {
+            bob.Call("smartServer", "give_up", f.roomModel.roomNumber, "loser_user_id", "bob");
+            Run(phone, "wait 0.5");
+            GameObject follow = f.gameoverUI.transform.Find("Success/Follow_Button").gameObject;
+            Assert.True(follow.activeSelf);
+            Run(phone, "click gameoverUI/Success Follow_Button");
+            Assert.True(Toasts(phone, StringConfig.followSuccess));
+            Assert.False(follow.activeSelf);
+            Assert.Equal(new[] { "bob" }, server.users["alice"].follows);
             Assert.Empty(Player.Exceptions);
         }
     }
