@@ -29,6 +29,7 @@ public partial class GameServer
         // the owner leaving a friend room nobody has joined removes it
         GameRoom g = u.room as GameRoom;
         if (g != null && g.owner == u && g.mode == null) rooms.Remove(g.name);
+        if (g != null) NoAgain(g, u);
         u.room = null;
     }
 

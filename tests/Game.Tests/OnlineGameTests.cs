@@ -11,14 +11,6 @@ using static Table;
 [Collection(Boot.Collection)]
 public class OnlineGameTests : ServerTest
 {
-    // runs frames until the screen shows the toast (at most 8 s)
-    static bool Toasts(Phone phone, string toast)
-    {
-        for (int i = 0; i < 80; i++, phone.Execute("wait 0.1"))
-            if (Phone.ScreenText().Contains("toastUI: " + toast.Replace("\n", "\\n") + "\n")) return true;
-        return false;
-    }
-
     static readonly string[] Shot = { "click OnClick LookDown_Button", "click OnClick ReadHit_Button", "click OnClick Strike_Button" };
 
     static JsonObject Body(string message) { return JsonNode.Parse((string)JsonNode.Parse(message)["json_object"]).AsObject(); }

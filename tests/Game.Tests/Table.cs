@@ -9,6 +9,14 @@ public static class Table
         foreach (string line in lines) phone.Execute(line);
     }
 
+    // runs frames until the screen shows the toast (at most 8 s)
+    public static bool Toasts(Phone phone, string toast)
+    {
+        for (int i = 0; i < 80; i++, phone.Execute("wait 0.1"))
+            if (Phone.ScreenText().Contains("toastUI: " + toast.Replace("\n", "\\n") + "\n")) return true;
+        return false;
+    }
+
     // the phone's user at the table against the second player; with phoneBreaks the phone waited first and breaks
     public static Phone AtTheTable(string user, string other, bool phoneBreaks, out SecondPlayer second, string room = "hb_room")
     {

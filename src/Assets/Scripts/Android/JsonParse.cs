@@ -97,6 +97,7 @@ public class JsonParse
                 break;
             case GameNeedCoin.HongBaoMode:
                 match(UseCoinButton.HongBaoGame_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching, homePageOnClick().matchHongBao);
+                match(UseCoinButton.HongBaoAgainGame_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveGoldAgainGame, GameFactory.GetInstance().gameoverUI.GetComponent<GameOverUI>().againGame);
                 match(UseCoinButton.CreateRoom_Button, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveGoldCreateRoom, () => SmartFox.smartCreateMemoryRoom("2", GameFactory.GetInstance().roomModel.roomName));
                 match(UseCoinButton.JoinRoom_Botton, GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].expend_gold_hb, StringConfig.needMoveHBMatching, () => SmartFox.smartJoinOrDelMemoryRoom(joinMemoryRoomCmd, GameFactory.GetInstance().roomModel.roomNumber, "2"));
                 break;
@@ -313,9 +314,16 @@ public class JsonParse
 
     //再来一局、关注
 
+    /// <summary>
+    /// 再来一局的回复：againGame 0 对手已离开或不再来，1 双方都再来（同一房间的新一局，赢家开球）
+    /// </summary>
     public static void againGame(string message)
     {
-        //issue "Around the game: ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        GameFactory.GetInstance().gamePlayModel.againGame = (int)json["againGame"];
+        //双方都再来：新的一局开始
+        GameFactory.GetInstance().gameoverBool = GameFactory.GetInstance().gamePlayModel.againGame == 0;
+        GameFactory.GetInstance().gamePlayModel.againResultBool = true;
     }
 
     /// <summary>
