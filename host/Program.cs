@@ -129,7 +129,7 @@ public class Phone
             Debug.LogException(e);
         }
         if (!pressed && !listened)
-            foreach (string handler in new[] { "UIActive", "OnActive", "ExpressiOnClick", "OnChickEvent" })
+            foreach (string handler in new[] { "UIActive", "OnActive", "OnChickEvent" })
                 target.SendMessage(handler, button.gameObject);
         Player.Frame();
         return "";
@@ -162,6 +162,10 @@ public class Phone
         foreach (UITexture picture in UnityEngine.Object.FindObjectsOfType<UITexture>())
             if (picture.mainTexture != null)
                 sb.Append(PathOf(picture.transform)).Append(": [").Append(picture.mainTexture.name).Append("]\n");
+        // a sprite the code chose (an expression, a ball's group), while it shows
+        foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
+            if (sprite.spriteName != "" && sprite.color.a > 0 && sprite.transform.lossyScale.x > 0)
+                sb.Append(PathOf(sprite.transform)).Append(": <").Append(sprite.spriteName).Append(">\n");
         foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
             At(sb, ball.transform);
         GameObject cue = GameFactory.GetInstance().cueObj;

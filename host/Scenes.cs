@@ -215,7 +215,10 @@ public static class Scenes
     {
         GameObject gameUI = ui.Find("GameUI").gameObject;
         gameUI.SetActive(false);
-        gameUI.AddComponent<GameUI>();
+        GameUI script = gameUI.AddComponent<GameUI>();
+        // the expression panel's faces: a tap hands the face to ExpressiOnClick
+        for (int i = 1; i <= 6; i++)
+            UIEventListener.Get(Obj("expression_" + i, gameUI.transform.Find("GameUI/Expression"))).onClick = script.ExpressiOnClick;
         RotateBall(gameUI, gameUI.transform.Find("GameUI"));
     }
 

@@ -108,6 +108,9 @@ public class JsonParse
                 match(UseCoinButton.CreateRoom_Button, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic[mode].expend_silver_pk, StringConfig.needMoveSilverCreateRoom, () => GameFactory.GetInstance().homePageUI.transform.FindChild("CreateRoom").GetComponent<CreateRoomUI>().createRoom(mode));
                 match(UseCoinButton.JoinRoom_Botton, GameFactory.GetInstance().playerModel.silver, GameFactory.GetInstance().gameTypeModelDic[mode].expend_silver_pk, StringConfig.needMoveSilverMatching, () => SmartFox.smartJoinPrivateRoom(GameFactory.GetInstance().roomModel.roomNumber));
                 break;
+            case GameNeedCoin.Expression:
+                pay(GameFactory.GetInstance().playerModel.gold, GameFactory.GetInstance().gameTypeModelDic["1"].emo_buy_value, StringConfig.needMoveGoldExpression, () => SmartFox.smartExtension(buyExpressionCmd, string.Empty, string.Empty));
+                break;
         }
         GameFactory.GetInstance().gamePlayModel.gameNeedCoin = GameNeedCoin.Null;
     }
@@ -115,16 +118,24 @@ public class JsonParse
     //挑战他人的缓存房间（del_cache_room_events 的对应）
     public const string joinMemoryRoomCmd = "join_cache_room_events";
 
+    //开通表情包（回调 smartCallbackBuyExpression）
+    public const string buyExpressionCmd = "emoticon_buy_events";
+
     //是这个按钮的请求时：钱够就匹配，不够提示
     private static void match(UseCoinButton button, int coin, string need, string toast, Action matchRoom)
     {
-        if (GameFactory.GetInstance().gamePlayModel.useCoinButton != button)
+        if (GameFactory.GetInstance().gamePlayModel.useCoinButton == button)
         {
-            return;
+            pay(coin, need, toast, matchRoom);
         }
+    }
+
+    //钱够就继续，不够提示
+    private static void pay(int coin, string need, string toast, Action next)
+    {
         if (coin >= int.Parse(need))
         {
-            matchRoom();
+            next();
         }
         else
         {

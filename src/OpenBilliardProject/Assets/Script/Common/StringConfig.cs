@@ -59,6 +59,7 @@ public class StringConfig
     public static string needMoveGoldMatching = "金币不足，无法进行匹配";
     public static string needMoveGoldCreateRoom = "金币不足，无法创建房间";
     public static string needMoveGoldAgainGame = "金币不足，无法再来一局";
+    public static string needMoveGoldExpression = "金币不足，无法开通表情包";
 
     public static string needMoveSilverMatching = "银币不足，无法进行匹配";
     public static string needMoveSilverCreateRoom = "银币不足，无法创建房间";
