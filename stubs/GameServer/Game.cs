@@ -93,12 +93,15 @@ public partial class GameServer
     }
 
     // smartServer("give_up", room, "loser_user_id", uid): the sender loses, the game is over for both and the
-    // history marks the loser as run away
+    // history marks the loser as run away. The sender may have left the game's room (the Break dialog after a
+    // restart gives up the game the user is still in): it is back among the members to get the result.
     [Call("smartServer", "give_up")]
     void GiveUp(Session s, string[] a)
     {
-        GameRoom g = GameOf(s, a[1]);
-        if (g != null) GameOver(g, Other(g, s.user)).runAway = true;
+        GameRoom g = s.user == null ? null : s.user.game as GameRoom;
+        if (g == null || g.name != a[1] || g.over) return;
+        if (!g.members.Contains(s.user)) g.members.Add(s.user);
+        GameOver(g, Other(g, s.user)).runAway = true;
     }
 
     History GameOver(GameRoom g, User winner)

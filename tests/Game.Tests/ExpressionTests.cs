@@ -1,10 +1,13 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
+using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 using static Table;
 
-// Around the game (J14): expressions bought with gold and shown to the opponent.
+// Around the game (J14, J8, J18): expressions bought with gold and shown to the opponent, the win screens' share,
+// giving up from the Break dialog after a restart.
 public class ExpressionTests : ServerTest
 {
     // runs frames until the condition holds, at most 5 s
@@ -76,5 +79,67 @@ public class ExpressionTests : ServerTest
         }
         Assert.Equal(GameNeedCoin.Null, f.gamePlayModel.gameNeedCoin);
         Assert.Empty(Player.Exceptions);
+    }
+
+    // J8: bob gives up a red-packet game: alice's win screen's WeiXinShare calls the activity's share; then a gold
+    // game: FLAUNT on her win screen takes the screenshot to ShareMatch
+    [Fact]
+    public void TheRedPacketWinSharesAndTheWinScreensFlauntOpensShareMatchWithTheScreenshot()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        GameFactory f = GameFactory.GetInstance();
+        Transform over = f.gameoverUI.transform;
+        using (bob)
+        {
+            bob.Call("smartServer", "give_up", f.roomModel.roomNumber, "loser_user_id", "bob");
+            Run(phone, "wait 0.5");
+            Assert.True(over.Find("HBSuccess").gameObject.activeSelf);
+            int shared = UnityPlayer.currentActivity.log.Count;
+            Run(phone, "click gameoverUI/HBSuccess WeiXinShare_Button");
+            Assert.Equal("share", UnityPlayer.currentActivity.log[shared]);
+
+            Run(phone, "click gameoverUI/HBSuccess Back_Button", "click homePageUI/HomePageOnClick GoldGame_Button", "wait 0.1");
+            bob.Call("smartJoinRoom", "gold_room");
+            bob.Call("smartExtension", "match", "gameType", "gold_room");
+            bob.Call("addUserVariable", "mode_value", "1");
+            Run(phone, "wait 1.2", "click homePageUI/SelectMode Mode1", "wait 2.2");
+            bob.Call("smartServer", "give_up", f.roomModel.roomNumber, "loser_user_id", "bob");
+            Run(phone, "wait 0.5");
+            Assert.True(over.Find("Success").gameObject.activeSelf);
+            Run(phone, "click gameoverUI/Success Flaunt_Button", "wait 0.1");
+            Assert.True(over.Find("ShareMatch").gameObject.activeSelf);
+            Assert.False(over.Find("Success").gameObject.activeSelf);
+            Assert.Same(f.screenshotTexture, over.Find("ShareMatch/ScreenShot").GetComponent<UITexture>().mainTexture);
+            Assert.Contains("gameoverUI/ShareMatch/Input/Label: " + StringConfig.shareAPPQuan + "\n", Phone.ScreenText());
+            Run(phone, "click gameoverUI/ShareMatch Back_Button");
+            Assert.True(over.Find("GameoverBg").gameObject.activeSelf);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
+    // J18: a game still running at login: Break's GiveUp gives up the game the client names; bob wins
+    [Fact]
+    public void GivingUpFromBreakAfterARestartEndsTheGameForBoth()
+    {
+        using (SecondPlayer bob = new SecondPlayer("bob", "t2"))
+        {
+            using (SecondPlayer away = new SecondPlayer("alice", "t1"))
+                foreach (SecondPlayer p in new[] { away, bob })
+                {
+                    p.Call("smartJoinReconnectRoom", "hb_room");
+                    p.Call("smartExtension", "match", "gameType", "hb_room");
+                }
+            Phone phone = Boot.LoggedIn("alice@t1");
+            GameFactory f = GameFactory.GetInstance();
+            GameObject dialog = f.otherUI.transform.Find("Break").gameObject;
+            Assert.True(dialog.activeSelf);
+            Run(phone, "click otherUI/Break GiveUp_Button", "wait 0.5");
+            Assert.Equal("bob", (string)JsonNode.Parse(bob.Take("smartCallbackGameOver"))["winner"]);
+            Assert.False(dialog.activeSelf);
+            Assert.True(f.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
+            lock (server) Assert.True(server.users["alice"].history[0].runAway);
+            Assert.Empty(Player.Exceptions);
+        }
     }
 }
