@@ -22,7 +22,7 @@ public partial class GameServer
         return g != null && g.name == room && !g.over && g.members.Count == 2 ? g : null;
     }
 
-    static User Other(GameRoom g, User u) { return g.members.FirstOrDefault(m => m != u); }
+    static User Other(GameRoom g, User u) { return g.players.FirstOrDefault(m => m != u); }
 
     [Call("smartServer", "server_message")]
     void Relay(Session s, string[] a)
@@ -38,6 +38,7 @@ public partial class GameServer
         GameRoom g = GameOf(s, a[1]);
         if (g == null) return;
         g.striker = users[a[4]];
+        syncs[g] = a[3];
         g.countDown = (int)Config["turnSeconds"];
     }
 
@@ -101,7 +102,7 @@ public partial class GameServer
         if (g != null) GameOver(g, Other(g, s.user)).runAway = true;
     }
 
-    History GameOver(GameRoom g, User winner)
+    History GameOver(GameRoom g, User winner, string online = "0")
     {
         g.over = true;
         User loser = Other(g, winner);
@@ -121,6 +122,8 @@ public partial class GameServer
         winner.history.Add(h);
         loser.history.Add(h);
         foreach (User u in g.members)
+        {
+            Seen(h, u);
             Answer(u.session, "smartCallbackGameOver", Text(new JsonObject
             {
                 ["winner"] = winner.name,
@@ -129,12 +132,13 @@ public partial class GameServer
                 ["three_win_streak"] = h.three_win_streak,
                 ["champion_user"] = "",
                 ["champion_value"] = 0,
-                ["whether_online_status"] = "0",
+                ["whether_online_status"] = online,
                 ["addGold"] = price[1],
                 ["subGold"] = price[0],
                 ["gold"] = u.gold,
                 ["silver"] = u.silver,
             }));
+        }
         return h;
     }
 }

@@ -59,13 +59,14 @@ public partial class GameServer
         };
     }
 
-    // smartUserRoomName(uid): the game room the user is still in, then the memory room the user owns ("" = none)
+    // smartUserRoomName(uid): the game the user still plays (not over), then the memory room the user owns ("" = none)
     [Call("smartUserRoomName")]
     void UserRoomName(Session s, string[] a)
     {
         User u;
         users.TryGetValue(a[0], out u);
-        Answer(s, "smartCallbackHasRoomName", u != null && u.game != null ? u.game.name : "");
+        GameRoom g = u == null ? null : u.game as GameRoom;
+        Answer(s, "smartCallbackHasRoomName", g != null && !g.over ? g.name : "");
         Room mine = MemoryRoomOf(u);
         Answer(s, "smartCallbackHasMemoryRoom", mine == null ? "" : Text(RoomJson(mine)));
     }
@@ -123,5 +124,6 @@ public partial class GameServer
         json["winner_result"] = h.winner_result;
         json["loser_result"] = h.loser_result;
         Answer(s, "smartCallbackLastHistory", string.Join("@", Text(json), h.winner.name, h.zhaqing, h.jieqing, h.three_win_streak));
+        Seen(h, s.user);
     }
 }

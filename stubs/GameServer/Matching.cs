@@ -15,6 +15,8 @@ using System.Threading;
 public class GameRoom : Room
 {
     public string matchType;
+    // both players, present or not (Reconnect.cs)
+    public readonly List<User> players = new List<User>();
     public User striker;
     // "1", "3" or "5" once the game has started
     public string mode;
@@ -77,6 +79,7 @@ public partial class GameServer
         foreach (User u in new[] { first, second })
         {
             Leave(u);
+            g.players.Add(u);
             g.members.Add(u);
             u.room = g;
             u.game = g;
@@ -116,14 +119,16 @@ public partial class GameServer
         g.timer = new Timer(_ => { lock (this) Tick(g); }, null, 0, 1000);
     }
 
-    // the striker's turn timer; at zero the turn passes (Game.cs); it stops when a player has left or the game is over
+    // the striker's turn timer; at zero the turn passes (Game.cs); it waits while a player is absent (Reconnect.cs)
+    // and stops when the game is over
     void Tick(GameRoom g)
     {
-        if (g.members.Count < 2 || g.over)
+        if (g.over)
         {
             g.timer.Dispose();
             return;
         }
+        if (Absent(g)) return;
         if (g.countDown < 0) TimeOut(g);
         foreach (User u in g.members) Answer(u.session, "smartCallbackCountTimeResponse", Text(new JsonObject { ["countDown"] = g.countDown }));
         g.countDown--;

@@ -1,6 +1,10 @@
 using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using com.example.smart_android;
 using UnityEngine;
 using Xunit;
+using static Table;
 
 // J18/J19: the server lost and back, a game still running at login, the app resumed by another user, a request
 // that is never answered, the exits.
@@ -34,6 +38,69 @@ public class ReconnectTests : ServerTest
         Assert.Empty(Player.Exceptions);
     }
 
+    // J18 in game: bob's change (his table: ball 3 moved, ball 5 potted) reaches the server; the server goes down and
+    // comes back; alice's overlay logs her in again, she rejoins the game room and her table is the server's
+    [Fact]
+    public void TheServerRestartsMidGameAliceRejoinsAndHerTableIsTheServersLastOne()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", false, out bob);
+        GameFactory gf = GameFactory.GetInstance();
+        string room = gf.roomModel.roomNumber;
+        Vector3 moved = new Vector3(0.3f, Config.ballHigh, 0.1f);
+        JsonObject body = new JsonObject { ["change"] = "Null", ["serveCueBall"] = "True", ["userCode"] = "bob" };
+        foreach (int b in gf.ballDic.Keys.Where(b => b != 5))
+        {
+            body[b.ToString()] = b.ToString();
+            body[b + "Pos"] = SendSocket.posToString(b == 3 ? moved : gf.ballDic[b].transform.position, true);
+        }
+        string change = new JsonObject { ["msgType"] = (int)Message.change, ["json_object"] = body.ToJsonString() }.ToJsonString();
+        using (bob) bob.Call("smartChange", "change", room, "message", change, "bob");
+        Run(phone, "wait 0.5");
+        Assert.True(gf.ballDic.ContainsKey(5));
+
+        server.Stop();
+        Assert.True(Until(phone, () => gf.disConnectLogo.activeSelf, 1));
+        server.Start();
+        Assert.True(Until(phone, () => Phone.ScreenText().Contains("toastUI: " + StringConfig.loginSucess + "\n"), 30));
+        Run(phone, "wait 1");
+        lock (server) Assert.Contains(server.users["alice"], server.rooms[room].members);
+        Assert.True(gf.gameUI.activeSelf);
+        Assert.False(gf.otherUI.transform.Find("Break").gameObject.activeSelf);
+        Assert.False(gf.gamePlayModel.joinReconnectRoomBool);
+        Assert.Equal("bob", gf.playerModelAnother.uid);
+        Assert.Equal(PlayerType.Match, gf.playerType);
+        Assert.True((gf.ballDic[3].transform.position - moved).magnitude < 0.002f);
+        Assert.False(gf.ballDic.ContainsKey(5));
+        Assert.True(gf.ballDicRemove.ContainsKey(5));
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // J18 after a restart: alice's phone stops mid-game; the server gives bob the game by her absence; her next login
+    // shows the result she missed
+    [Fact]
+    public void AliceIsGoneMidGameBobWinsByHerAbsenceAndHerNextLoginShowsTheMissedResult()
+    {
+        server.Config["absenceSeconds"] = 1;
+        SecondPlayer bob;
+        AtTheTable("alice@t1", "bob", true, out bob);
+        using (bob)
+        {
+            GameSmartFoxAndroid.Reset();
+            JsonNode over = JsonNode.Parse(bob.Take("smartCallbackGameOver"));
+            Assert.Equal("bob", (string)over["winner"]);
+            Assert.Equal("1", (string)over["whether_online_status"]);
+
+            Boot.LoggedIn("alice@t1");
+            GameFactory gf = GameFactory.GetInstance();
+            Assert.True(gf.gameoverUI.transform.Find("Fail").gameObject.activeSelf);
+            Assert.False(gf.homePageUI.activeSelf);
+            Assert.False(gf.otherUI.transform.Find("Break").gameObject.activeSelf);
+            Assert.Equal("Bob", gf.playerModelAnother.playerName);
+            Assert.Empty(Player.Exceptions);
+        }
+    }
+
     [Fact]
     public void AGameStillRunningAtLoginOpensBreakAndGoOnGameRejoinsItsRoom()
     {
@@ -54,8 +121,8 @@ public class ReconnectTests : ServerTest
 
             phone.Execute("click otherUI/Break GoOnGame_Button");
             phone.Execute("wait 0.2");
-            Assert.True(gf.gamePlayModel.joinReconnectRoomBool);
             Assert.Equal(room, gf.roomModel.roomNumber);
+            Assert.Equal("bob", gf.playerModelAnother.uid);
             lock (server) Assert.Contains(server.users["alice"], server.rooms[room].members);
             Assert.Empty(Player.Exceptions);
         }

@@ -512,13 +512,27 @@ public class JsonParse
 
     //断线重连
 
+    /// <summary>
+    /// 房间属性 "reconnectInfo"：服务器最后看到的换杆消息，按重连恢复球的位置、进袋的球、change、是否已开球
+    /// </summary>
     public static void roomAttribute(string message)
     {
-        //issue "Network loss ..." delivers this
+        ReceiveSocket.receiveMessage(message, true);
     }
 
+    /// <summary>
+    /// 重新进入游戏房间：对手、该谁击球、房间类型、模式、比分
+    /// </summary>
     public static void reconnectOtherInfo(string message)
     {
-        //issue "Network loss ..." delivers this
+        JsonData json = JsonMapper.ToObject(message);
+        player(GameFactory.GetInstance().playerModelAnother, json["other"]);
+        GameFactory.GetInstance().gamePlayModel.changeUserCode = (string)json["changeUserCode"];
+        GameFactory.GetInstance().gamePlayModel.matchType = (MatchType)Enum.Parse(typeof(MatchType), (string)json["roomType"]);
+        GameFactory.GetInstance().gamePlayModel.gameMode = (string)json["gameMode"];
+        GameFactory.GetInstance().gamePlayModel.my_win = (int)json["my_win"];
+        GameFactory.GetInstance().gamePlayModel.other_win = (int)json["other_win"];
+        GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().changeTitleProgress();
+        GameFactory.GetInstance().gamePlayModel.joinReconnectRoomBool = false;
     }
 }

@@ -341,7 +341,7 @@ public class SmartFoxCallBack : MonoBehaviour
         else
         {
             GameFactory.GetInstance().playerModel.roomName = roomName;
-            GameFactory.GetInstance().otherUI.transform.FindChild("Break").gameObject.SetActive(true);
+            GameFactory.GetInstance().otherUI.transform.FindChild("Break").gameObject.SetActive(!GameFactory.GetInstance().gameUI.activeSelf);
         }
     }
     public void smartCallbackLastHistory(string message)
