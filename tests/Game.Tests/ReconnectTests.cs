@@ -108,11 +108,15 @@ public class ReconnectTests : ServerTest
         using (SecondPlayer bob = new SecondPlayer("bob", "t2"))
         {
             using (SecondPlayer away = new SecondPlayer("alice", "t1"))
+            {
                 foreach (SecondPlayer p in new[] { away, bob })
                 {
                     p.Call("smartJoinReconnectRoom", "yb_room");
                     p.Call("smartExtension", "match", "gameType", "yb_room");
                 }
+                foreach (SecondPlayer p in new[] { away, bob })
+                    p.Call("addUserVariable", "mode_value", "1");
+            }
             lock (server) room = server.users["alice"].game.name;
             Phone phone = Boot.LoggedIn("alice@t1");
             GameFactory gf = GameFactory.GetInstance();
@@ -123,6 +127,7 @@ public class ReconnectTests : ServerTest
             phone.Execute("wait 0.2");
             Assert.Equal(room, gf.roomModel.roomNumber);
             Assert.Equal("bob", gf.playerModelAnother.uid);
+            Assert.True(gf.gameUI.activeSelf && !gf.homePageUI.activeSelf && !gf.otherUI.transform.Find("Break").gameObject.activeSelf);
             lock (server) Assert.Contains(server.users["alice"], server.rooms[room].members);
             Assert.Empty(Player.Exceptions);
         }

@@ -553,5 +553,9 @@ public class JsonParse
         GameFactory.GetInstance().gamePlayModel.other_win = (int)json["other_win"];
         GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().changeTitleProgress();
         GameFactory.GetInstance().gamePlayModel.joinReconnectRoomBool = false;
+        //重启后从 Break 继续：关掉 Break 与首页，回到球桌
+        GameFactory.GetInstance().otherUI.transform.FindChild("Break").gameObject.SetActive(false);
+        GameFactory.GetInstance().homePageUI.SetActive(false);
+        GameFactory.GetInstance().gameUI.SetActive(true);
     }
 }
