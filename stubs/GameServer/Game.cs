@@ -99,8 +99,8 @@ public partial class GameServer
     [Call("smartServer", "give_up")]
     void GiveUp(Session s, string[] a)
     {
-        GameRoom g = s.user == null ? null : s.user.game as GameRoom;
-        if (g == null || g.name != a[1] || g.over) return;
+        GameRoom g = Playing(s, a[1]);
+        if (g == null) return;
         if (!g.members.Contains(s.user)) g.members.Add(s.user);
         GameOver(g, Other(g, s.user)).runAway = true;
     }
