@@ -152,7 +152,7 @@ public class Phone
     }
 
     // What the screen shows: every active label, every picture (a head: its texture's name), every ball on the table,
-    // the cue's aim and the bridge-hand guide.
+    // the cue's aim (where its line ends: on a ball's trigger, a rail) and the bridge-hand guide.
     public static string ScreenText()
     {
         StringBuilder sb = new StringBuilder();
@@ -170,7 +170,12 @@ public class Phone
             At(sb, ball.transform);
         GameObject cue = GameFactory.GetInstance().cueObj;
         if (cue != null && cue.activeInHierarchy)
-            sb.Append(PathOf(cue.transform)).Append(string.Format(CultureInfo.InvariantCulture, " aims at {0:F1} degrees\n", cue.transform.eulerAngles.y));
+        {
+            sb.Append(PathOf(cue.transform)).Append(string.Format(CultureInfo.InvariantCulture, " aims at {0:F1} degrees", cue.transform.eulerAngles.y));
+            LineRenderer line = GameFactory.GetInstance().ballDic[0].transform.Find("Line").GetComponent<LineRenderer>();
+            if (line.enabled) At(sb.Append(", its line ends"), line.GetPosition(line.positionCount - 1), "");
+            sb.Append('\n');
+        }
         if (GestureController.instance != null)
             foreach (Transform hand in GestureController.instance.transform)
                 if (hand.gameObject.activeInHierarchy) At(sb, hand);
@@ -179,7 +184,11 @@ public class Phone
 
     static void At(StringBuilder sb, Transform t)
     {
-        Vector3 p = t.position;
-        sb.Append(PathOf(t)).Append(string.Format(CultureInfo.InvariantCulture, " at {0:F3} {1:F3} {2:F3}\n", p.x, p.y, p.z));
+        At(sb.Append(PathOf(t)), t.position, "\n");
+    }
+
+    static void At(StringBuilder sb, Vector3 p, string end)
+    {
+        sb.Append(string.Format(CultureInfo.InvariantCulture, " at {0:F3} {1:F3} {2:F3}", p.x, p.y, p.z)).Append(end);
     }
 }

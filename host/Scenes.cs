@@ -52,8 +52,10 @@ public static class Scenes
         ball.layer = LayerMask.NameToLayer("Ball");
         ball.AddComponent<Ball>().flag = 1;
         ball.AddComponent<BallTrigger>();
-        ball.AddComponent<Rigidbody>();
-        ball.AddComponent<SphereCollider>().radius = radius;
+        ball.AddComponent<Rigidbody>().isKinematic = true;
+        SphereCollider body = ball.AddComponent<SphereCollider>();
+        body.radius = radius;
+        body.isTrigger = true;
         if (n == 0) ball.AddComponent<Line>();
         GameObject sound = Obj<GameSound>("Sound", ball.transform);
         sound.AddComponent<AudioSource>();
@@ -133,25 +135,57 @@ public static class Scenes
         NoviceCourse(ui);
     }
 
-    // the table's geometry as Config implies: the balls rest at ballHigh, the pockets at x ±1.3 / 0, z ±0.66
+    // the table's geometry as Config implies: the balls rest at ballHigh, the pockets at x ±1.3 / 0, z ±0.66, the
+    // cushion noses at |x| 1.27 and |z| 0.635, the jaws along Formula.arcCollidePoint's arcs. Boxes only, no art.
     static Transform Table()
     {
         GameObject table = Obj("PoolEightTable");
         table.tag = "PoolEightTable";
-        Obj("CenterPoint", table.transform).transform.localPosition = new Vector3(0, Config.ballHigh, 0);
-        // the table top: a trigger the balls on the table stay in (the cue ball's OnTriggerStay handles the step's
-        // contacts); leaving it is falling off the table. Spanning the table area, kept out of raycasts.
-        GameObject top = Obj("TableTop", table.transform);
-        top.tag = "TableTop";
-        top.layer = LayerMask.NameToLayer("Ignore Raycast");
-        top.transform.localPosition = new Vector3(0, Config.ballHigh, 0);
-        SphereCollider surface = top.AddComponent<SphereCollider>();
-        surface.isTrigger = true;
-        surface.radius = 1.65f;
+        float y = Config.ballHigh;
+        Obj("CenterPoint", table.transform).transform.localPosition = new Vector3(0, y, 0);
+        // the bed: TableTop triggers a ball on the table is in (the cue ball's OnTriggerStay handles the step's contacts).
+        // Middle between the end jaws, Middle1 along the side rails, and across each mouth a piece under the pocket's
+        // name reaching a little further: leaving it last, a ball is over the hole and drops. Kept out of raycasts.
+        Transform bed = Obj("TableTop", table.transform).transform;
+        Piece(bed, "Middle", 0, 0, 0, 2.54f, 1.07f);
+        foreach (int sz in new[] { 1, -1 })
+        {
+            string side = sz > 0 ? "Left" : "Right";
+            Piece(Obj(side + "Middle", bed).transform, "Mouth", 0, sz * 0.52575f, 0, 0.24f, 0.1515f);
+            foreach (int sx in new[] { 1, -1 })
+            {
+                Piece(bed, "Middle1", sx * 0.635f, sz * 0.56725f, 0, 1.09f, 0.0645f);
+                Piece(Obj(side + (sx > 0 ? "Top" : "Bottom"), bed).transform, "Mouth", sx * 1.1775f, sz * 0.5375f, 45 * sx * sz, 0.2687f, 0.1626f);
+            }
+        }
+        // the cushions: TableEdge triggers the balls rebound on, the end rails, the side rails and the jaws each side of a
+        // pocket, named as BallTrigger.ballRebound and Line read them
+        Transform rails = Obj("TableEdge", table.transform).transform;
+        Vector3 centre = new Vector3(0, y, 0);
+        foreach (int sx in new[] { 1, -1 })
+        {
+            string end = sx > 0 ? "Top" : "Bottom";
+            Cushion(rails, end + "Center", new Vector3(sx * 1.27f, y, -0.535f), new Vector3(sx * 1.27f, y, 0.535f), centre);
+            foreach (int sz in new[] { 1, -1 })
+            {
+                string side = (sz > 0 ? "Left" : "Right") + end;
+                string near = sx * sz > 0 ? "Right" : "Left", far = sx * sz > 0 ? "Left" : "Right"; // the jaws by the corner, by the side pocket
+                Vector3 corner = new Vector3(sx * 1.24f, y, sz * 0.6f), middle = new Vector3(0, y, sz * 0.6f);
+                Cushion(rails, side + "Center", new Vector3(sx * 0.09f, y, sz * 0.635f), new Vector3(sx * 1.181f, y, sz * 0.635f), centre);
+                Cushion(rails, end + near, new Vector3(sx * 1.271f, y, sz * 0.535f), new Vector3(sx * 1.336f, y, sz * 0.635f), corner);
+                Cushion(rails, side + near, new Vector3(sx * 1.181f, y, sz * 0.635f), new Vector3(sx * 1.267f, y, sz * 0.695f), corner);
+                Cushion(rails, side + far, new Vector3(sx * 0.09f, y, sz * 0.635f), new Vector3(sx * 0.049f, y, sz * 0.695f), middle);
+            }
+        }
+        foreach (Transform cushion in rails) cushion.gameObject.tag = "TableEdge";
+        // below the pockets, the ball return a potted ball falls on (the code puts a ball off the table at y 0.6)
+        GameObject ret = Obj("BallReturn", table.transform);
+        ret.layer = LayerMask.NameToLayer("Ignore Raycast");
+        ret.transform.position = new Vector3(0, 0.6f - Config.ballDiameter / 2 - 0.05f, 0);
+        ret.AddComponent<BoxCollider>().size = new Vector3(4, 0.1f, 2.4f);
         // the rails as GestureController reads them (in this order, each facing +x): the end rails' bands reach 0.15
         // into the table, the side rails' bands run 2.8 along the table from the bottom end
         Transform edges = Obj("BilliardEdge", Obj("SceneModel").transform).transform;
-        float y = Config.ballHigh;
         Obj("Edge_Bottom", edges).transform.position = new Vector3(Config.leftBottomHoleX, y, 0);
         Obj("Edge_Top", edges).transform.position = new Vector3(Config.leftTopHoleX, y, 0);
         Obj("Edge_Left", edges).transform.position = new Vector3(Config.leftBottomHoleX - 0.1f, y, Config.leftTopHoleZ);
@@ -161,23 +195,41 @@ public static class Scenes
             edge.gameObject.tag = "TableEdge";
             edge.rotation = Quaternion.Euler(0, 90, 0);
         }
-        // the cushions as the gesture's ray meets them: spheres only, so each is a sphere far outside whose surface
-        // runs along the rail (within 0.02 over the rail's length). Untagged: the balls do not rebound on them.
-        Transform cushions = Obj("EdgeTrigger", table.transform).transform;
-        const float far = 50f;
-        Cushion(cushions, "Left", new Vector3(0, y, Config.leftTopHoleZ + far), far);
-        Cushion(cushions, "Right", new Vector3(0, y, Config.RightTopHoleZ - far), far);
-        Cushion(cushions, "Top", new Vector3(Config.leftTopHoleX + far, y, 0), far);
-        Cushion(cushions, "Bottom", new Vector3(Config.leftBottomHoleX - far, y, 0), far);
+        // the cushions as the gesture's ray meets them, through the pockets' centres. Untagged: no rebound on them.
+        Transform gesture = Obj("EdgeTrigger", table.transform).transform;
+        float hx = Config.leftTopHoleX, hz = Config.leftTopHoleZ;
+        Cushion(gesture, "Left", new Vector3(-hx, y, hz), new Vector3(hx, y, hz), centre);
+        Cushion(gesture, "Right", new Vector3(-hx, y, -hz), new Vector3(hx, y, -hz), centre);
+        Cushion(gesture, "Top", new Vector3(hx, y, -hz), new Vector3(hx, y, hz), centre);
+        Cushion(gesture, "Bottom", new Vector3(-hx, y, -hz), new Vector3(-hx, y, hz), centre);
+        foreach (Transform cushion in gesture) cushion.gameObject.layer = LayerMask.NameToLayer("PocketTrigger");
         return table.transform;
     }
 
-    static void Cushion(Transform parent, string name, Vector3 center, float radius)
+    // a piece of the bed: WIDTH along the box's x, DEPTH along its z, turned ANGLE degrees about y
+    static void Piece(Transform parent, string name, float x, float z, float angle, float width, float depth)
     {
+        GameObject piece = Obj(name, parent);
+        piece.tag = "TableTop";
+        piece.layer = LayerMask.NameToLayer("Ignore Raycast");
+        piece.transform.position = new Vector3(x, Config.ballHigh, z);
+        piece.transform.rotation = Quaternion.Euler(0, angle, 0);
+        BoxCollider box = piece.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(width, 0.06f, depth);
+    }
+
+    // a cushion: a trigger box whose face runs from A to B, reaching 0.05 away from the side of INSIDE
+    static void Cushion(Transform parent, string name, Vector3 a, Vector3 b, Vector3 inside)
+    {
+        Vector3 along = b - a, away = new Vector3(along.z, 0, -along.x).normalized;
+        if (Vector3.Dot(away, inside - a) > 0) away = -away;
         GameObject cushion = Obj(name, parent);
-        cushion.layer = LayerMask.NameToLayer("PocketTrigger");
-        cushion.transform.position = center;
-        cushion.AddComponent<SphereCollider>().radius = radius;
+        cushion.transform.position = (a + b) / 2 + away * 0.025f;
+        cushion.transform.rotation = Quaternion.LookRotation(along);
+        BoxCollider box = cushion.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(0.05f, 0.06f, along.magnitude);
     }
 
     static void OnClick(Transform ui)

@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics, plain: sphere colliders only, raycasts against them and trigger contacts after each
-// fixed step. No rigid-body dynamics (the game moves its balls itself).
+// Stand-in for Unity's physics, plain: sphere and box colliders, raycasts against them and trigger contacts between a
+// sphere and another collider after each fixed step. No rigid-body dynamics (the game moves its balls itself), only
+// gravity on a body the game lets go (not kinematic), which rests on a solid (not trigger) box below it.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +9,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger { get; set; }
+        public bool isTrigger; // serialized, as isKinematic: a prefab's copy keeps them
         public Rigidbody attachedRigidbody
         {
             get
@@ -39,9 +40,45 @@ namespace UnityEngine
         }
     }
 
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+
+        // the point of the box nearest to p (p itself when inside)
+        internal Vector3 ClosestPoint(Vector3 p)
+        {
+            Vector3 l = transform.InverseTransformPoint(p) - center, h = size / 2;
+            return transform.TransformPoint(center + new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
+        }
+
+        // where a ray from outside the box enters it: the slabs of the box's own axes
+        internal bool Cast(Vector3 origin, Vector3 direction, out float enter)
+        {
+            Vector3 o = transform.InverseTransformPoint(origin) - center;
+            Vector3 v = transform.InverseTransformPoint(origin + direction) - center - o;
+            float[] os = { o.x, o.y, o.z }, vs = { v.x, v.y, v.z }, hs = { size.x / 2, size.y / 2, size.z / 2 };
+            float exit = float.PositiveInfinity;
+            enter = float.NegativeInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                if (vs[i] == 0)
+                {
+                    if (Math.Abs(os[i]) > hs[i]) return false;
+                    continue;
+                }
+                float t1 = (-hs[i] - os[i]) / vs[i], t2 = (hs[i] - os[i]) / vs[i];
+                enter = Math.Max(enter, Math.Min(t1, t2));
+                exit = Math.Min(exit, Math.Max(t1, t2));
+            }
+            return enter >= 0 && enter <= exit;
+        }
+    }
+
     public class Rigidbody : Component
     {
-        public bool isKinematic { get; set; }
+        public bool isKinematic;
+        internal Vector3 velocity;
     }
 
     public struct RaycastHit
@@ -88,7 +125,7 @@ namespace UnityEngine
 
         struct Pair : IEquatable<Pair>
         {
-            public SphereCollider a, b;
+            public Collider a, b;
             public bool Equals(Pair o) { return ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b); }
             public override int GetHashCode() { return a.GetHashCode() * 31 + b.GetHashCode(); }
         }
@@ -108,12 +145,12 @@ namespace UnityEngine
 
         static long Key(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
 
-        static List<SphereCollider> Colliders()
+        static List<Collider> Colliders()
         {
-            List<SphereCollider> list = new List<SphereCollider>();
+            List<Collider> list = new List<Collider>();
             foreach (GameObject go in Player.AllLive())
                 foreach (Component c in go.components)
-                    if (c is SphereCollider && ((Collider)c).enabled && !c.destroyed) list.Add((SphereCollider)c);
+                    if (c is Collider && ((Collider)c).enabled && !c.destroyed) list.Add((Collider)c);
             return list;
         }
 
@@ -144,9 +181,18 @@ namespace UnityEngine
             Vector3 d = direction.normalized;
             List<RaycastHit> hits = new List<RaycastHit>();
             if (d.sqrMagnitude == 0) return hits.ToArray();
-            foreach (SphereCollider s in Colliders())
+            foreach (Collider collider in Colliders())
             {
-                if ((layerMask & (1 << s.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << collider.gameObject.layer)) == 0) continue;
+                float enter;
+                BoxCollider box = collider as BoxCollider;
+                if (box != null)
+                {
+                    if (box.Cast(origin, d, out enter) && enter <= maxDistance)
+                        hits.Add(new RaycastHit { collider = box, point = origin + d * enter, distance = enter });
+                    continue;
+                }
+                SphereCollider s = (SphereCollider)collider;
                 Vector3 oc = origin - s.WorldCenter;
                 float r = s.WorldRadius;
                 float b = Vector3.Dot(oc, d);
@@ -163,23 +209,75 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        // After each fixed step: OnTriggerEnter/Stay/Exit between overlapping spheres when either is a trigger.
+        static bool Touch(SphereCollider a, BoxCollider b)
+        {
+            return (a.WorldCenter - b.ClosestPoint(a.WorldCenter)).sqrMagnitude < a.WorldRadius * a.WorldRadius;
+        }
+
+        // a sphere's centre and radius; a box's centre and half diagonal
+        static Vector3 Centre(Collider c)
+        {
+            SphereCollider s = c as SphereCollider;
+            return s != null ? s.WorldCenter : c.transform.TransformPoint(((BoxCollider)c).center);
+        }
+
+        static float Reach(Collider c)
+        {
+            SphereCollider s = c as SphereCollider;
+            return s != null ? s.WorldRadius : Vector3.Scale(((BoxCollider)c).size, c.transform.lossyScale).magnitude / 2;
+        }
+
+        // A body let go falls for the step; on a solid box it comes to rest.
+        static void Fall(List<Collider> all, Rigidbody[] bodies)
+        {
+            for (int i = 0; i < all.Count; i++)
+            {
+                SphereCollider s = all[i] as SphereCollider;
+                Rigidbody body = bodies[i];
+                if (s == null || s.isTrigger || body == null) continue;
+                if (body.isKinematic)
+                {
+                    body.velocity = Vector3.zero;
+                    continue;
+                }
+                body.velocity += new Vector3(0, -9.81f, 0) * Time.fixedDeltaTime;
+                body.transform.position += body.velocity * Time.fixedDeltaTime;
+                for (int j = 0; j < all.Count; j++)
+                {
+                    BoxCollider box = all[j] as BoxCollider;
+                    if (box == null || box.isTrigger || bodies[j] != null || !Touch(s, box)) continue;
+                    Vector3 p = box.ClosestPoint(s.WorldCenter);
+                    if (p.y >= s.WorldCenter.y) continue;
+                    body.transform.position += new Vector3(0, s.WorldRadius - (s.WorldCenter.y - p.y), 0);
+                    body.velocity = Vector3.zero;
+                }
+            }
+        }
+
+        // After each fixed step: OnTriggerEnter/Stay/Exit between a sphere and an overlapping collider when either is a
+        // trigger.
         internal static void Step()
         {
-            List<SphereCollider> all = Colliders();
+            List<Collider> all = Colliders();
+            Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
+            Fall(all, bodies);
+            Vector3[] centres = all.ConvertAll(Centre).ToArray();
+            float[] reach = all.ConvertAll(Reach).ToArray();
             HashSet<Pair> now = new HashSet<Pair>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    SphereCollider a = all[i], b = all[j];
+                    Collider a = all[i], b = all[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
+                    float r = reach[i] + reach[j];
+                    if ((centres[i] - centres[j]).sqrMagnitude >= r * r) continue;
                     if (ignored.Contains(Key(a.gameObject.layer, b.gameObject.layer))) continue;
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null) continue;
                     if (ra != null && ReferenceEquals(ra, rb)) continue;
-                    float r = a.WorldRadius + b.WorldRadius;
-                    if ((a.WorldCenter - b.WorldCenter).sqrMagnitude < r * r)
-                        now.Add(new Pair { a = a, b = b }); // scene order, so that a run repeats exactly
+                    if (a is BoxCollider && (b is BoxCollider || !Touch((SphereCollider)b, (BoxCollider)a))) continue;
+                    if (b is BoxCollider && !Touch((SphereCollider)a, (BoxCollider)b)) continue;
+                    now.Add(new Pair { a = a, b = b }); // scene order, so that a run repeats exactly
                 }
             List<Pair> gone = new List<Pair>();
             foreach (Pair p in contacts.Keys)

@@ -15,8 +15,11 @@ public class OnlineGameTests : ServerTest
 
     static JsonObject Body(string message) { return JsonNode.Parse((string)JsonNode.Parse(message)["json_object"]).AsObject(); }
 
+    // From real shots: alice's break pots nothing but sends four balls to the rails, a legal break: the plain turn
+    // change, bob's turn; his phone replays it to the same table; his shot drops ball 5 into the left side pocket (Pot
+    // takes it off the table) after hitting a stripe first: the turn passes back
     [Fact]
-    public void AlicesShotsReplayOnBobsTableTheTurnStaysAfterAPotAndAFoulPassesItWithTheCueBallInHand()
+    public void AlicesLegalBreakReplaysOnBobsTableAndBobsPotOfTheOtherGroupPassesTheTurnBack()
     {
         SecondPlayer bob;
         Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
@@ -26,49 +29,43 @@ public class OnlineGameTests : ServerTest
         using (bob)
         {
             Assert.Equal(PlayerType.Batter, f.playerType);
-            // the break from the kitchen: the cue ball's place, the strike, then the turn kept (balls potted)
             Run(phone, "touch down 375 534", "touch move 380 540", "touch up 380 540");
-            Run(phone, Shot); Run(phone, "wait 8");
+            Run(phone, Shot);
+            Assert.True(Toasts(phone, StringConfig.changGui));
             for (int i = 0; i < 3; i++) sent.Add(bob.Take("smartCallbackServer"));
             Assert.Equal(new[] { 8, 2, 3 }, sent.Select(m => (int)JsonNode.Parse(m)["msgType"]));
-            Assert.Equal("Null", (string)Body(sent[2])["change"]);
-            Assert.Equal("alice", (string)Body(sent[2])["userCode"]);
-            Assert.Equal(PlayerType.Batter, f.playerType);
-            Assert.NotEmpty(f.ballDicRemove);
-
-            // the second shot hits nothing: a foul, the cue ball in hand for bob
-            Run(phone, Shot);
-            Assert.True(Toasts(phone, StringConfig.jiQiuFoul));
-            Run(phone, "wait 1");
-            for (int i = 0; i < 2; i++) sent.Add(bob.Take("smartCallbackServer"));
-            Assert.Equal("FreeBall", (string)Body(sent[4])["change"]);
-            Assert.Equal("bob", (string)Body(sent[4])["userCode"]);
+            Assert.Equal("Common", (string)Body(sent[2])["change"]);
+            Assert.Equal("bob", (string)Body(sent[2])["userCode"]);
             Assert.Equal(PlayerType.Match, f.playerType);
-            Assert.Equal(new Vector3(-1.2f, Config.ballHigh, 0), f.ballDic[0].transform.position);
+            Assert.Empty(f.ballDicRemove);
             alicesTable = f.ballDic.ToDictionary(b => b.Key, b => b.Value.transform.position);
             Assert.Empty(Player.Exceptions);
         }
 
-        // bob's phone gets the same messages from alice: the same shots, the same table, the foul's toast, his turn
         SecondPlayer alice;
         phone = AtTheTable("bob@t2", "alice", false, out alice);
         using (alice)
         {
             f = GameFactory.GetInstance();
-            Assert.Equal(PlayerType.Match, f.playerType);
             string room = f.roomModel.roomNumber;
             // each message as alice sent it: a change once her balls had stopped
             Action<int> send = i => alice.Call("smartServer", "server_message", room, "message", sent[i]);
-            send(0); send(1); Run(phone, "wait 8"); send(2); Run(phone, "wait 0.1");
-            Assert.Equal(PlayerType.Match, f.playerType);
-            send(3); Run(phone, "wait 8"); send(4);
-            Assert.True(Toasts(phone, StringConfig.jiQiuFoulOther));
-            Run(phone, "wait 1");
+            send(0); send(1); Run(phone, "wait 8"); send(2);
+            Assert.True(Toasts(phone, StringConfig.changGuiOther));
             Assert.Equal(PlayerType.Batter, f.playerType);
-            Assert.Equal(PlayMode.ChooseBall, f.playMode);
-            Assert.Equal(alicesTable.Keys.OrderBy(k => k), f.ballDic.Keys.OrderBy(k => k));
             foreach (int b in alicesTable.Keys)
                 Assert.True((alicesTable[b] - f.ballDic[b].transform.position).magnitude < 0.002f, "ball " + b + " at " + f.ballDic[b].transform.position + ", alice's at " + alicesTable[b]);
+            Run(phone, "wait 1", "touch down 500 900", "touch move 360 900", "touch up 360 900");
+            Run(phone, Shot);
+            Assert.True(Toasts(phone, StringConfig.changGui));
+            Transform five = f.ballDicRemove[5].transform;
+            Assert.True(Mathf.Abs(five.position.x) < 0.1f && five.position.z > Config.leftTopHoleZ);
+            alice.Take("smartCallbackServer");
+            JsonObject change = Body(alice.Take("smartCallbackServer"));
+            Assert.Equal("Common", (string)change["change"]);
+            Assert.Equal("alice", (string)change["userCode"]);
+            Assert.False(change.ContainsKey("5"));
+            Assert.Equal(PlayerType.Match, f.playerType);
             Assert.Empty(Player.Exceptions);
         }
     }

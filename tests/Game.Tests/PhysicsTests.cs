@@ -62,16 +62,32 @@ public class PhysicsTests
         Assert.Equal(f.ballDic[0].transform.position, f.cueObj.transform.position);
     }
 
+    // the rails and the pockets: the cue ball sent back by the bottom rail; ball 1 driven into a corner and into a side
+    // pocket drops through the pocket's piece onto the ball return (not the off-table rule's spot); the cue ball potted
+    // is spotted again
     [Fact]
-    public void ABallLeavingTheTableIsPottedAndTheCueBallIsSpottedAgain()
+    public void TheRailsSendTheBallsBackAndThePocketsTakeThem()
     {
-        GameFactory f = Table(Boot.Phone("alice@t1"), 1.2f, 0.3f, new Vector3(0, 0, 2), 1.3f, 0);
-        f.ballDic[1].GetComponent<Ball>().ballModel.lineDirection = new Vector3(1, 0, 0);
-        GameObject one = f.ballDic[1];
+        GameFactory f = Table(Boot.Phone("alice@t1"), -0.5f, 0, new Vector3(-2, 0, 0), 0.5f, 0.3f);
+        float nearest = 0;
+        while (Speed(f, 0).x < 0) { Player.Frame(); nearest = System.Math.Min(nearest, f.ballDic[0].transform.position.x); }
+        Assert.InRange(nearest, -1.27f, -1.2f);
+        Player.Run(1);
+        Assert.True(f.ballDic[0].transform.position.x > -0.9f);
+
+        foreach (Vector3 to in new[] { new Vector3(1, 0, 1), new Vector3(0, 0, 1) }) // from 0.3 before the pocket
+        {
+            f = Table(Boot.Phone("alice@t1"), -0.5f, 0, Vector3.zero, to.x, 0.36f);
+            GameObject one = f.ballDic[1];
+            one.GetComponent<Ball>().ballModel.lineDirection = to * 1.5f;
+            Player.Run(2);
+            Assert.Same(one, f.ballDicRemove[1]);
+            Assert.Equal(0.6f, one.transform.position.y, 3);
+            Assert.True(one.transform.position.z > Config.leftTopHoleZ && Mathf.Abs(one.transform.position.x - Config.leftTopHoleX * to.x) < 0.3f);
+        }
+
+        f = Table(Boot.Phone("alice@t1"), 0, 0.36f, new Vector3(0, 0, 1.5f), 0.5f, -0.3f);
         Player.Run(3);
-        Assert.False(f.ballDic.ContainsKey(1));
-        Assert.Same(one, f.ballDicRemove[1]);
-        Assert.Equal(new Vector3(-1.2f, 0.6f, 0.65f), one.transform.position);
         Assert.Equal(new Vector3(-1.2f, Config.ballHigh, 0), f.ballDic[0].transform.position);
         Assert.Equal(PlayMode.ChooseBall, f.playMode);
         Assert.True(f.cueObj.activeSelf);

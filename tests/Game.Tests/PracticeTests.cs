@@ -22,7 +22,7 @@ public class PracticeTests
         Assert.Equal(PlayerType.Free, f.playerType);
         Assert.False(f.cueObj.activeSelf);
         // free ball: drag the cue ball, the cue appears at it; then aim by dragging on the table
-        Run(phone, "touch down 375 534", "touch move 380 540", "touch up 380 540");
+        Run(phone, "touch down 375 534", "touch move 380 480", "touch up 380 480");
         Assert.True(f.cueObj.activeSelf);
         Assert.Equal(1, f.selectBallNum);
         Run(phone, "touch down 500 900", "touch move 540 900", "touch up 540 900");
@@ -33,21 +33,28 @@ public class PracticeTests
         Vector3 start = f.ballDic[0].transform.position;
         string before = Phone.ScreenText();
 
-        Run(phone, "click OnClick LookDown_Button", "click OnClick ReadHit_Button", "click OnClick Strike_Button", "wait 6");
+        Run(phone, "click OnClick LookDown_Button", "click OnClick ReadHit_Button", "click OnClick Strike_Button", "wait 12");
         string after = Phone.ScreenText();
         Assert.NotEqual(before, after);
         Assert.Equal("trigger_ball", f.ballDic[0].transform.Find("Sound").GetComponent<AudioSource>().clip.name);
         Assert.True(f.ballDic[0].transform.position.x > start.x + 0.5f);
-        Assert.NotEmpty(f.ballDicRemove);
-        Assert.Contains("Ball" + f.ballDicRemove.Keys.First() + "(Clone) at -1.200 0.600 0.650", after);
+        // 15 and 6 dropped into the top corners, 7 into the left side pocket, onto the ball return; the others rest on
+        // the bed, between the cushions
+        Assert.Equal(new[] { 6, 7, 15 }, f.ballDicRemove.Keys.OrderBy(k => k));
+        Assert.All(f.ballDicRemove.Values, b => Assert.True(Mathf.Abs(b.transform.position.y - 0.6f) < 0.001f && Mathf.Abs(b.transform.position.z) > Config.leftTopHoleZ));
         GameObject[] onTable = f.ballDic.Values.ToArray();
         Assert.All(onTable, b => Assert.Equal(Vector3.zero, b.GetComponent<Ball>().ballModel.lineDirection));
+        Assert.All(onTable, b => Assert.True(Mathf.Abs(b.transform.position.x) < 1.27f && Mathf.Abs(b.transform.position.z) < 0.635f));
         foreach (GameObject a in onTable)
             foreach (GameObject b in onTable)
                 Assert.True(a == b || (a.transform.position - b.transform.position).magnitude > Config.ballDiameter * 0.97f);
         Assert.Equal(PlayMode.ChooseBall, f.playMode);
         Assert.True(f.cueObj.activeSelf);
         Assert.Equal(f.ballDic[0].transform.position, f.cueObj.transform.position);
+        // the cue back aims at the bottom rail: the aim line ends on the cushion, no ball chosen
+        Assert.Equal(-1, f.selectBallNum);
+        LineRenderer line = f.ballDic[0].transform.Find("Line").GetComponent<LineRenderer>();
+        Assert.Equal(-1.27f, line.GetPosition(1).x, 3);
         Assert.Empty(Player.Exceptions);
     }
 
