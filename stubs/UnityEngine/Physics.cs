@@ -242,13 +242,17 @@ namespace UnityEngine
                 }
                 body.velocity += new Vector3(0, -9.81f, 0) * Time.fixedDeltaTime;
                 body.transform.position += body.velocity * Time.fixedDeltaTime;
+                Vector3 c = s.WorldCenter;
+                float r = s.WorldRadius;
                 for (int j = 0; j < all.Count; j++)
                 {
                     BoxCollider box = all[j] as BoxCollider;
-                    if (box == null || box.isTrigger || bodies[j] != null || !Touch(s, box)) continue;
-                    Vector3 p = box.ClosestPoint(s.WorldCenter);
-                    if (p.y >= s.WorldCenter.y) continue;
-                    body.transform.position += new Vector3(0, s.WorldRadius - (s.WorldCenter.y - p.y), 0);
+                    if (box == null || box.isTrigger || bodies[j] != null) continue;
+                    Vector3 p = box.ClosestPoint(c);
+                    if (p.y >= c.y || (c - p).sqrMagnitude >= r * r) continue;
+                    Vector3 lift = new Vector3(0, r - (c.y - p.y), 0);
+                    body.transform.position += lift;
+                    c += lift;
                     body.velocity = Vector3.zero;
                 }
             }
