@@ -13,6 +13,8 @@ using System.Linq;
 public class SocketClient {
 	private const int byteSize = 1024;
 	private byte[] clientSendBuffer=new byte[byteSize];
+	//心跳定时器线程、延时发送线程和主线程共用发送缓冲区
+	private readonly object sendLock=new object();
 	private byte[] clientReceiveBuffer=new byte[byteSize];
 	//接收完成标记
 	private bool complete=true;
@@ -39,9 +41,9 @@ public class SocketClient {
 		clientReceiveCallBack = rcb;
 		bool isConnect = connect ();
 		clientReceiveBuffer =new byte[byteSize];
-		GameFactory.GetInstance ().clientSocket.BeginReceive (clientReceiveBuffer, 0, clientReceiveBuffer.Length, SocketFlags.None, new AsyncCallback (clientReceive), GameFactory.GetInstance ().clientSocket);
 		if(isConnect)
 		{
+			GameFactory.GetInstance ().clientSocket.BeginReceive (clientReceiveBuffer, 0, clientReceiveBuffer.Length, SocketFlags.None, new AsyncCallback (clientReceive), GameFactory.GetInstance ().clientSocket);
 			GameFactory.GetInstance().login();
 		}
 	}
@@ -104,6 +106,12 @@ public class SocketClient {
 			{
 				throw new InvalidDataException("length=" + lengthMax);
 			}
+			if(lengthMax == 0)
+			{
+				clientReceiveCallBack(new byte[0],false,null,0);
+				subpackage(byteBuffer.Skip(4).ToArray());
+				return;
+			}
 			index=0;
 			complete=false;
 			buffer=new byte[Math.Min(lengthMax, byteBuffer.Length-4)];
@@ -116,8 +124,8 @@ public class SocketClient {
 					index++;
 					if(lengthMax == index)
 					{
-						clientReceiveCallBack(buffer,false,null,buffer.Length);
 						complete=true;
+						clientReceiveCallBack(buffer,false,null,buffer.Length);
 						if(byteBuffer.Length > i+1)
 						{
 							bufferNext=new byte[byteBuffer.Length-i-1];
@@ -144,8 +152,8 @@ public class SocketClient {
 					index++;
 					if(lengthMax == index)
 					{
-						clientReceiveCallBack(buffer,false,null,buffer.Length);
 						complete=true;
+						clientReceiveCallBack(buffer,false,null,buffer.Length);
 						if(byteBuffer.Length > i+1)
 						{
 							bufferNext=new byte[byteBuffer.Length-i-1];
@@ -170,6 +178,7 @@ public class SocketClient {
 		{
 			try
 			{
+				lock(sendLock)
 				if(msg!=string.Empty)
 				{
 					clientSendBuffer = new byte[byteSize];
@@ -240,6 +249,7 @@ public class SocketClient {
 	}
 
 	public void send(string msg){
+		lock(sendLock)
 		if(msg!=null)
 		{
 		clientSendBuffer = new byte[byteSize];
@@ -256,6 +266,7 @@ public class SocketClient {
 
 	//线程中发送队列里的第一条请求
 	public void delaySend(){
+		lock(sendLock)
 		if(listRequest.Count>0)
 		{
 			clientSendBuffer = new byte[byteSize];
