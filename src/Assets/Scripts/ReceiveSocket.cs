@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System; //引用命名空间 
+using System.Globalization;
 using LitJson;
 
 
@@ -163,12 +164,12 @@ public class ReceiveSocket {
 		GameFactory.GetInstance().strikeModel.cuePos = stringToVect3((string) item["cuePos"]);
 		GameFactory.GetInstance().strikeModel.cueRotate = stringToVect3((string) item["cueRotate"]);
 		GameFactory.GetInstance().strikeModel.cueStrikePos = stringToVect3((string) item["cueStrikePos"]);
-		GameFactory.GetInstance().strikeModel.cueForce = float.Parse((string) item["cueForce"]);
+		GameFactory.GetInstance().strikeModel.cueForce = float.Parse((string) item["cueForce"], CultureInfo.InvariantCulture);
 		
 		GameFactory.GetInstance().gamePlayModel.jiasaiBool = (bool)item["jiasaiBool"];
 
-		GameFactory.GetInstance().rotateBallPos.x = float.Parse((string) item["rotateBallPosX"]);
-		GameFactory.GetInstance().rotateBallPos.y = float.Parse((string) item["rotateBallPosY"]);
+		GameFactory.GetInstance().rotateBallPos.x = float.Parse((string) item["rotateBallPosX"], CultureInfo.InvariantCulture);
+		GameFactory.GetInstance().rotateBallPos.y = float.Parse((string) item["rotateBallPosY"], CultureInfo.InvariantCulture);
 
 		GameFactory.GetInstance().strikeModel.ballPos.Clear();
 		GameFactory.GetInstance().strikeModel.ballRotate.Clear();
@@ -313,7 +314,6 @@ public class ReceiveSocket {
 		JsonData p2 = data["2p"];
 		
 		if(GameFactory.GetInstance().playerModel.playerCode == (int)p1["userCode"]){
-			GameFactory.GetInstance().playerType = PlayerType.Batter;
 			
 			GameFactory.GetInstance().playerModel.playerName = StringConfig.nicknameUI + (string)p1["userName"];
 			GameFactory.GetInstance().playerModel.playerPhoto = (string)p1["iconUrl"];
@@ -329,7 +329,6 @@ public class ReceiveSocket {
 			GameFactory.GetInstance().playerModelAnother.playerSex = (int)p2["sex"];
 		}
 		else if(GameFactory.GetInstance().playerModel.playerCode == (int)p2["userCode"]){
-			GameFactory.GetInstance().playerType = PlayerType.Match;
 			
 			GameFactory.GetInstance().playerModelAnother.playerCode = (int)p1["userCode"];
 			GameFactory.GetInstance().playerModelAnother.playerName = StringConfig.nicknameUI + (string)p1["userName"];
@@ -361,6 +360,6 @@ public class ReceiveSocket {
 
 	public static Vector3 stringToVect3(string vect3){
 		string[] items = vect3.Split('@');
-		return new Vector3(float.Parse(items[0]),float.Parse(items[1]),float.Parse(items[2]));
+		return new Vector3(float.Parse(items[0], CultureInfo.InvariantCulture),float.Parse(items[1], CultureInfo.InvariantCulture),float.Parse(items[2], CultureInfo.InvariantCulture));
 	}
 }
