@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class PhoneStrike: MonoBehaviour
 {
@@ -41,7 +42,7 @@ public class PhoneStrike: MonoBehaviour
 
             if (GameFactory.GetInstance().playMode == PlayMode.StrikeBall && GameFactory.GetInstance().cueObj.activeSelf && GameFactory.GetInstance().beforeHitTime >= 1)
             {
-                afterHit = float.Parse(phoneHit) - 9.8f;
+                afterHit = float.Parse(phoneHit, CultureInfo.InvariantCulture) - 9.8f;
 
                 float value = GameFactory.GetInstance().strikeTemp_0; 
                 float value1 = GameFactory.GetInstance().strikeValue_0;
@@ -89,11 +90,11 @@ public class PhoneStrike: MonoBehaviour
 	//手机拉力转向
 	public void phoneDirection(string anglePhone)
 	{
-		float value = float.Parse(anglePhone);
+		float value = float.Parse(anglePhone, CultureInfo.InvariantCulture);
 		if(value >= -2f && value <= 2f){
 			value = 0f;
 		}else if(value > 2f){
-			value -= 5f;
+			value -= 2f;
 		}else if(value < -2f){
 			value += 2f;
 		}
