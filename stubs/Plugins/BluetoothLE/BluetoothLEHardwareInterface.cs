@@ -138,8 +138,8 @@ public static class BluetoothLEHardwareInterface
     }
 
     // Drops the link to a connected cue and reports it through action. Asked while the connection is
-    // still being made (its reports not delivered yet, as BluetoothLE.Connect does straight after
-    // ConnectToPeripheral), there is no link to drop yet: action is kept for when that link is lost.
+    // still being made (its reports not delivered yet), there is no link to drop yet: action is kept
+    // for when that link is lost.
     public static void DisconnectPeripheral(string name, Action<string> action)
     {
         lock (gate)

@@ -77,7 +77,7 @@ public class BluetoothLE : MonoBehaviour
             }
             else
             {
-                if (!this.address.Equals(string.Empty))
+                if (!string.IsNullOrEmpty(this.address))
                 {
                     read(this.address);
                     this.addressList.Clear();
@@ -140,12 +140,7 @@ public class BluetoothLE : MonoBehaviour
             if (!this.serviceUUIDList.ContainsKey(serviceUUID))
                 this.serviceUUIDList.Add(serviceUUID, characteristicUUID);
 
-        }, (action) =>
-        {
-
-        }
-        );
-        BluetoothLEHardwareInterface.DisconnectPeripheral(Address, (disconnectAddress) =>
+        }, (disconnectAddress) =>
         {
             GameFactory.GetInstance().tipsModel.blueLE = false;
             this.onScan = false;
