@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -44,10 +45,14 @@ public class SocketClientTests : IDisposable
     // InitClient to the listener; `server` is the listener's end, past the login frame InitClient sends
     void Connect()
     {
-        client.InitClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port,
-            (data, error, message, length) => { if (!error) got.Add(Encoding.UTF8.GetString(data, 0, length)); });
+        client.InitClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, Got);
         Accept();
         Assert.Equal(login, ReadFrame(server));
+    }
+
+    void Got(byte[] data, bool error, string message, int length)
+    {
+        if (!error) got.Add(Encoding.UTF8.GetString(data, 0, length));
     }
 
     void Accept()
@@ -108,6 +113,27 @@ public class SocketClientTests : IDisposable
     }
 
     [Fact]
+    public void AfterAReconnectTheStrikeFieldNotTheSeatSaysWhoStrikes()
+    {
+        gf.playerModel.playerCode = 1;
+        string p = "{\"userName\":\"x\",\"iconUrl\":\"\",\"my_fighting_capacity_rank\":\"1\",\"gold\":5,\"sex\":1,\"userCode\":";
+        ReceiveSocket.receiveMessage("{\"msgType\":9,\"date\":{\"synchronous_data\":\"\",\"strike\":\"2\",\"competition_system_gold_value\":\"100\"," +
+            "\"competition_system_award_gold_value\":\"180\",\"1p\":" + p + "1},\"2p\":" + p + "2}}}", true);
+        Assert.Equal(PlayerType.Match, gf.playerType);
+        Assert.Equal(2, gf.playerModelAnother.playerCode);
+    }
+
+    [Fact]
+    public void PositionsAreReadAlikeUnderACommaDecimalCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { ReceiveSocket.receiveMessage("{\"msgType\":8,\"json_object\":\"{\\\"moveCueBall\\\":\\\"1.5@0.8@-0.25\\\"}\"}", false); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(new UnityEngine.Vector3(1.5f, 0.8f, -0.25f), gf.moveCueBallVec3);
+    }
+
+    [Fact]
     public void ALengthHeaderSplitAcrossReadsIsJoined()
     {
         Connect();
@@ -117,6 +143,45 @@ public class SocketClientTests : IDisposable
         for (int i = 0; i + 1 < cuts.Length; i++) client.subpackage(stream[cuts[i]..cuts[i + 1]]);
         Assert.Equal("{\"a\":1}", Next());
         Assert.Equal("{\"b\":2}", Next());
+    }
+
+    [Fact]
+    public void AnEmptyFrameIsHandedOnAndTheNextFrameFollows()
+    {
+        Connect();
+        client.subpackage([.. Frame(""), .. Frame("{\"b\":2}")]);
+        Assert.Equal("", Next());
+        Assert.Equal("{\"b\":2}", Next());
+    }
+
+    [Fact]
+    public void AFrameWhoseCallbackThrowsDoesNotStopTheFramesAfterIt()
+    {
+        client.InitClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, (data, error, message, length) =>
+        {
+            Got(data, error, message, length);
+            if (length == 1) throw new FormatException();
+        });
+        Assert.Throws<FormatException>(() => client.subpackage(Frame("x")));
+        client.subpackage(Frame("{\"b\":2}"));
+        Assert.Equal("x", Next());
+        Assert.Equal("{\"b\":2}", Next());
+    }
+
+    [Fact]
+    public void AFailedFirstConnectLeavesTheHeartbeatToConnectAndLogIn()
+    {
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        // no listener: the connect fails, and nothing is received on that socket
+        client.InitClient("127.0.0.1", port, (data, error, message, length) => got.Add(error ? "error" : Encoding.UTF8.GetString(data, 0, length)));
+        listener = new TcpListener(IPAddress.Loopback, port);
+        listener.Start();
+        client.BeginTheTimer();
+        Accept();
+        Assert.Equal(login, ReadFrame(server));
+        server.Send(Frame("{}"));
+        Assert.Equal("{}", Next());
     }
 
     [Fact]

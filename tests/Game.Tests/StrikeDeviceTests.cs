@@ -74,6 +74,16 @@ public class StrikeDeviceTests : IDisposable
     }
 
     [Fact]
+    public void ACueSwitchedOffBetweenTheScanAndItsConnectionBreaksNoFrame()
+    {
+        BluetoothLEHardwareInterface.cueAddress = null; // found by the scan, gone before the connection answers
+        SetUp("Toggle_Major");
+        Run("wait 1");
+        Assert.False(f.tipsModel.blueLE);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void PhoneSwingStrikesWithTheForceOfItsPeak()
     {
         Assert.Equal(0, f.useCue);
@@ -107,6 +117,15 @@ public class StrikeDeviceTests : IDisposable
         Assert.True(f.isReadHit);
         Swing(40f, 9.8f); // 30 over gravity: counted as 12
         AssertStruckWith(Config.cueMaxForce * (12f - f.strikeValue_1), start);
+    }
+
+    [Fact]
+    public void PhoneTiltPastTheDeadZoneSteersByTheExcessOnBothSides()
+    {
+        Run("send PhoneStrike phoneDirection 3");
+        Assert.Equal(1f, f.phoneAngle);
+        Run("send PhoneStrike phoneDirection -3");
+        Assert.Equal(-1f, f.phoneAngle);
     }
 
     [Fact]
