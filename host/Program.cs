@@ -102,6 +102,10 @@ public class Phone
         {
             return "missing argument: " + line + "\n";
         }
+        catch (FormatException)
+        {
+            return "not a number: " + line + "\n";
+        }
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
