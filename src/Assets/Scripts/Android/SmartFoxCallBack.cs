@@ -408,7 +408,7 @@ public class SmartFoxCallBack : MonoBehaviour
 		}
 		else
 		{
-			GameFactory.GetInstance().buyToApp.transform.FindChild("NeedMoreSilver").gameObject.SetActive(true);
+			GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().cannotConnect();
 		}
     }
 
@@ -435,7 +435,7 @@ public class SmartFoxCallBack : MonoBehaviour
 			}
 			else
 			{
-				GameFactory.GetInstance().buyToApp.transform.FindChild("NeedMoreSilver").gameObject.SetActive(true);
+				GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().cannotConnect();
 			}
 		}
     }
