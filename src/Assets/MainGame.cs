@@ -38,7 +38,7 @@ public class MainGame : MonoBehaviour
         string[] str = message.Split('@');
         GameFactory.GetInstance().playerModel.gameUserName = str[0];
         GameFactory.GetInstance().playerModel.token = str[1];
-        if (str.Length == 3 && !str[2].Equals(String.Empty))
+        if (str.Length >= 3 && !str[2].Equals(String.Empty))
         {
             GameFactory.GetInstance().playerModel.bleAddress = str[2];
         }
