@@ -32,7 +32,7 @@ public class AsyncImageDownload : MonoBehaviour{
 
 		yield return StartCoroutine(request);
 
-		if(request.Response != null && request.Response.Data != null && request.Response.Data.Length > 0 && texture != null){
+		if(request.Response != null && request.Response.StatusCode == 200 && request.Response.Data != null && request.Response.Data.Length > 0 && texture != null){
 			Texture2D image = new Texture2D(2, 2);
 			image.LoadImage(request.Response.Data);
 			texture.mainTexture = image;
