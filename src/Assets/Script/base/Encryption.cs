@@ -29,7 +29,7 @@ public class Encryption : MonoBehaviour{
 		
 		yield return StartCoroutine(request);
 		
-		string data = request.Response.DataAsText;
+		string data = request.Response == null ? string.Empty : request.Response.DataAsText;
 		if(!data.Equals(string.Empty))
 			MacJson(data);
 
@@ -63,9 +63,10 @@ public class Encryption : MonoBehaviour{
         request.UseAlternateSSL = true;
         request.Send();
         yield return StartCoroutine(request);
-        string data = request.Response.DataAsText;
+        string data = request.Response == null ? string.Empty : request.Response.DataAsText;
 
-        rankJson(data);
+        if (!data.Equals(string.Empty))
+            rankJson(data);
     }
 
     public static void rankJson(string data)
