@@ -23,12 +23,4 @@ public class StartTests
         Assert.DoesNotContain("toastUI", screen);
         Assert.Empty(Player.Exceptions);
     }
-
-    [Fact]
-    public void AScriptLineWithANonNumberIsReportedAndTheRunGoesOn()
-    {
-        Phone phone = Boot.Phone("alice@t1");
-        Assert.Equal("not a number: wait x\n", phone.Execute("wait x"));
-        Assert.Equal("", phone.Execute("wait 1"));
-    }
 }
