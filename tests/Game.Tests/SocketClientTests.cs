@@ -124,11 +124,15 @@ public class SocketClientTests : IDisposable
     }
 
     [Fact]
-    public void PositionsAreReadAlikeUnderACommaDecimalCulture()
+    public void PositionsAreWrittenAndReadAlikeUnderACommaDecimalCulture()
     {
         CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try { ReceiveSocket.receiveMessage("{\"msgType\":8,\"json_object\":\"{\\\"moveCueBall\\\":\\\"1.5@0.8@-0.25\\\"}\"}", false); }
+        try
+        {
+            ReceiveSocket.receiveMessage("{\"msgType\":8,\"json_object\":\"{\\\"moveCueBall\\\":\\\"1.5@0.8@-0.25\\\"}\"}", false);
+            Assert.Equal("1.5@0.8@-0.25", SendSocket.posToString(new UnityEngine.Vector3(1.5f, 0.8f, -0.25f), false));
+        }
         finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(new UnityEngine.Vector3(1.5f, 0.8f, -0.25f), gf.moveCueBallVec3);
     }

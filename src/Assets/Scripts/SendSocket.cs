@@ -1,6 +1,7 @@
 using UnityEngine;
 using System; //引用命名空间 
 using System.Text;
+using System.Globalization;
 using LitJson;
 
 
@@ -205,15 +206,15 @@ public class SendSocket {
 		json_object_won.Write(posToString(strikeModel.cueStrikePos,false));
 
 		json_object_won.WritePropertyName("cueForce");
-		json_object_won.Write(strikeModel.cueForce.ToString());
+		json_object_won.Write(strikeModel.cueForce.ToString(CultureInfo.InvariantCulture));
 
 		json_object_won.WritePropertyName("jiasaiBool");
 		json_object_won.Write(GameFactory.GetInstance().gamePlayModel.jiasaiBool);
 
 		json_object_won.WritePropertyName("rotateBallPosX");
-		json_object_won.Write(GameFactory.GetInstance().rotateBallPos.x.ToString());
+		json_object_won.Write(GameFactory.GetInstance().rotateBallPos.x.ToString(CultureInfo.InvariantCulture));
 		json_object_won.WritePropertyName("rotateBallPosY");
-		json_object_won.Write(GameFactory.GetInstance().rotateBallPos.y.ToString());
+		json_object_won.Write(GameFactory.GetInstance().rotateBallPos.y.ToString(CultureInfo.InvariantCulture));
 
 
 
@@ -406,10 +407,10 @@ public class SendSocket {
 	public static string posToString(Vector3 vect3, bool ball){
 		string vect3Str = string.Empty;
 		if(ball){
-			vect3Str = vect3.x + "@" + Config.ballHigh + "@" + vect3.z;
+			vect3Str = vect3.x.ToString(CultureInfo.InvariantCulture) + "@" + Config.ballHigh.ToString(CultureInfo.InvariantCulture) + "@" + vect3.z.ToString(CultureInfo.InvariantCulture);
 		}
 		else{
-			vect3Str = vect3.x + "@" + vect3.y + "@" + vect3.z;
+			vect3Str = vect3.x.ToString(CultureInfo.InvariantCulture) + "@" + vect3.y.ToString(CultureInfo.InvariantCulture) + "@" + vect3.z.ToString(CultureInfo.InvariantCulture);
 		}
 		return  vect3Str;
 	}
