@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -126,6 +127,17 @@ public class StrikeDeviceTests : IDisposable
         Assert.Equal(1f, f.phoneAngle);
         Run("send PhoneStrike phoneDirection -3");
         Assert.Equal(-1f, f.phoneAngle);
+    }
+
+    [Fact]
+    public void SensorReadingsAreReadAlikeUnderACommaDecimalCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Run("send PhoneStrike phoneDirection 3.5", "send MoveCue getCompass 200.5"); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(1.5f, f.phoneAngle);
+        Assert.Equal(200.5f, f.directionBenchmark);
     }
 
     [Fact]

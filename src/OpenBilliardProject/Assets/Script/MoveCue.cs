@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 public class MoveCue:MonoBehaviour{
 	//拉动时计算方向
 	float direction;
@@ -14,7 +15,7 @@ public class MoveCue:MonoBehaviour{
 
 	public void getCompass(string directionString){
 		GameFactory factory = GameFactory.GetInstance ();
-		direction = float.Parse (directionString);
+		direction = float.Parse (directionString, CultureInfo.InvariantCulture);
 
 		if (factory.directionBenchmark <= 180 && factory.directionBenchmark >= 0) {
 			if (direction >= 0 && direction <= factory.directionBenchmark) {
