@@ -82,7 +82,7 @@ public class ExpressionTests : ServerTest
     }
 
     // J8: bob gives up a red-packet game: alice's win screen's WeiXinShare calls the activity's share; then a gold
-    // game: FLAUNT on her win screen takes the screenshot to ShareMatch
+    // game: FLAUNT on her win screen saves the screenshot in the app's data folder and takes it to ShareMatch
     [Fact]
     public void TheRedPacketWinSharesAndTheWinScreensFlauntOpensShareMatchWithTheScreenshot()
     {
@@ -111,6 +111,7 @@ public class ExpressionTests : ServerTest
             Assert.True(over.Find("ShareMatch").gameObject.activeSelf);
             Assert.False(over.Find("Success").gameObject.activeSelf);
             Assert.Same(f.screenshotTexture, over.Find("ShareMatch/ScreenShot").GetComponent<UITexture>().mainTexture);
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Screenshot.jpg"))); // the app's writable folder
             Assert.Contains("gameoverUI/ShareMatch/Input/Label: " + StringConfig.shareAPPQuan + "\n", Phone.ScreenText());
             Run(phone, "click gameoverUI/ShareMatch Back_Button");
             Assert.True(over.Find("GameoverBg").gameObject.activeSelf);

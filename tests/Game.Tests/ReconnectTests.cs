@@ -101,6 +101,24 @@ public class ReconnectTests : ServerTest
         }
     }
 
+    // J8 on the missed result: alice cleared the table (炸清) in a gold and then a red-packet game, no 接清: both
+    // win screens show the 炸清
+    [Fact]
+    public void AMissedWinWithZhaQingAndNoJieQingShowsTheZhaQing()
+    {
+        foreach (int type in new[] { 1, 3 })
+        {
+            History h = new History { id = type, type = type, mateType = 1, winner = server.users["alice"], loser = server.users["bob"], zhaqing = "1" };
+            lock (server) server.users["alice"].history.Add(h);
+            Phone phone = Boot.LoggedIn("alice@t1");
+            Transform won = GameFactory.GetInstance().gameoverUI.transform.Find(type == 1 ? "Success" : "HBSuccess");
+            Assert.True(Until(phone, () => won.gameObject.activeSelf, 3));
+            Assert.True(won.Find("ZhaJieQing").gameObject.activeSelf);
+            Assert.Equal(StringConfig.zhaqing, won.Find("ZhaJieQing/Label").GetComponent<UILabel>().text);
+        }
+        Assert.Empty(Player.Exceptions);
+    }
+
     [Fact]
     public void AGameStillRunningAtLoginOpensBreakAndGoOnGameRejoinsItsRoom()
     {

@@ -19,10 +19,12 @@ public class HBSucessUI : MonoBehaviour {
 		transform.FindChild("Money_Label").GetComponent<UILabel>().text=GameFactory.GetInstance().gameTypeModelDic["1"].award_RMB_hb;
 		transform.FindChild("Share_Label").GetComponent<UILabel>().text=StringConfig.share_gift_yb+GameFactory.GetInstance().gameTypeModelDic["1"].share_award_yb+StringConfig.silver;
 		//对手断线时提示系统判定胜利
-		if(GameFactory.GetInstance().playerModel.whether_online_status.Equals("1")||GameFactory.GetInstance().playerModel.whether_online_status.Equals("2")){
+		if("1".Equals(GameFactory.GetInstance().playerModel.whether_online_status)||"2".Equals(GameFactory.GetInstance().playerModel.whether_online_status)){
 			transform.FindChild("Tips_Label").GetComponent<UILabel>().text="对手已断线，系统判定你获得胜利.";
+		}else{
+			transform.FindChild("Tips_Label").GetComponent<UILabel>().text=string.Empty;
 		}
-		if(GameFactory.GetInstance().playerModel.champion_user.Equals(GameFactory.GetInstance().playerModel.uid)){
+		if(GameFactory.GetInstance().playerModel.uid.Equals(GameFactory.GetInstance().playerModel.champion_user)){
 			transform.FindChild("LeiZhu_Bg").gameObject.SetActive(true);
 			transform.FindChild("LeiZhu_Bg").FindChild("Add_Label").GetComponent<UILabel>().text="+"+GameFactory.GetInstance().playerModel.champion_jc_value;
 		}else{
@@ -39,7 +41,7 @@ public class HBSucessUI : MonoBehaviour {
 		if(!GameFactory.GetInstance().playerModel.jieqing_GameOver.Equals(ProcessingData.ZERO)){
 			transform.FindChild("ZhaJieQing").gameObject.SetActive(true);
 			transform.FindChild("ZhaJieQing").FindChild("Label").GetComponent<UILabel>().text=StringConfig.jieqing;
-		}else{
+		}else if(GameFactory.GetInstance().playerModel.zhaqing_GameOver.Equals(ProcessingData.ZERO)){
 			transform.FindChild("ZhaJieQing").gameObject.SetActive(false);
 		}
 		//三连胜判定

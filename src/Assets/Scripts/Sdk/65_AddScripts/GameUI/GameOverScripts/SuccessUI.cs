@@ -47,8 +47,10 @@ public class SuccessUI : MonoBehaviour {
 		GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().loadHead(GameFactory.GetInstance().playerModelAnother,transform.FindChild("OtherHead"));
 		transform.FindChild("OtherHead").FindChild("Label").GetComponent<UILabel>().text=GameFactory.GetInstance().playerModelAnother.playerName;
 		//胜方判定 对方掉线
-		if(GameFactory.GetInstance().playerModel.whether_online_status.Equals("1")||GameFactory.GetInstance().playerModel.whether_online_status.Equals("2")){
+		if("1".Equals(GameFactory.GetInstance().playerModel.whether_online_status)||"2".Equals(GameFactory.GetInstance().playerModel.whether_online_status)){
 			transform.FindChild("Tips_Label").GetComponent<UILabel>().text="对手已断线,系统判定你获得胜利.";
+		}else{
+			transform.FindChild("Tips_Label").GetComponent<UILabel>().text=string.Empty;
 		}
 		//胜方显示闯关情况
 		if(!GameFactory.GetInstance().playerModel.zhaqing_GameOver.Equals(ProcessingData.ZERO)){
@@ -60,7 +62,7 @@ public class SuccessUI : MonoBehaviour {
 		if(!GameFactory.GetInstance().playerModel.jieqing_GameOver.Equals(ProcessingData.ZERO)){
 			transform.FindChild("ZhaJieQing").gameObject.SetActive(true);
 			transform.FindChild("ZhaJieQing").FindChild("Label").GetComponent<UILabel>().text=StringConfig.jieqing;
-		}else{
+		}else if(GameFactory.GetInstance().playerModel.zhaqing_GameOver.Equals(ProcessingData.ZERO)){
 			transform.FindChild("ZhaJieQing").gameObject.SetActive(false);
 		}
 		//三连胜判定
@@ -87,7 +89,7 @@ public class SuccessUI : MonoBehaviour {
 				transform.FindChild("Gold_Bg").FindChild("Add_Label").GetComponent<UILabel>().text="+"+coin;
 			}
 			//雷主得分
-			if(GameFactory.GetInstance().playerModel.champion_user.Equals(GameFactory.GetInstance().playerModel.uid)){
+			if(GameFactory.GetInstance().playerModel.uid.Equals(GameFactory.GetInstance().playerModel.champion_user)){
 				transform.FindChild("LeiZhu_Bg").gameObject.SetActive(true);
 				transform.FindChild("LeiZhu_Bg").FindChild("Add_Label").GetComponent<UILabel>().text="+"+GameFactory.GetInstance().playerModel.champion_jc_value;
 			}else{
@@ -129,7 +131,7 @@ public class SuccessUI : MonoBehaviour {
 		screenShot.ReadPixels(rect, 0, 0);       
 		screenShot.Apply();        
 		byte[] bytes = screenShot.EncodeToJPG();        
-		GameFactory.GetInstance().filename = Application.dataPath+"/Screenshot.jpg";       
+		GameFactory.GetInstance().filename = Application.persistentDataPath+"/Screenshot.jpg";       
 		System.IO.File.WriteAllBytes(GameFactory.GetInstance().filename, bytes);
 		GameFactory.GetInstance().screenshotTexture=screenShot;
 		GameFactory.GetInstance().gameoverUI.transform.FindChild("ShareMatch").gameObject.SetActive(true);
