@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using com.unity3d.player;
 using UnityEngine;
@@ -142,6 +143,27 @@ public class PlayerInfoTests : ServerTest
         phone.Execute("wait 0.5");
         Assert.Equal(server.users.Count, view.Find("Grid").childCount);
         Assert.Contains("Grid/Rank_List(Clone)/Label: " + server.users.Count + "\n", Phone.ScreenText());
+        Assert.Empty(Player.Exceptions);
+    }
+
+    // a short history and the ranking, pulled past their end: each asks once for the next page, which is empty
+    [Fact]
+    public void PulledPastTheEndTheHistoryAndTheRankingAskOnceForTheEmptyNextPage()
+    {
+        Played(alice, bob, 3, 1, 0, 500);
+        Phone phone = Boot.LoggedIn("alice@t1");
+        StringWriter calls = new StringWriter();
+        lock (server) server.Log = calls;
+        foreach (string view in new[] { "History", "Ranking" })
+        {
+            phone.Execute(view == "History" ? "click homePageUI/HomePageOnClick Head_Button" : "click homePageUI/Room Ranking");
+            if (view == "History") phone.Execute("click otherUI/PlayerInfo History_Toggle");
+            phone.Execute("wait 0.5");
+            GameFactory.GetInstance().scrollView.transform.Find(view).localPosition = new Vector3(0, 100, 0);
+            phone.Execute("wait 1");
+            if (view == "History") phone.Execute("click otherUI/PlayerInfo InfoBack_Button");
+        }
+        lock (server) Assert.Equal(new[] { 2, 2 }, new[] { "user_history_record", "pid=20001" }.Select(c => calls.ToString().Split(c).Length - 1));
         Assert.Empty(Player.Exceptions);
     }
 

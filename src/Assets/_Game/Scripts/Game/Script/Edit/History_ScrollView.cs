@@ -244,7 +244,7 @@ public class History_ScrollView : MonoBehaviour {
 				high_y += high_interval;
 			}
 
-			updateHistory_bool = false;
+			updateHistory_bool = GameFactory.GetInstance().historyList.Count == 0;
 
 			constraint += history_view.panel.CalculateConstrainOffset(history_view.bounds.min, history_view.bounds.min);
 		}

@@ -123,6 +123,7 @@ public class Ranking_ScrollView : MonoBehaviour {
 
 				if(!model.circleName.Equals(string.Empty))
 				{
+					RankingList.transform.FindChild("Group_Sprite").gameObject.SetActive(true);
 					RankingList.transform.FindChild("Group_Sprite").FindChild("Group_Name").gameObject.SetActive(true);
 					RankingList.transform.FindChild("Group_Sprite").FindChild("Group_Name").GetComponent<UILabel>().text = model.circleName;
 
@@ -209,7 +210,7 @@ public class Ranking_ScrollView : MonoBehaviour {
 				
 				high_y += high_interval;
 			}
-			updateRanking_bool = false;
+			updateRanking_bool = GameFactory.GetInstance().rankingList.Count == 0;
 
 			constraint += ranking_view.panel.CalculateConstrainOffset(ranking_view.bounds.min, ranking_view.bounds.min);
 		}
