@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -63,7 +64,7 @@ public class NoviceTests : ServerTest
     }
 
     [Fact]
-    public void RestButtonRepeatsTheCourseFromItsFirstStep()
+    public void RestButtonRepeatsTheCourseFromItsFirstStepAndItsEndIsToldOnce()
     {
         Phone phone = Boot.LoggedIn("newbie@t3");
         WalkToTheEnd(phone);
@@ -73,6 +74,12 @@ public class NoviceTests : ServerTest
         Assert.Contains("noviceCourse/Plan1/bombbox_Sprite/Label: [fffc00]newbie[-]", Phone.ScreenText());
         WalkToTheEnd(phone);
         Assert.False(server.users["newbie"].novicePassed);
+        // the repeated course's end tells the server once
+        StringWriter calls = new StringWriter();
+        lock (server) server.Log = calls;
+        phone.Execute("click noviceCourse/Plan7 EndButton");
+        phone.Execute("wait 1");
+        lock (server) Assert.Single(calls.ToString().Split('\n'), l => l.EndsWith("getting_started_guidance | type | update"));
         Assert.Empty(Player.Exceptions);
     }
 }

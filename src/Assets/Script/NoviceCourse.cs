@@ -51,7 +51,7 @@ public class NoviceCourse : MonoBehaviour
         lookCamera = GameObject.Find("lookCamera");
 	}
 
-    void FixedUpdate()
+    void Update()
     {
 
         if (GameFactory.GetInstance().playerModel.download && !isStart)
@@ -157,7 +157,7 @@ public class NoviceCourse : MonoBehaviour
 
                             if (f < 0)
                             {
-                                GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), f * 8f * Time.deltaTime);
+                                GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), f * 8f * Time.fixedDeltaTime);
                             }
 
                         }
@@ -173,7 +173,7 @@ public class NoviceCourse : MonoBehaviour
                                 OperationCourse();
                                 return;
                             }
-                            GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), (Input.mousePosition.x - downMouse) * 1f / 6f * Time.deltaTime);
+                            GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), (Input.mousePosition.x - downMouse) * 1f / 6f * Time.fixedDeltaTime);
                         }
                         downMouse = Input.mousePosition.x;
                         GameFactory.GetInstance().ballDic[0].GetComponent<Line>().direction = GameFactory.GetInstance().cueObj.transform.FindChild("Cue").position - GameFactory.GetInstance().ballDic[0].transform.position;
@@ -222,7 +222,7 @@ public class NoviceCourse : MonoBehaviour
                         float f = Input.mousePosition.x - downMouse;
                         if (f > 0)
                         {
-                            Camera.main.transform.RotateAround(lookBallObj.transform.position, new Vector3(0, 1, 0), f * 30f * Time.deltaTime);
+                            Camera.main.transform.RotateAround(lookBallObj.transform.position, new Vector3(0, 1, 0), f * 30f * Time.fixedDeltaTime);
                         }
                         downMouse = Input.mousePosition.x;
 
@@ -239,6 +239,7 @@ public class NoviceCourse : MonoBehaviour
     */
     private void InitCourse()
     {
+        isStart = true;
         GameFactory.GetInstance().initGameObj.GetComponent<InitGame>().chooseCamera();
         noviceType = NoviceCourseType.First;
         foreach (Transform t in transform)
@@ -251,7 +252,7 @@ public class NoviceCourse : MonoBehaviour
         planList[1].SetActive(true);
         planList[1].transform.FindChild("bombbox_Sprite").FindChild("Label").GetComponent<UILabel>().text = "[fffc00]" + GameFactory.GetInstance().playerModel.playerName + "[-]，终于把您盼来了!在去虐菜之前，请先随我熟悉游戏操作。";
         startBtn = planList[1].transform.FindChild("StartButton").gameObject;
-        startBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(StartBtnEvent));
+        EventDelegate.Add(startBtn.GetComponent<UIButton>().onClick, StartBtnEvent);
         onChick = GameObject.Find("OnClick").GetComponent<OnClick>();
         planList[8].SetActive(true);
         planList[8].transform.localPosition = new Vector3(-250, 10, 0);
@@ -267,7 +268,7 @@ public class NoviceCourse : MonoBehaviour
         planList[2].SetActive(true);
         planList[8].transform.localPosition = new Vector3(-250, 58, 0);
         nextBtn = planList[2].transform.FindChild("NextButton").gameObject;
-        nextBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(NextBtnEvent));
+        EventDelegate.Add(nextBtn.GetComponent<UIButton>().onClick, NextBtnEvent);
     }
 
     /*
@@ -452,8 +453,8 @@ public class NoviceCourse : MonoBehaviour
 
                     planList[8].SetActive(true);
                     planList[8].transform.localPosition = new Vector3(-152, 130, 0);
-                    planList[7].transform.FindChild("RestButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(RestBtnEvent));
-                    planList[7].transform.FindChild("EndButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(EndBtnEvent));
+                    EventDelegate.Add(planList[7].transform.FindChild("RestButton").GetComponent<UIButton>().onClick, RestBtnEvent);
+                    EventDelegate.Add(planList[7].transform.FindChild("EndButton").GetComponent<UIButton>().onClick, EndBtnEvent);
                 }
                 break;
         }

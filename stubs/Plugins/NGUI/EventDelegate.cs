@@ -18,6 +18,17 @@ public class EventDelegate
             mCallback();
     }
 
+    // Adds the callback to the list unless the list holds it already (NGUI's EventDelegate.Add).
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        foreach (EventDelegate del in list)
+            if (del != null && del.mCallback == callback)
+                return del;
+        EventDelegate added = new EventDelegate(callback);
+        list.Add(added);
+        return added;
+    }
+
     // Runs every handler of the list, in order (for whoever presses the button or ends the tween).
     // A handler may change the list; the handlers present when the call starts are the ones run.
     public static void Execute(List<EventDelegate> list)
