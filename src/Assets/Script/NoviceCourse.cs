@@ -51,7 +51,7 @@ public class NoviceCourse : MonoBehaviour
         lookCamera = GameObject.Find("lookCamera");
 	}
 
-    void Update()
+    void FixedUpdate()
     {
 
         if (GameFactory.GetInstance().playerModel.download && !isStart)
@@ -157,7 +157,7 @@ public class NoviceCourse : MonoBehaviour
 
                             if (f < 0)
                             {
-                                GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), f * 8f * Time.fixedDeltaTime);
+                                GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), f * 8f * Time.deltaTime);
                             }
 
                         }
@@ -173,7 +173,7 @@ public class NoviceCourse : MonoBehaviour
                                 OperationCourse();
                                 return;
                             }
-                            GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), (Input.mousePosition.x - downMouse) * 1f / 6f * Time.fixedDeltaTime);
+                            GameFactory.GetInstance().cueObj.transform.RotateAround(GameFactory.GetInstance().cueObj.GetComponent<CueControl>().target.transform.position, new Vector3(0, 1, 0), (Input.mousePosition.x - downMouse) * 1f / 6f * Time.deltaTime);
                         }
                         downMouse = Input.mousePosition.x;
                         GameFactory.GetInstance().ballDic[0].GetComponent<Line>().direction = GameFactory.GetInstance().cueObj.transform.FindChild("Cue").position - GameFactory.GetInstance().ballDic[0].transform.position;
@@ -222,7 +222,7 @@ public class NoviceCourse : MonoBehaviour
                         float f = Input.mousePosition.x - downMouse;
                         if (f > 0)
                         {
-                            Camera.main.transform.RotateAround(lookBallObj.transform.position, new Vector3(0, 1, 0), f * 30f * Time.fixedDeltaTime);
+                            Camera.main.transform.RotateAround(lookBallObj.transform.position, new Vector3(0, 1, 0), f * 30f * Time.deltaTime);
                         }
                         downMouse = Input.mousePosition.x;
 
