@@ -54,8 +54,8 @@ public class FollowTarget : MonoBehaviour
 
                             float height = y + ro * 0.01f;
 
-                            iTween.MoveUpdate(gameObject, new Vector3(follow.position.x, height, follow.position.z), 1f);
-                            iTween.RotateUpdate(gameObject, new Vector3(16, follow.parent.localEulerAngles.y - 270, 0), 1f);
+                            iTween.MoveUpdate(gameObject, new Vector3(follow.position.x, height, follow.position.z), posTime);
+                            iTween.RotateUpdate(gameObject, new Vector3(16, follow.parent.localEulerAngles.y - 270, 0), rotTime);
                         }
                     }
                 }

@@ -45,7 +45,7 @@ public class WaitSmartCallBackUI : MonoBehaviour {
 
 				if (showTime >= 0) {
 						showTime -= Time.deltaTime;
-				} else {
+				} else if (transform.FindChild ("Load_Label").gameObject.activeSelf) {
 						transform.FindChild ("Load_Label").gameObject.SetActive (false);
 						transform.FindChild ("ChangeScene_Label").gameObject.SetActive (true);
 						transform.FindChild ("ChangeScene_Label").GetComponent <UILabel> ().text = "(T_T)您的网路状态不佳，页面即将重新载入";

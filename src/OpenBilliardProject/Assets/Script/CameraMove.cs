@@ -22,11 +22,13 @@ public class CameraMove : MonoBehaviour {
             if (Physics.Raycast(_ray, out objhit)){
             if (objhit.collider.gameObject.layer == 5)
             {
+                monseDownBefore = 0;
                 return;
             }
         }
         if (!GameFactory.GetInstance().gamePlayModel.watchBool)
         {
+            monseDownBefore = 0;
             return;
         }
 

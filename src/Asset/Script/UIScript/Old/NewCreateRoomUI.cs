@@ -25,7 +25,7 @@ public class NewCreateRoomUI : MonoBehaviour
         }
         else
         {
-            gameObject.transform.FindChild("FriendPK").FindChild("Need_Label").GetComponent<UILabel>().text = "需" + GameFactory.GetInstance().gameTypeModelDic["1"].expendSilver + StringConfig.silver;
+            gameObject.transform.FindChild("FriendPK").FindChild("Need_Label").GetComponent<UILabel>().text = "需" + GameFactory.GetInstance().gameTypeModelDic["1"].expend_silver_pk + StringConfig.silver;
         }
 
         gameObject.transform.FindChild("HongBao").FindChild("HongBao_Toggle").GetComponent<UIToggle>().Set(true);

@@ -123,6 +123,7 @@ public class RotateBall : MonoBehaviour {
                 yield return new WaitForSeconds(0.02f);
 
             }
+            rotateObj.transform.localScale = Vector3.one;
         }
         else
         {
