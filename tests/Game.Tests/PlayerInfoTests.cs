@@ -146,24 +146,25 @@ public class PlayerInfoTests : ServerTest
         Assert.Empty(Player.Exceptions);
     }
 
-    // a short history and the ranking, pulled past their end: each asks once for the next page, which is empty
+    // a short history, the follows and the ranking, pulled past their end: each asks once for the next page, which is empty
     [Fact]
-    public void PulledPastTheEndTheHistoryAndTheRankingAskOnceForTheEmptyNextPage()
+    public void PulledPastTheEndTheHistoryFollowsAndRankingAskOnceForTheEmptyNextPage()
     {
         Played(alice, bob, 3, 1, 0, 500);
+        alice.follows.Add("bob");
         Phone phone = Boot.LoggedIn("alice@t1");
         StringWriter calls = new StringWriter();
         lock (server) server.Log = calls;
-        foreach (string view in new[] { "History", "Ranking" })
+        foreach (string view in new[] { "History", "Follow", "Ranking" })
         {
-            phone.Execute(view == "History" ? "click homePageUI/HomePageOnClick Head_Button" : "click homePageUI/Room Ranking");
-            if (view == "History") phone.Execute("click otherUI/PlayerInfo History_Toggle");
+            phone.Execute(view == "Ranking" ? "click homePageUI/Room Ranking" : "click homePageUI/HomePageOnClick Head_Button");
+            if (view != "Ranking") phone.Execute("click otherUI/PlayerInfo " + view + "_Toggle");
             phone.Execute("wait 0.5");
             GameFactory.GetInstance().scrollView.transform.Find(view).localPosition = new Vector3(0, 100, 0);
             phone.Execute("wait 1");
-            if (view == "History") phone.Execute("click otherUI/PlayerInfo InfoBack_Button");
+            if (view != "Ranking") phone.Execute("click otherUI/PlayerInfo InfoBack_Button");
         }
-        lock (server) Assert.Equal(new[] { 2, 2 }, new[] { "user_history_record", "pid=20001" }.Select(c => calls.ToString().Split(c).Length - 1));
+        lock (server) Assert.Equal(new[] { 2, 2, 2 }, new[] { "user_history_record", StringConfig.my_tracking_list, "pid=20001" }.Select(c => calls.ToString().Split(c).Length - 1));
         Assert.Empty(Player.Exceptions);
     }
 

@@ -60,7 +60,7 @@ public class Follow_ScrollView : MonoBehaviour {
         if (GameFactory.GetInstance().gamePlayModel.followBool && !removedata)
         {
             GameFactory.GetInstance().gamePlayModel.followBool = false;
-            updateFollow_bool = false;
+            updateFollow_bool = GameFactory.GetInstance().followList.Count == 0;
             pageNow = pageNow + 1;
             for (int i = 0; i < GameFactory.GetInstance().followList.Count; i++)
             {
