@@ -71,13 +71,17 @@ public class OnlineGameTests : ServerTest
     }
 
     // the change bob was sent ("Null": alice keeps the turn), the toasts on both phones, the cue ball in hand after a
-    // foul, the cue for bob after a plain miss; bob's phone gets the change alice's phone sent
+    // foul, the cue for bob after a plain miss, the potted object balls off the table but a black 8 on the break; bob's
+    // phone gets the change alice's phone sent
     [Theory]
     [InlineData(false, -1, 0, "", "LineFreeBall", "开球犯规，对方获得线后自由球", "对方开球犯规，\n您获得线后自由球")]
     [InlineData(false, 1, 4, "", "Common", "常规击球，交换击球权", "该你击球了")]
     [InlineData(false, 1, 0, "9", "Null", "", "")]
     [InlineData(false, 1, 0, "8", "Common", "常规击球，交换击球权", "该你击球了")]
+    [InlineData(false, 1, 0, "8 9", "Common", "常规击球，交换击球权", "该你击球了")]
+    [InlineData(false, 1, 0, "8 0", "LineFreeBall", "开球犯规，对方获得线后自由球", "对方开球犯规，\n您获得线后自由球")]
     [InlineData(true, 1, 0, "1 0", "FreeBall", "击球犯规，\n对方获得自由球", "对方击球犯规，\n您获得自由球")]
+    [InlineData(true, 8, 0, "9", "FreeBall", "击球犯规，\n对方获得自由球", "对方击球犯规，\n您获得自由球")]
     public void PotsOutcomeReachesBobAndPassesOrKeepsTheTurn(bool broken, int first, int cushions, string potted, string change, string toast, string bobsToast)
     {
         string message;
@@ -86,9 +90,11 @@ public class OnlineGameTests : ServerTest
         using (bob)
         {
             GameFactory f = GameFactory.GetInstance();
-            Judge(phone, broken, PoolEightBallSort.Null, first, cushions, potted.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray());
+            int[] balls = potted.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+            Judge(phone, broken, PoolEightBallSort.Null, first, cushions, balls);
             // a black 8 on the break goes back to the table
-            if (potted == "8") Assert.Equal(new Vector3(0.7f, Config.ballHigh, 0), f.ballDic[8].transform.position);
+            if (potted.StartsWith("8")) Assert.Equal(new Vector3(0.7f, Config.ballHigh, 0), f.ballDic[8].transform.position);
+            Assert.Equal(balls.Where(b => b != 0 && b != 8), f.ballDicRemove.Keys);
             if (toast != "") Assert.True(Toasts(phone, toast));
             message = bob.Take("smartCallbackServer");
             JsonObject sent = Body(message);

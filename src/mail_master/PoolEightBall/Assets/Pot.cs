@@ -44,7 +44,7 @@ public class Pot
                     if (obj.transform.GetComponent<Ball>().ballModel.ballType == PoolEightBallSort.BlackEight)
                     {
                         blackBallPut = true;
-                        break;
+                        continue;
                     }
                     else if (obj.transform.GetComponent<Ball>().ballModel.ballType == PoolEightBallSort.CueBall)
                     {
@@ -80,6 +80,7 @@ public class Pot
                     GameFactory.GetInstance().ballDic[8].transform.position = new Vector3(0.7f, Config.ballHigh, 0);
                     GameFactory.GetInstance().ballDic[0].transform.GetComponent<Rigidbody>().isKinematic = true;
                     GameFactory.GetInstance().ballDic[0].transform.GetComponent<SphereCollider>().isTrigger = true;
+                    removePotBall();
                     //母球进黑八
                     if (cuePotBallFrist)
                     {
@@ -274,6 +275,7 @@ public class Pot
                         GameFactory.GetInstance().OnGUI += "先碰黑八未进球" + GameFactory.GetInstance().change;
                         InitGame.instance.SaveFile(Application.persistentDataPath, "GameBug.txt", "先碰黑八未进球" + GameFactory.GetInstance().change);
                     }
+                    removePotBall();
                 }
             }
             //未进球
@@ -549,6 +551,21 @@ public class Pot
         GameFactory.GetInstance().gameUI.GetComponent<RotateBall>().rotateBall = Vector3.zero;
         GameFactory.GetInstance().gamePlayModel.cueBallExceed = false;//母球移除台球桌
         GameFactory.GetInstance().gamePlayModel.lineFreeRuleBool = false;//线后自由球初始化
+    }
+
+    /// <summary>
+    /// 进袋球移出台面（母球和黑八除外）
+    /// </summary>
+    private void removePotBall()
+    {
+        foreach (GameObject obj in gamePlayModel.potBall)
+        {
+            int num = obj.GetComponent<Ball>().ballModel.ballNum;
+            if (num != 0 && num != 8 && GameFactory.GetInstance().ballDic.Remove(num))
+            {
+                GameFactory.GetInstance().ballDicRemove[num] = obj;
+            }
+        }
     }
 
     /// <summary>
