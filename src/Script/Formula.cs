@@ -120,15 +120,15 @@ public class Formula {
 		if (GameFactory.GetInstance ().rotateBallPos.y >= 0) {
 			if (v3 > r1 * Config.ballDiameter / 2) {
 				ballModel.insideLineDirection = new Vector3 (vect3.x, 0, vect3.z);
-				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x + Config.k1 * Config.ballDiameter / 2 * r1 * lsx, 0, ballModel.insideLineDirection.z + Config.k1 * Config.ballDiameter * r1 * lsz);
+				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x + Config.k1 * Config.ballDiameter / 2 * r1 * lsx, 0, ballModel.insideLineDirection.z + Config.k1 * Config.ballDiameter / 2 * r1 * lsz);
 				ballModel.angularVerticalTotal = Config.k2*Formula.lineSpeed (ballModel.lineDirection) / (Config.ballDiameter / 2) + r1;
 			} else if (v3 == r1 * Config.ballDiameter / 2) {
 				ballModel.insideLineDirection = new Vector3 (vect3.x, 0, vect3.z);
-				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x +Config.k3* Config.ballDiameter / 2 * r1 * lsx, 0, ballModel.insideLineDirection.z +Config.k3* Config.ballDiameter * r1 * lsz);
+				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x +Config.k3* Config.ballDiameter / 2 * r1 * lsx, 0, ballModel.insideLineDirection.z +Config.k3* Config.ballDiameter / 2 * r1 * lsz);
 				ballModel.angularVerticalTotal = Formula.lineSpeed (ballModel.lineDirection) / (Config.ballDiameter / 2) + Config.k3*r1;
 			} else if (v3 < r1 * Config.ballDiameter / 2) {
 				ballModel.insideLineDirection = new Vector3 (vect3.x, 0, vect3.z);
-				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x + Config.k5*Config.ballDiameter / 2 * r1 * lsx, 0, ballModel.insideLineDirection.z + Config.k5*Config.ballDiameter * r1 * lsz);
+				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x + Config.k5*Config.ballDiameter / 2 * r1 * lsx, 0, ballModel.insideLineDirection.z + Config.k5*Config.ballDiameter / 2 * r1 * lsz);
 				ballModel.angularVerticalTotal = Config.k5*Formula.lineSpeed (ballModel.lineDirection) / (Config.ballDiameter / 2) + r1;
 			}
 			ballModel.angularVerticalVect3 =  new Vector3(lsx,0,lsz);
@@ -137,7 +137,7 @@ public class Formula {
 		{
 			r1 *= 0.7f;
 			ballModel.insideLineDirection = new Vector3 (vect3.x, 0, vect3.z);
-			ballModel.lineDirection = new Vector3 (Config.k8*ballModel.insideLineDirection.x + Config.k6 * Config.ballDiameter / 2 * r1 * lsx, 0, Config.k8*ballModel.insideLineDirection.z + Config.k6 * Config.ballDiameter * r1 * lsz);
+			ballModel.lineDirection = new Vector3 (Config.k8*ballModel.insideLineDirection.x + Config.k6 * Config.ballDiameter / 2 * r1 * lsx, 0, Config.k8*ballModel.insideLineDirection.z + Config.k6 * Config.ballDiameter / 2 * r1 * lsz);
 			ballModel.angularVerticalTotal = Config.k7 * Formula.lineSpeed (ballModel.lineDirection) / (Config.ballDiameter / 2) + r1;
 			ballModel.angularVerticalVect3 =  new Vector3(-lsx,0,-lsz);
 		}
@@ -275,8 +275,8 @@ public class Formula {
 	}
 
 	public static void angularRotaton(BallModel ballModel,Vector3 vect3,float rotatePosX,float rotatePosY){
-		float r1=rotatePosY / Mathf.Sqrt (rotatePosX * rotatePosX + rotatePosY * rotatePosY);
-		float r2 = rotatePosX / Mathf.Sqrt (rotatePosX * rotatePosX + rotatePosY * rotatePosY);
+		float r1=rotatePosY == 0 ? 0 : rotatePosY / Mathf.Sqrt (rotatePosX * rotatePosX + rotatePosY * rotatePosY);
+		float r2 = rotatePosX == 0 ? 0 : rotatePosX / Mathf.Sqrt (rotatePosX * rotatePosX + rotatePosY * rotatePosY);
 		float vx = vect3.z;
 		float vz = vect3.x;
 		float r8 = vz*(r1-vx*vx*(r1-1)/(vx*vx+vz*vz))/Mathf.Sqrt(vx*vx+vz*vz)+vx*vx*vz*(r1-1)/Mathf.Pow(Mathf.Sqrt(vx*vx+vz*vz),3);
@@ -511,7 +511,7 @@ public class Formula {
 	//立方根值
 	public static double nthroot(double num)
 	{
-		return num/Math.Abs(num)*Math.Pow(Math.Abs(num), 1.0/3.0);
+		return Math.Sign(num)*Math.Pow(Math.Abs(num), 1.0/3.0);
 	}
 
 	//求线速度大小,精确至后四位小数

@@ -28,6 +28,14 @@ public class FormulaTests
     }
 
     [Fact]
+    public void ABallRollingWithoutSpinGetsNoRotationAxisNotNaN()
+    {
+        BallModel ball = new BallModel();
+        Formula.angularRotaton(ball, new UnityEngine.Vector3(0.5f, 0f, 0f), 0f, 0f);
+        Assert.Equal(UnityEngine.Vector3.zero, ball.angularRotate);
+    }
+
+    [Fact]
     public void RoundingHelpersKeepFourDecimalsByTruncation()
     {
         Assert.Equal(0.2f, Formula.doubleSub(0.3f, 0.1f));

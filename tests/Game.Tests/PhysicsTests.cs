@@ -50,6 +50,21 @@ public class PhysicsTests
     }
 
     [Fact]
+    public void FollowAddsTheSameSpeedAlongTheTableAndAcrossIt()
+    {
+        float[] speeds = new float[2];
+        for (int i = 0; i < 2; i++)
+        {
+            Vector3 v = i == 0 ? new Vector3(3, 0, 0) : new Vector3(0, 0, 3);
+            GameFactory f = Table(Boot.Phone("alice@t1"), -0.5f, 0, v, 0.5f, 0.3f);
+            f.rotateBallPos = new Vector3(0, 150, 0);
+            Formula.startAngularSpeed(v);
+            speeds[i] = Speed(f, 0).magnitude;
+        }
+        Assert.Equal(speeds[0], speeds[1], 4);
+    }
+
+    [Fact]
     public void FrictionBringsARollingBallToRestAndTheCueBackToIt()
     {
         GameFactory f = Table(Boot.Phone("alice@t1"), -1.2f, 0, new Vector3(0.5f, 0, 0), 1, 0.5f);
