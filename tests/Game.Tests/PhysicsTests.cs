@@ -32,6 +32,26 @@ public class PhysicsTests
         Assert.Empty(Player.Exceptions);
     }
 
+    // ball 2 lies just behind ball 1 beside the cue ball's path: both are within its next step, it stops at ball 1
+    [Fact]
+    public void TheCueBallStopsAtTheFirstOfTwoBallsWithinItsStep()
+    {
+        GameFactory f = Table(Boot.Phone("alice@t1"), -0.5f, 0, new Vector3(7, 0, 0), 0, 0);
+        f.ballDic[2].SetActive(true);
+        f.ballDic[2].transform.position = new Vector3(-0.658f * Config.ballDiameter + 0.008f, Config.ballHigh, 0.94f * Config.ballDiameter);
+        while (Speed(f, 1) == Vector3.zero) Player.Frame();
+        Assert.InRange(f.ballDic[0].transform.position.x, -Config.ballDiameter - 0.002f, -Config.ballDiameter + 0.01f);
+    }
+
+    [Fact]
+    public void TwoBallsRollingAtEachOtherAcrossTheTableMeetAndComeBack()
+    {
+        GameFactory f = Table(Boot.Phone("alice@t1"), -0.3f, -0.3f, new Vector3(3, 0, 3), 0.3f, 0.3f);
+        f.ballDic[1].GetComponent<Ball>().ballModel.lineDirection = new Vector3(-3, 0, -3);
+        Player.Run(0.15f);
+        Assert.True(Speed(f, 0).x < 0 && Speed(f, 1).x > 0, Speed(f, 0) + " " + Speed(f, 1));
+    }
+
     [Fact]
     public void DrawBringsTheCueBallBackAndFollowCarriesItOn()
     {

@@ -104,7 +104,7 @@ public class BallTrigger : MonoBehaviour
                         {
                             time = (-linearTerm - System.Math.Sqrt(linearTerm * linearTerm - 4 * squareTerm * constantTerm)) / (2 * squareTerm);
 
-                            if (time > 0 && time < 1)
+                            if (time > 0 && time < 1 && time < minTime)
                             {
 
                                 minBall = otherGameobj;
@@ -448,7 +448,7 @@ public class BallTrigger : MonoBehaviour
         BallModel ballModel = obj.transform.GetComponent<Ball>().ballModel;
         if (Formula.lineSpeed(targetObj.transform.GetComponent<Ball>().ballModel.lineDirection) > 0)
         {
-            if ((thisBallModel.lineDirection.x) * (thisBallModel.lineDirection.x) + thisBallModel.lineDirection.z * thisBallModel.lineDirection.z >= ballModel.lineDirection.x * ballModel.lineDirection.x * (ballModel.lineDirection.z * ballModel.lineDirection.z))
+            if ((thisBallModel.lineDirection.x) * (thisBallModel.lineDirection.x) + thisBallModel.lineDirection.z * thisBallModel.lineDirection.z >= ballModel.lineDirection.x * ballModel.lineDirection.x + ballModel.lineDirection.z * ballModel.lineDirection.z)
             {
                 enterTrigger.Add(obj.GetComponent<Ball>().ballModel.ballNum);
                 ballTigger.Add(obj);
@@ -469,7 +469,7 @@ public class BallTrigger : MonoBehaviour
             BallModel ballModel = obj.transform.GetComponent<Ball>().ballModel;
             if (Formula.lineSpeed(targetObj.transform.GetComponent<Ball>().ballModel.lineDirection) > 0)
             {
-                if ((thisBallModel.lineDirection.x) * (thisBallModel.lineDirection.x) + thisBallModel.lineDirection.z * thisBallModel.lineDirection.z >= ballModel.lineDirection.x * ballModel.lineDirection.x * (ballModel.lineDirection.z * ballModel.lineDirection.z))
+                if ((thisBallModel.lineDirection.x) * (thisBallModel.lineDirection.x) + thisBallModel.lineDirection.z * thisBallModel.lineDirection.z >= ballModel.lineDirection.x * ballModel.lineDirection.x + ballModel.lineDirection.z * ballModel.lineDirection.z)
                 {
 
                     ballCollision(targetObj, obj, "ballTrigger");
