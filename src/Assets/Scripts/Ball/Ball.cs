@@ -370,7 +370,7 @@ public class Ball : MonoBehaviour
                         {
                             if (Mathf.Abs(iBallModel.angularHorizontal) > 0)
                             {
-                                if (Mathf.Abs(iBallModel.angularHorizontal) - Config.slideTableFriction * Config.fixTime <= 0)
+                                if (Mathf.Abs(iBallModel.angularHorizontal) - Config.slideTableFriction * 2 * Config.fixTime <= 0)
                                 {
                                     iBallModel.angularHorizontal = 0;
                                 }
