@@ -119,6 +119,21 @@ public class OnlineGameTests : ServerTest
         }
     }
 
+    // a foul for first hitting a ball behind the line: the balls potted on it leave the table all the same
+    [Fact]
+    public void BallsPottedOnALineFreeFoulLeaveTheTable()
+    {
+        SecondPlayer bob;
+        Phone phone = AtTheTable("alice@t1", "bob", true, out bob);
+        using (bob)
+        {
+            GameFactory.GetInstance().gamePlayModel.lineFreeRuleBool = true;
+            Judge(phone, true, PoolEightBallSort.Null, 1, 0, 9);
+            Assert.Equal(new[] { 9 }, GameFactory.GetInstance().ballDicRemove.Keys);
+            Assert.Equal("FreeBall", (string)Body(bob.Take("smartCallbackServer"))["change"]);
+        }
+    }
+
     [Fact]
     public void TheFirstLegalPotChoosesTheColoursOnBothScreens()
     {

@@ -158,6 +158,7 @@ public class Pot
             GameFactory.GetInstance().change = Change.FreeBall;
             GameFactory.GetInstance().OnGUI += "线后自由球先击打到线后球" + GameFactory.GetInstance().change;
             InitGame.instance.SaveFile(Application.persistentDataPath, "GameBug.txt", "线后自由球先击打到线后球" + GameFactory.GetInstance().change);
+            removePotBall();
         }
         //未打到球犯规
         else if (GameFactory.GetInstance().gamePlayModel.collisionBall == null)
