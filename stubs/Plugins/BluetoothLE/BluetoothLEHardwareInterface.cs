@@ -137,27 +137,6 @@ public static class BluetoothLEHardwareInterface
         });
     }
 
-    // Drops the link to a connected cue and reports it through action. Asked while the connection is
-    // still being made (its reports not delivered yet), there is no link to drop yet: action is kept
-    // for when that link is lost.
-    public static void DisconnectPeripheral(string name, Action<string> action)
-    {
-        lock (gate)
-        {
-            if (name != null && name == linkAddress)
-            {
-                linkAddress = null;
-                subscriber = null;
-                subscriberAddress = null;
-                linkLostHandlers.Clear();
-                if (action != null)
-                    Queue(() => action(name));
-            }
-            else if (name != null && name == connectingAddress && action != null)
-                linkLostHandlers.Add(action);
-        }
-    }
-
     // Subscribes to the cue's notifying characteristic on a connected cue: reports the subscription, then
     // every packet the cue sends (FeedAccelerometer) goes to dataAction with the cue's address.
     public static void SubscribeCharacteristic(string name, string service, string characteristic,
