@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# J18 in game: two phones and the game server stand-in as processes. Run it from the repository's root:
+# Reconnect in game: two phones and the game server stand-in as processes. Run it from the repository's root:
 #   flock /tmp/billiards-ports.lock host/reconnect-game.sh      (about two minutes)
 # 1. Alice and bob play in the red-packet room (alice breaks). At 20 s the server gets "stop" (its ports and every
 #    connection close as in a crash; users and games stay) and at 24 s "start": both phones show the overlay, log in

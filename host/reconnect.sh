@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# J18, the server lost and back: the game server stand-in runs, alice logs in, the server process is stopped
+# The server lost and back: the game server stand-in runs, alice logs in, the server process is stopped
 # (as a crash would), then started again. Alice's phone reads the commands as they come; between two commands it
 # runs no frames, so each sleep here only has to outlast the waits sent before it. Prints alice's screens, cut to
 # the overlay, the toast and her name. Run it from the repository's root: flock /tmp/billiards-ports.lock host/reconnect.sh

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Table;
 
-// J8 again game: after a red-packet game the players ask the server for another against the same opponent.
+// Again game: after a red-packet game the players ask the server for another against the same opponent.
 [Collection(Boot.Collection)]
 public class AgainGameTests : ServerTest
 {

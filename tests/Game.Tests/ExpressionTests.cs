@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Table;
 
-// Around the game (J14, J8, J18): expressions bought with gold and shown to the opponent, the win screens' share,
+// Around the game: expressions bought with gold and shown to the opponent, the win screens' share,
 // giving up from the Break dialog after a restart.
 public class ExpressionTests : ServerTest
 {
@@ -22,7 +22,7 @@ public class ExpressionTests : ServerTest
         Run(phone, "click GameUI Expression_Button", "click GameUI/GameUI/Expression " + face, "wait 0.2");
     }
 
-    // J14: alice's first face asks to buy the pack; bought with gold, her face reaches bob; owned, the next one goes
+    // Alice's first face asks to buy the pack; bought with gold, her face reaches bob; owned, the next one goes
     // straight; bob's face shows on her screen
     [Fact]
     public void AliceBuysTheExpressionPackWithGoldAndBobSeesHerExpressions()
@@ -81,7 +81,7 @@ public class ExpressionTests : ServerTest
         Assert.Empty(Player.Exceptions);
     }
 
-    // J8: bob gives up a red-packet game: alice's win screen's WeiXinShare calls the activity's share; then a gold
+    // Bob gives up a red-packet game: alice's win screen's WeiXinShare calls the activity's share; then a gold
     // game: FLAUNT on her win screen saves the screenshot in the app's data folder and takes it to ShareMatch
     [Fact]
     public void TheRedPacketWinSharesAndTheWinScreensFlauntOpensShareMatchWithTheScreenshot()
@@ -119,7 +119,7 @@ public class ExpressionTests : ServerTest
         }
     }
 
-    // J18: a game still running at login: Break's GiveUp gives up the game the client names; bob wins
+    // A game still running at login: Break's GiveUp gives up the game the client names; bob wins
     [Fact]
     public void GivingUpFromBreakAfterARestartEndsTheGameForBoth()
     {

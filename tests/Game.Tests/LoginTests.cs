@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// J1: log in and reach the home page, against the in-process game server; the answers of the login burst.
+// Log in and reach the home page, against the in-process game server; the answers of the login burst.
 [Collection(Boot.Collection)]
 public class LoginTests : ServerTest
 {

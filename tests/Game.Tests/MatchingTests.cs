@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J4-J6: gold, silver, red-packet and activity matches against the in-process game server. Bob is the second player
+// Gold, silver, red-packet and activity matches against the in-process game server. Bob is the second player
 // (a second connection); he waits in the match room first, so he breaks.
 [Collection(Boot.Collection)]
 public class MatchingTests : ServerTest

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J2: a new user walks the novice course after login; its end is kept by the server, so the next login goes home.
+// A new user walks the novice course after login; its end is kept by the server, so the next login goes home.
 [Collection(Boot.Collection)]
 public class NoviceTests : ServerTest
 {

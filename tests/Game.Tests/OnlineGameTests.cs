@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Table;
 
-// J7-J8: an online game against the in-process game server. The phone's player waits in the match room first, so
+// An online game against the in-process game server. The phone's player waits in the match room first, so
 // it breaks, or the second player does; the other side is a SecondPlayer.
 [Collection(Boot.Collection)]
 public class OnlineGameTests : ServerTest
@@ -247,7 +247,7 @@ public class OnlineGameTests : ServerTest
         }
     }
 
-    // J8 give up: the back button opens GameGiveUp, GoOnGame closes it; giving up ends the game for both: the lose
+    // Give up: the back button opens GameGiveUp, GoOnGame closes it; giving up ends the game for both: the lose
     // screen on the phone, the win for bob, alice's history marks her run away
     [Fact]
     public void GivingUpLosesTheGameAndTheOpponentWins()
@@ -274,7 +274,7 @@ public class OnlineGameTests : ServerTest
         }
     }
 
-    // J8 follow from the win screen: bob, not followed yet, keeps the button; Follow follows him and hides it
+    // Follow from the win screen: bob, not followed yet, keeps the button; Follow follows him and hides it
     [Fact]
     public void FollowingTheLoserFromTheWinScreenHidesTheButton()
     {

@@ -5,8 +5,8 @@ using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
-// J12 player info (battle figures, history, follow list), J13 ranking over HTTPS and the cue address, against the
-// in-process game server; J12's games are played at the table, the ranking's are put into the server's history.
+// Player info (battle figures, history, follow list), the ranking over HTTPS and the cue address, against the
+// in-process game server; the player info's games are played at the table, the ranking's are put into the server's history.
 [Collection(Boot.Collection)]
 public class PlayerInfoTests : ServerTest
 {

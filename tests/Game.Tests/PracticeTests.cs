@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J3 and J16: the practice table from the home page, a shot into the rack, the settings kept across a restart.
+// The practice table from the home page, a shot into the rack, the settings kept across a restart.
 [Collection(Boot.Collection)]
 public class PracticeTests
 {

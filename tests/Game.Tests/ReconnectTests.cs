@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Table;
 
-// J18/J19: the server lost and back, a game still running at login, the app resumed by another user, a request
+// The server lost and back, a game still running at login, the app resumed by another user, a request
 // that is never answered, the exits.
 public class ReconnectTests : ServerTest
 {
@@ -38,7 +38,7 @@ public class ReconnectTests : ServerTest
         Assert.Empty(Player.Exceptions);
     }
 
-    // J18 in game: bob's change (his table: ball 3 moved, ball 5 potted) reaches the server; the server goes down and
+    // In game: bob's change (his table: ball 3 moved, ball 5 potted) reaches the server; the server goes down and
     // comes back; alice's overlay logs her in again, she rejoins the game room and her table is the server's
     [Fact]
     public void TheServerRestartsMidGameAliceRejoinsAndHerTableIsTheServersLastOne()
@@ -76,7 +76,7 @@ public class ReconnectTests : ServerTest
         Assert.Empty(Player.Exceptions);
     }
 
-    // J18 after a restart: alice's phone stops mid-game; the server gives bob the game by her absence; her next login
+    // After a restart: alice's phone stops mid-game; the server gives bob the game by her absence; her next login
     // shows the result she missed
     [Fact]
     public void AliceIsGoneMidGameBobWinsByHerAbsenceAndHerNextLoginShowsTheMissedResult()
@@ -101,7 +101,7 @@ public class ReconnectTests : ServerTest
         }
     }
 
-    // J8 on the missed result: alice cleared the table (炸清) in a gold and then a red-packet game, no 接清: both
+    // On the missed result: alice cleared the table (炸清) in a gold and then a red-packet game, no 接清: both
     // win screens show the 炸清
     [Fact]
     public void AMissedWinWithZhaQingAndNoJieQingShowsTheZhaQing()

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J10-J11: friend PK rooms and the lobby's memory rooms against the in-process game server; bob is the second player.
+// Friend PK rooms and the lobby's memory rooms against the in-process game server; bob is the second player.
 [Collection(Boot.Collection)]
 public class RoomsTests : ServerTest
 {

@@ -3,7 +3,7 @@ using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
-// J15: Gold_Add hands over to the app's store; when the store closes the app resumes and the coins are asked again.
+// Gold_Add hands over to the app's store; when the store closes the app resumes and the coins are asked again.
 [Collection(Boot.Collection)]
 public class StoreTests : ServerTest
 {

@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// J17: the strike devices on the practice table: the Bluetooth cue, the phone's sensors, the compass, the gesture guide.
+// The strike devices on the practice table: the Bluetooth cue, the phone's sensors, the compass, the gesture guide.
 [Collection(Boot.Collection)]
 public class StrikeDeviceTests : IDisposable
 {
