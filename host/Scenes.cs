@@ -57,8 +57,7 @@ public static class Scenes
         body.radius = radius;
         body.isTrigger = true;
         if (n == 0) ball.AddComponent<Line>();
-        GameObject sound = Obj<GameSound>("Sound", ball.transform);
-        sound.AddComponent<AudioSource>();
+        Obj<GameSound>("Sound", ball.transform).AddComponent<AudioSource>();
         Obj("Halo", ball.transform);
         GameObject trigger = Obj("Trigger", ball.transform);
         trigger.tag = "BallTrigger";
@@ -91,8 +90,7 @@ public static class Scenes
     static void GameScene()
     {
         // InitGame first: its Awake binds the roots for the others' Awake and OnEnable
-        GameObject init = Obj("InitGame");
-        InitGame initGame = init.AddComponent<InitGame>();
+        InitGame initGame = Obj("InitGame").AddComponent<InitGame>();
         Transform uiRoot = Obj("UI Root").transform;
         GameObject uiCamera = Obj<Camera>("Camera", uiRoot);
         uiCamera.layer = 5;

@@ -482,9 +482,9 @@ public class BallTrigger : MonoBehaviour
 
     #region 球与球桌碰撞
 
-    void ballRebound(GameObject obj, string sss)
+    void ballRebound(GameObject obj, string type)
     {
-        InitGame.instance.SaveFileTongBu(Application.persistentDataPath, "GameBug.txt", "type=" + sss + "   ===ballReboundStart" + obj.name + "_" + gameObject.name
+        InitGame.instance.SaveFileTongBu(Application.persistentDataPath, "GameBug.txt", "type=" + type + "   ===ballReboundStart" + obj.name + "_" + gameObject.name
             + "speed=" + thisBallModel.lineDirection.x + "_" + thisBallModel.lineDirection.z + "pos=" + gameObject.transform.position.x + "_"
             + gameObject.transform.position.z);
 
@@ -787,7 +787,7 @@ public class BallTrigger : MonoBehaviour
 
         if (Formula.lineSpeed(targetStayBallModel.lineDirection) >= Formula.lineSpeed(ballModel.lineDirection))
         {
-            bool areana = false;
+            bool overlapping = false;
 
             Vector3 lineTarget = targetStayBallModel.lineDirection * Config.fixTime - ballModel.lineDirection * Config.fixTime;
             float x0 = targetObj.transform.position.x;
@@ -808,11 +808,11 @@ public class BallTrigger : MonoBehaviour
             {
                 time = (-b - Mathf.Sqrt(b * b - 4 * a * c1)) / (2 * a);
                 if (time <= 0) {
-                    areana = true;
+                    overlapping = true;
                 }
             }
 
-            if (areana)
+            if (overlapping)
             {
                 ballCollision(targetObj, obj, "stayBallTrigger");
                 if (loop <= 3) {

@@ -142,7 +142,7 @@ public class Formula {
 			ballModel.angularVerticalVect3 =  new Vector3(-lsx,0,-lsz);
 		}
 
-		ballModel.angularVertical = r1 * 180.0f / 3.1415927f * Config.fixTime;
+		ballModel.angularVertical = r1 * 180.0f / Mathf.PI * Config.fixTime;
 		if (ballModel.angularVertical >= 0) {
 			ballModel.angularVerticalType = true;
 		} else {
@@ -150,13 +150,13 @@ public class Formula {
 		}
 
 		ballModel.angularVerticalInitial = r1;
-		ballModel.angularHorizontal = r2 * 180.0f / 3.1415927f * Config.fixTime;
-		ballModel.angularVerticalTotal = ballModel.angularVerticalTotal * 180.0f / 3.1415927f * Config.fixTime;
+		ballModel.angularHorizontal = r2 * 180.0f / Mathf.PI * Config.fixTime;
+		ballModel.angularVerticalTotal = ballModel.angularVerticalTotal * 180.0f / Mathf.PI * Config.fixTime;
 		Formula.angularRotaton(ballModel,vect3, GameFactory.GetInstance().rotateBallPos.x, GameFactory.GetInstance().rotateBallPos.y);
 	}
 
 	public static void dragAngularSpeed(BallModel ballModel){
-		float r1 = ballModel.angularVertical * 3.1415927f / 180.0f / Config.fixTime; //球心初速度
+		float r1 = ballModel.angularVertical * Mathf.PI / 180.0f / Config.fixTime; //球心初速度
 
 
 		float v3 = Mathf.Sqrt (ballModel.insideLineDirection.x * ballModel.insideLineDirection.x + ballModel.insideLineDirection.z * ballModel.insideLineDirection.z);
@@ -235,7 +235,7 @@ public class Formula {
 					ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x + lineChange * Config.k6 * Config.ballDiameter / 2 * r1 * ballModel.angularVerticalVect3.x, 0, ballModel.insideLineDirection.z + lineChange * Config.k6 * Config.ballDiameter / 2 * r1 * ballModel.angularVerticalVect3.z);
 				}
 			}
-			ballModel.angularVertical = r1 * 180.0f / 3.1415927f * Config.fixTime;
+			ballModel.angularVertical = r1 * 180.0f / Mathf.PI * Config.fixTime;
 			if (ballModel.angularVertical <= 0.08f) {
 				ballModel.angularVertical = 0;
 			}
@@ -249,7 +249,7 @@ public class Formula {
 					ballModel.insideLineDirection = new Vector3 (ballModel.insideLineDirection.x - Config.rollFriction * Config.fixTime * v3x, 0, ballModel.insideLineDirection.z - Config.rollFriction * Config.fixTime * v3z);
 					ballModel.lineDirection = new Vector3 (Config.k8*ballModel.insideLineDirection.x + Config.k6 * Mathf.Abs (r1) * (Config.ballDiameter / 2) * ballModel.angularVerticalVect3.x, 0, Config.k8*ballModel.insideLineDirection.z + Config.k6 * Mathf.Abs (r1) * (Config.ballDiameter / 2) * ballModel.angularVerticalVect3.z);
 					ballModel.angularVerticalTotal = Config.k7*Formula.lineSpeed (ballModel.insideLineDirection) / (Config.ballDiameter / 2) + r1;
-					ballModel.angularVertical = r1 * 180.0f / 3.1415927f * Config.fixTime;
+					ballModel.angularVertical = r1 * 180.0f / Mathf.PI * Config.fixTime;
 				} else if (timeShunXuan <= Mathf.Abs (ballModel.angularVerticalInitial) / 80.0f * 100.0f) {
 					r1 = 0;
 					ballModel.angularVertical = 0;
@@ -260,7 +260,7 @@ public class Formula {
 				r1 = r1 - (Config.slideFriction - Config.rollFriction) * Config.fixTime;
 				ballModel.lineDirection = new Vector3 (ballModel.insideLineDirection.x +lineChange*  Config.k6 * Mathf.Abs (r1) * ballModel.angularVerticalVect3.x, 0, ballModel.insideLineDirection.z +lineChange*  Config.k6 * Mathf.Abs (r1) * ballModel.angularVerticalVect3.z);
 				ballModel.angularVerticalTotal = Config.k5*Formula.lineSpeed (ballModel.insideLineDirection) / (Config.ballDiameter / 2) + Config.k6 *r1/ (Config.ballDiameter / 2);
-				ballModel.angularVertical = r1 * 180.0f / 3.1415927f * Config.fixTime;
+				ballModel.angularVertical = r1 * 180.0f / Mathf.PI * Config.fixTime;
 
 			} else {//按原摩擦顺着滚
 				r1 = 0;
@@ -269,7 +269,7 @@ public class Formula {
 				ballModel.angularVerticalTotal = Formula.lineSpeed (ballModel.lineDirection) / (Config.ballDiameter / 2);
 			}
 		}
-		ballModel.angularVerticalTotal = ballModel.angularVerticalTotal * 180.0f / 3.1415927f * Config.fixTime;
+		ballModel.angularVerticalTotal = ballModel.angularVerticalTotal * 180.0f / Mathf.PI * Config.fixTime;
 
 
 	}
@@ -315,10 +315,10 @@ public class Formula {
 		float v1zz = v1nn*sina + tempV1t*cosa;
 		float v2xx = v2nn*cosa - tempV2t*sina;
 		float v2zz = v2nn*sina + tempV2t*cosa;
-		float v1nQieDu = Mathf.Abs(ballModel1.angularVertical * 3.1415927f / 180.0f / Config.fixTime) * (Config.ballDiameter/2) * ballModel1.angularVerticalVect3.x * cosa
-					+ Mathf.Abs(ballModel1.angularVertical * 3.1415927f / 180.0f / Config.fixTime) * (Config.ballDiameter/2 )* ballModel1.angularVerticalVect3.z * sina;
-		float v1tQieDu = -Mathf.Abs(ballModel1.angularVertical * 3.1415927f / 180.0f / Config.fixTime) * (Config.ballDiameter/2) * ballModel1.angularVerticalVect3.x * sina
-					+ Mathf.Abs(ballModel1.angularVertical * 3.1415927f / 180.0f / Config.fixTime) * (Config.ballDiameter/2) * ballModel1.angularVerticalVect3.z * cosa; 
+		float v1nQieDu = Mathf.Abs(ballModel1.angularVertical * Mathf.PI / 180.0f / Config.fixTime) * (Config.ballDiameter/2) * ballModel1.angularVerticalVect3.x * cosa
+					+ Mathf.Abs(ballModel1.angularVertical * Mathf.PI / 180.0f / Config.fixTime) * (Config.ballDiameter/2 )* ballModel1.angularVerticalVect3.z * sina;
+		float v1tQieDu = -Mathf.Abs(ballModel1.angularVertical * Mathf.PI / 180.0f / Config.fixTime) * (Config.ballDiameter/2) * ballModel1.angularVerticalVect3.x * sina
+					+ Mathf.Abs(ballModel1.angularVertical * Mathf.PI / 180.0f / Config.fixTime) * (Config.ballDiameter/2) * ballModel1.angularVerticalVect3.z * cosa; 
 		float v1nQieDu1 = 0;
 		float v1tQieDu1 = 0;
 		if (ballModel1.angularVertical >= 0) {

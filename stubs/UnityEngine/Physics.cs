@@ -110,8 +110,7 @@ namespace UnityEngine
         {
             int l;
             if (layers.TryGetValue(layerName, out l)) return l;
-            int i = Array.IndexOf(builtin, layerName);
-            return i;
+            return Array.IndexOf(builtin, layerName);
         }
 
         internal static void Reset() { layers.Clear(); }

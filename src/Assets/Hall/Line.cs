@@ -22,7 +22,7 @@ public class Line : MonoBehaviour {
 	{
 		instance = this;
 		lookObj = new GameObject ("lookObj");
-		lookObj.transform.position = new Vector3 (0.65f, 0.829f, 0f);
+		lookObj.transform.position = new Vector3 (0.65f, Config.ballHigh, 0f);
 		goTransform = GetComponent<Transform> ();
 		lineRenderer = transform.FindChild ("Line").GetComponent<LineRenderer> ();
 		lineRenderer1 = transform.FindChild ("Line1").GetComponent<LineRenderer> ();

@@ -311,15 +311,15 @@ public class NoviceCourse : MonoBehaviour
                         {
                             if (k.Key == 0)
                             {
-                                k.Value.transform.position = new Vector3(0.132f, 0.829f, -0.15f);
-                                line = (LineRenderer)GameFactory.GetInstance().ballDic[0].transform.FindChild("Line1").GetComponent<LineRenderer>();
+                                k.Value.transform.position = new Vector3(0.132f, Config.ballHigh, -0.15f);
+                                line = GameFactory.GetInstance().ballDic[0].transform.FindChild("Line1").GetComponent<LineRenderer>();
                                 line.enabled = true;
                                 line.SetPosition(0, k.Value.transform.position);
-                                line.SetPosition(1, new Vector3(0.88f, 0.829f, 0.272f + 0.0f));
+                                line.SetPosition(1, new Vector3(0.88f, Config.ballHigh, 0.272f + 0.0f));
                             }
                             if (k.Key == 15)
                             {
-                                k.Value.transform.position = new Vector3(0.88f, 0.829f, 0.272f + 0.0f);
+                                k.Value.transform.position = new Vector3(0.88f, Config.ballHigh, 0.272f + 0.0f);
                             }
                             if (k.Key != 0 && k.Key != 15)
                             {
@@ -332,8 +332,8 @@ public class NoviceCourse : MonoBehaviour
                     {
                         GameFactory.GetInstance().ballDic.Add(15, GameFactory.GetInstance().ballDicRemove[15]);
                         GameFactory.GetInstance().ballDicRemove.Clear();
-                        GameFactory.GetInstance().ballDic[0].transform.position = new Vector3(0.132f, 0.829f, -0.15f);
-                        GameFactory.GetInstance().ballDic[15].transform.position = new Vector3(0.88f, 0.829f, 0.272f + 0.0f);
+                        GameFactory.GetInstance().ballDic[0].transform.position = new Vector3(0.132f, Config.ballHigh, -0.15f);
+                        GameFactory.GetInstance().ballDic[15].transform.position = new Vector3(0.88f, Config.ballHigh, 0.272f + 0.0f);
                         GameFactory.GetInstance().ballDic[15].GetComponent<Rigidbody>().isKinematic = true;
                         GameFactory.GetInstance().ballDic[15].GetComponent<SphereCollider>().isTrigger = true;
                         GameFactory.GetInstance().ballDic[15].GetComponent<Ball>().sinAngle = 0;

@@ -242,8 +242,7 @@ public class OnClick : MonoBehaviour
                         {
                             if (GameFactory.GetInstance().playMode == PlayMode.StrikeBall)
                             {
-                                GameObject bleObj = GameFactory.GetInstance().blueTouthLEObj;
-                                bleObj.GetComponent<BluetoothLE>().flag = string.Empty;
+                                GameFactory.GetInstance().blueTouthLEObj.GetComponent<BluetoothLE>().flag = string.Empty;
                                 Transform qiuGan = GameFactory.GetInstance().cueObj.transform.FindChild ("QiuGan").FindChild ("QiuGan").FindChild ("Model");
                                 qiuGan.transform.localPosition = new Vector3(0,qiuGan.transform.localPosition.y,qiuGan.transform.localPosition.z);
                             }
@@ -453,8 +452,7 @@ public class OnClick : MonoBehaviour
     {
         if (GameFactory.GetInstance().playMode == PlayMode.StrikeBall)
         {
-            GameObject bleObj = GameFactory.GetInstance().blueTouthLEObj;
-            bleObj.GetComponent<BluetoothLE>().flag = string.Empty;
+            GameFactory.GetInstance().blueTouthLEObj.GetComponent<BluetoothLE>().flag = string.Empty;
             Transform qiuGan = GameFactory.GetInstance().cueObj.transform.FindChild ("QiuGan").FindChild ("QiuGan").FindChild ("Model");
             qiuGan.transform.localPosition = new Vector3(0,qiuGan.transform.localPosition.y,qiuGan.transform.localPosition.z);
         }
@@ -613,10 +611,10 @@ public class OnClick : MonoBehaviour
         float dz = 0f;
         float dzfromx = 0f;
         float dxfromz = 0f;
-        float boundro_x = 0f;
-        float boundro_z = 0f;
-        float yHole = 0f;
-        float xHole = 0f;
+        float dzfromNegx = 0f;
+        float dxfromNegz = 0f;
+        float strikeHoleX = 0f;
+        float strikeHoleZ = 0f;
         float holex = 0f;
         float holez = 0f;
         float holexs = 0f;
@@ -675,11 +673,11 @@ public class OnClick : MonoBehaviour
                 holezs = -ddz;
             }
 
-            boundro_x = ballz + (ballz - cuez) / (ballx - cuex) * ((-ddx) - ballx);
-            if (boundro_x >= -ddz && boundro_x <= ddz && (cuex - ballx) * ((-ddx) - ballx) + (cuez - ballz) * (boundro_x - ballz) > 0)
+            dzfromNegx = ballz + (ballz - cuez) / (ballx - cuex) * ((-ddx) - ballx);
+            if (dzfromNegx >= -ddz && dzfromNegx <= ddz && (cuex - ballx) * ((-ddx) - ballx) + (cuez - ballz) * (dzfromNegx - ballz) > 0)
             {
                 dx = -ddx;
-                dz = boundro_x;
+                dz = dzfromNegx;
                 holex = -ddx;
                 holez = ddz;
                 holexs = -ddx;
@@ -697,10 +695,10 @@ public class OnClick : MonoBehaviour
                 holezs = ddz;
             }
 
-            boundro_z = ballx + (ballx - cuex) / (ballz - cuez) * ((-ddz) - ballz);
-            if (boundro_z >= -ddx && boundro_z <= ddx && (cuex - ballx) * (boundro_z - ballx) + (cuez - ballz) * ((-ddz) - ballz) > 0)
+            dxfromNegz = ballx + (ballx - cuex) / (ballz - cuez) * ((-ddz) - ballz);
+            if (dxfromNegz >= -ddx && dxfromNegz <= ddx && (cuex - ballx) * (dxfromNegz - ballx) + (cuez - ballz) * ((-ddz) - ballz) > 0)
             {
-                dx = boundro_z;
+                dx = dxfromNegz;
                 dz = -ddz;
                 holex = ddx;
                 holez = -ddz;
@@ -711,41 +709,41 @@ public class OnClick : MonoBehaviour
 
         if ((cuex - ballx) * (holex - dx) + (cuez - ballz) * (holez - dz) > 0)
         {
-            yHole = holex;
-            xHole = holez;
+            strikeHoleX = holex;
+            strikeHoleZ = holez;
         }
         else if ((cuex - ballx) * (holex - dx) + (cuez - ballz) * (holez - dz) < 0)
         {
-            yHole = holexs;
-            xHole = holezs;
+            strikeHoleX = holexs;
+            strikeHoleZ = holezs;
         }
         else
         {
             if ((holex - dx) * (holex - dx) + (holez - dz) * (holez - dz) < (holexs - dx) * (holexs - dx) + (holezs - dz) * (holezs - dz))
             {
-                yHole = holex;
-                xHole = holez;
+                strikeHoleX = holex;
+                strikeHoleZ = holez;
             }
             else
             {
-                yHole = holexs;
-                xHole = holezs;
+                strikeHoleX = holexs;
+                strikeHoleZ = holezs;
             }
         }
 
-        if (yHole == ddx && xHole == ddz)
+        if (strikeHoleX == ddx && strikeHoleZ == ddz)
         {
             strikeHole = HoleType.LeftTopHole;
         }
-        if (yHole == ddx && xHole == -ddz)
+        if (strikeHoleX == ddx && strikeHoleZ == -ddz)
         {
             strikeHole = HoleType.RightTopHole;
         }
-        if (yHole == -ddx && xHole == ddz)
+        if (strikeHoleX == -ddx && strikeHoleZ == ddz)
         {
             strikeHole = HoleType.LeftBottomHole;
         }
-        if (yHole == -ddx && xHole == -ddz)
+        if (strikeHoleX == -ddx && strikeHoleZ == -ddz)
         {
             strikeHole = HoleType.RightBottomHole;
         }

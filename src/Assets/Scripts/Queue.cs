@@ -22,10 +22,10 @@ public class Queue : MonoBehaviour {
 			switch (GameFactory.GetInstance().smartFoxCallBackQueue[0][0])
 			{
 				case "smartCallbackJoinMemoryRoom":
-					SmartFoxCallBackExecutable.smartCallbackJoinMemoryRoom((string)GameFactory.GetInstance().smartFoxCallBackQueue[0][1]);
+					SmartFoxCallBackExecutable.smartCallbackJoinMemoryRoom(GameFactory.GetInstance().smartFoxCallBackQueue[0][1]);
 					break;
 				case "smartCallbackJoinGame":
-					SmartFoxCallBackExecutable.smartCallbackJoinGame((string)GameFactory.GetInstance().smartFoxCallBackQueue[0][1]);
+					SmartFoxCallBackExecutable.smartCallbackJoinGame(GameFactory.GetInstance().smartFoxCallBackQueue[0][1]);
 					break;
 				
 			}

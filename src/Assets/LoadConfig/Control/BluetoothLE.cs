@@ -243,7 +243,7 @@ public class BluetoothLE : MonoBehaviour
                     case 0:
                         if (GameFactory.GetInstance().beforeHitTime >= 1f)
                         {
-                            this.afterHit = (float)Mathf.Sqrt(x * x + y * y + z * z);
+                            this.afterHit = Mathf.Sqrt(x * x + y * y + z * z);
                             float t_strike = GameFactory.GetInstance().strikeTemp_0;
                             float v_strike = GameFactory.GetInstance().strikeValue_0;
                             if (GameFactory.GetInstance().clubType == 1)

@@ -74,8 +74,7 @@ using UnityEngine;
             Vector3 myRight = _own.position + myRotation * Vector3.right * _aboutDis;
             Vector3 myLeftBottom = myLeft + myRotation * Vector3.forward * _endDis;
             Vector3 myRightBottom = myRight + myRotation * Vector3.forward * _endDis;
-            Vector3 point = _target.position;
-            if (IsINRect(point, myLeftBottom, myRightBottom, myRight, myLeft))
+            if (IsINRect(_target.position, myLeftBottom, myRightBottom, myRight, myLeft))
             {
                 return true;
             }

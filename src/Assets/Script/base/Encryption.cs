@@ -73,7 +73,7 @@ public class Encryption : MonoBehaviour{
     {
         data = data.Substring(1, data.Length - 1);
         JsonData jsonObject = LitJson.JsonMapper.ToObject(data);
-        JsonData jsonArray = (JsonData)jsonObject["data"];
+        JsonData jsonArray = jsonObject["data"];
 
         JsonData jsonInfoArray = jsonArray["user_fighting_capacity_rank"];
 

@@ -322,7 +322,7 @@ public class Ball : MonoBehaviour
 
             foreach (var item in GameFactory.GetInstance().ballDic.Values)//每个球迭代
             {
-                if (item.transform.position.y > 0.829f)
+                if (item.transform.position.y > Config.ballHigh)
                 {
                     item.transform.position = new Vector3(item.transform.position.x, Config.ballHigh, item.transform.position.z);
                 }
@@ -606,7 +606,7 @@ public class Ball : MonoBehaviour
         {
             if (ballModel.ballNum == 0)
             {
-                transform.position = new Vector3(-1.2f, 0.829f, 0);
+                transform.position = new Vector3(-1.2f, Config.ballHigh, 0);
                 GameFactory.GetInstance().cueObj.transform.position = transform.position;
                 gameObject.GetComponent<Ball>().ballModel.angularVertical=0;
                 gameObject.GetComponent<Ball>().ballModel.angularHorizontal = 0;

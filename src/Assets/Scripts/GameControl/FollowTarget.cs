@@ -7,7 +7,7 @@ public class FollowTarget : MonoBehaviour
     public float distanceUp; // 相机比球杆高度
     public float smooth;
 
-    private GameObject hovercraft; // 跟随的GameObject球杆
+    private GameObject cue; // 跟随的GameObject球杆
     private Transform follow; // 跟随物体的坐标
     private Transform cueBall; // 主球坐标
     private RaycastHit hit;

@@ -38,7 +38,7 @@ public class GameUI : MonoBehaviour
 		{
 				if (init) {
 						initGame ();
-						Line.instance.lookObj.transform.position = new Vector3 (0.65f, 0.829f, 0f);
+						Line.instance.lookObj.transform.position = new Vector3 (0.65f, Config.ballHigh, 0f);
 						transform.FindChild ("GameUI").FindChild ("BombBox").gameObject.SetActive (false);
 						transform.FindChild ("GameUI").FindChild ("BombBox").FindChild ("SetUp_Sprite").gameObject.SetActive (false);
 						transform.FindChild ("GameUI").FindChild ("Menu_Sprite").localPosition = new Vector3 (-486f, -554f, 0f);

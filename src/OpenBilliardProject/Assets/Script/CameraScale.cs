@@ -17,7 +17,7 @@ public class CameraScale : MonoBehaviour
             bestHeight = height;
         }
         Camera cam = GetComponent<Camera>();
-        float ratio = Convert.ToSingle(bestHeight / 1334f);
+        float ratio = bestHeight / 1334f;
         cam.fieldOfView *= ratio;
     }
 }

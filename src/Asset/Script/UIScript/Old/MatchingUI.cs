@@ -33,7 +33,7 @@ public class MatchingUI : MonoBehaviour {
                 gameObject.SetActive(false);
             }
         }
-		else if((int)GameFactory.GetInstance().roomModel.roomType == 0)
+		else if(GameFactory.GetInstance().roomModel.roomType == MatchType.Mathing)
         {
             gameObject.transform.FindChild("HeadRound").Rotate(new Vector3(0, 0, 1), 60 * Time.deltaTime);
             gameObject.transform.FindChild("PointRound").Rotate(new Vector3(0, 0, 1), -70 * Time.deltaTime);

@@ -5,4 +5,4 @@ public class NetWork {
 }
 
 //SocketClient 收到数据（或出错）时的回调
-public delegate void selriviaReceiveCallBack(byte[] data, bool error, string message, int length);
+public delegate void ReceiveCallBack(byte[] data, bool error, string message, int length);

@@ -19,7 +19,7 @@ public class SocketClient {
 	//接收完成标记
 	private bool complete=true;
 	private NetWork netWork=new NetWork();
-	private selriviaReceiveCallBack clientReceiveCallBack;
+	private ReceiveCallBack clientReceiveCallBack;
 	private List<string> listRequest=new List<string>();
 	private byte[] bufferNext;
 	private byte[] buffer;
@@ -34,7 +34,7 @@ public class SocketClient {
 	private string text=string.Empty;
 	
 	
-	public void InitClient(string ip,int port,selriviaReceiveCallBack rcb)
+	public void InitClient(string ip,int port,ReceiveCallBack rcb)
 	{
 		netWork.remoteHost=ip;
 		netWork.remotePort=port;

@@ -234,13 +234,13 @@ public class InitGame : MonoBehaviour
 
             ballObj.transform.GetComponent<BallTrigger>().enterTrigger.Clear();
             ballObj.transform.GetComponent<BallTrigger>().enter = false;
-            BallModel aa = ballObj.transform.GetComponent<Ball>().ballModel;
-            aa.lineDirection = Vector3.zero;
-            aa.angularHorizontal = 0;
-            aa.angularVertical = 0;
-            aa.angularSpeed = 0;
+            BallModel ballModel = ballObj.transform.GetComponent<Ball>().ballModel;
+            ballModel.lineDirection = Vector3.zero;
+            ballModel.angularHorizontal = 0;
+            ballModel.angularVertical = 0;
+            ballModel.angularSpeed = 0;
 
-            ballObj.transform.position = new Vector3(aa.initX, aa.initY, aa.initZ);
+            ballObj.transform.position = new Vector3(ballModel.initX, ballModel.initY, ballModel.initZ);
         }
     }
 
@@ -784,7 +784,7 @@ public class InitGame : MonoBehaviour
 
         GameFactory.GetInstance().cueObj.SetActive(true);
         GameFactory.GetInstance().cueObj.transform.position = GameFactory.GetInstance().ballDic[0].transform.position;
-        GameFactory.GetInstance().cueObj.transform.LookAt(GameFactory.GetInstance().table.transform.FindChild("CenterPoint") as Transform);
+        GameFactory.GetInstance().cueObj.transform.LookAt(GameFactory.GetInstance().table.transform.FindChild("CenterPoint"));
         GameFactory.GetInstance().cueObj.transform.rotation = Quaternion.Euler(GameFactory.GetInstance().cueObj.transform.localEulerAngles.x, GameFactory.GetInstance().cueObj.transform.localEulerAngles.y - 90f, GameFactory.GetInstance().cueObj.transform.localEulerAngles.z);
 
         GameFactory.GetInstance().cueObj.transform.FindChild("QiuGan").FindChild("QiuGan").FindChild("Model").localPosition = new Vector3(0, 0, 0);
@@ -889,15 +889,15 @@ public class InitGame : MonoBehaviour
 
 
         GameObject mytitle = GameFactory.GetInstance().gameUI.transform.FindChild("GameUI").FindChild("Match_Title").gameObject;
-        Transform nine = mytitle.transform.FindChild("MyData");
+        Transform mine = mytitle.transform.FindChild("MyData");
         if (GameFactory.GetInstance().gamePlayModel.changeUserCode.Equals(GameFactory.GetInstance().playerModel.uid))
         {
-            nine.FindChild("TimeProgress").gameObject.SetActive(true);
+            mine.FindChild("TimeProgress").gameObject.SetActive(true);
             GameFactory.GetInstance().playerType = PlayerType.Batter;
         }
         else
         {
-            nine.FindChild("TimeProgress").gameObject.SetActive(false);
+            mine.FindChild("TimeProgress").gameObject.SetActive(false);
             GameFactory.GetInstance().playerType = PlayerType.Match;
         }
 
